@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Game.Arena
+{
+	public class CAnimatorBasedEntityPlugin : CEntityPlugin
+	{
+		public Animator m_animator;
+
+
+
+	}
+
+}

@@ -1,0 +1,11 @@
+namespace Game
+{
+	public class CheatActionDeleteSavegame : CheatActionMeta
+	{
+		private int m_saveSlot;
+
+		public override void Invoke()
+		{
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Game.Worldmap;
+
+namespace Game
+{
+    public class CheatActionWorldmapTestOutro : CheatActionMeta
+    {
+        public override void Invoke()
+        {
+        }
+    }
+}

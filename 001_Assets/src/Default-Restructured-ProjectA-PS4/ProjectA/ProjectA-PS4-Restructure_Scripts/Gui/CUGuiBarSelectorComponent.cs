@@ -1,0 +1,96 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game
+{
+public class CUGuiBarSelectorComponent : CGuiLogicComponent {
+
+    public delegate void OnScrollValueChanged();
+
+    private RectTransform m_BarRect;
+    private RectTransform m_BarItem;
+    private Button m_ButtonLeft;
+    private Button m_ButtonRight;
+    private int m_Value;
+    private int m_MaxValue = 1;
+
+    public OnScrollValueChanged m_OnScrollDelegate;
+
+    protected override void OnInitGuiElements()
+    {
+        base.OnInitGuiElements();
+
+        m_BarRect = RootElement;
+        m_BarItem = FindTransform("BarItem", true);
+        m_ButtonLeft = FindElement<Button>("btn_Left");
+        m_ButtonRight = FindElement<Button>("btn_Right");
+    }
+
+    public override void OnUGuiButtonReleased(Selectable _Button, string _EventIdentifier)
+    {
+        base.OnUGuiButtonReleased(_Button, _EventIdentifier);
+
+        if(_Button == null)
+        {
+            return;
+        }
+
+        if(_Button == m_ButtonLeft)
+        {
+            SetValue(m_Value - 1);
+        }
+
+        if(_Button == m_ButtonRight)
+        {
+            SetValue(m_Value + 1);
+        }
+    }
+
+    public void SetMaxValue(int _newMax)
+    {
+        if(_newMax <= 0)
+        {
+            return;
+        }
+
+        m_MaxValue = _newMax;
+        int newVal = Mathf.Clamp(m_Value, 0, m_MaxValue);
+        SetValue(newVal, true);
+    }
+
+    public void SetValue(int _newValue, bool bForce = false)
+    {
+        if(_newValue != m_Value || bForce)
+        {
+            m_Value = Mathf.Clamp(_newValue, 0, m_MaxValue);
+
+            UpdateBarPosition();
+
+            if(m_OnScrollDelegate != null)
+            {
+                m_OnScrollDelegate();
+            }
+        }
+    }
+	
+    public void SetNormalizedValue(float _fValue)
+    {
+        SetValue((int)(_fValue * m_MaxValue));
+    }
+
+    public int GetValue()
+    {
+        return m_Value;
+    }
+
+    public float GetNormalizedValue()
+    {
+        return (float)m_Value / (float)m_MaxValue;
+    }
+
+    private void UpdateBarPosition()
+    {
+        m_BarItem.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, GetNormalizedValue() * (m_BarRect.sizeDelta.x - m_BarItem.sizeDelta.x), m_BarItem.sizeDelta.x);
+    }
+}
+}

@@ -1,0 +1,8 @@
+using Game.Arena;
+
+namespace Game.Arena{
+	public class CEventBusParamsAiAction : CEventBusParams
+	{		
+		public EAIAction DoneAction;
+	}
+}

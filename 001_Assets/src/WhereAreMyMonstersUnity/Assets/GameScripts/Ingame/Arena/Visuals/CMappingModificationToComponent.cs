@@ -1,0 +1,6 @@
+using Game.Arena;
+using Tools;
+using UnityEngine.UI;
+public class CMappingModificationToComponent : CMappingToMonoBehaviour<EModificationFlags, Image>
+{
+}

@@ -1,0 +1,16 @@
+using Data.Arena.ArenaEvents;
+using Game.Arena;
+
+namespace Assets.LevelManager.LevelEvents
+{
+    public class ConcreteLogEvent : ConcreteLevelEvent
+    {
+        new public LogEvent DataPro { get { return base.DataPro as LogEvent; } set { base.DataPro = value; } }
+
+        public override void Execute()
+        {
+            StringExtensions.LogDebug(this.DataPro.m_message);
+            this.CallComplete();
+        }
+    }
+}

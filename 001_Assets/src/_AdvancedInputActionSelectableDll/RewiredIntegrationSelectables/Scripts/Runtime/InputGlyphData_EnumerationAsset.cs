@@ -1,0 +1,7 @@
+namespace Rewired.Integration.UnityUI
+{
+    public enum PointerEventType
+    {
+        Mouse, Touch
+    }
+}

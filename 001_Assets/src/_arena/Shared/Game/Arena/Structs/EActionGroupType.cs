@@ -1,0 +1,8 @@
+namespace Game.Arena {
+	public enum EActionGroupType {
+		NONE,
+		MOVE,
+		ATTACK,
+		UNUSABLE
+	}
+}

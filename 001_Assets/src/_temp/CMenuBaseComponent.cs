@@ -1,0 +1,14 @@
+using PRG_GUI.Tween;
+using PRG_BaseScript_Unity;
+
+using UnityEngine;
+
+namespace Game.Menu
+{
+	public abstract class CMenuBaseComponent : CGuiLogicComponent
+	{
+		// -------------------------------------------------------------------
+		// -------------------------------------------------------------------
+		protected CDralaviaMenuScreen MenuLogic { get { return this.GuiLogic as CDralaviaMenuScreen; } }
+	}
+}

@@ -1,0 +1,7 @@
+using SimpleJSON;
+
+public interface IJsonParseable
+{
+    void FromJSON(JSONNode _node, bool _bComplete);
+    JSONNode ToJSON();
+}

@@ -1,0 +1,10 @@
+namespace Game.Menu
+{
+	public enum eOptionsSubComp
+	{
+		SOUND,
+		LANGUAGE,
+		CONTROLS,
+		MAX
+	}
+}

@@ -1,0 +1,12 @@
+namespace Assets.LevelManager.EditorSharedClasses
+{
+    public enum VipPassengerState
+    {
+        Invalid, 
+        Online, 
+        InProgress, 
+        DeniedInvalidName, 
+        Denied
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace Assets.LevelManager.EditorSharedClasses
+{
+
+    public enum EntityMessageType
+    {
+        DoTrigger
+    }
+
+}

@@ -1,0 +1,5 @@
+using System.Collections.Generic;
+
+internal interface ILogicQuestParameters {
+	List<string> GetQuestParameters();
+}

@@ -1,0 +1,5 @@
+public enum EDisplayType {
+	None,
+	Resource,
+	Entity
+}

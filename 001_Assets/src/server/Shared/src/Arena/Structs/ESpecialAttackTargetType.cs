@@ -1,0 +1,7 @@
+namespace Game.Data {
+	public enum ESpecialAttackTargetType {
+		UNIT_ENEMY,
+		UNIT_OWN,
+		UNIT_OWN_LOCAL_RANGE,
+	}
+}

@@ -1,0 +1,8 @@
+namespace Game
+{
+	public struct SCreatureShoutResult
+	{
+		public bool WasPlayed;
+		public int LocaId;
+	}
+}

@@ -1,0 +1,5 @@
+using Game.Arena;
+
+public struct SGameActionPayload {
+	public EModificationFlags Modification;
+}

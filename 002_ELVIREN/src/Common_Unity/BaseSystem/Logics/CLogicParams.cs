@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CLogicParams
+{
+    public string m_Identifier = null;
+}

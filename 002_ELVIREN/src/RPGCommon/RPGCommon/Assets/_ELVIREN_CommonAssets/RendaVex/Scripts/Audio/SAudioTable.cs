@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum AudioCategory
+{
+	Music,
+	SoundEffects,
+	Speech,
+	Ambient,
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.Rendering;
+
+public enum FadeType
+{
+	NONE,
+	IN,
+	OUT
+}

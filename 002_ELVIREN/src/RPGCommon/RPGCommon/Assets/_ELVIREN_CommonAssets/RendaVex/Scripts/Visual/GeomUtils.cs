@@ -1,0 +1,7 @@
+using System.Security.Policy;
+using UnityEngine;
+
+public interface IMeshCombinerParams
+{
+	int GetCombinerGroup();
+}
