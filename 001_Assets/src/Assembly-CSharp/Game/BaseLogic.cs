@@ -233,7 +233,7 @@ namespace Game
 
 		}
 
-		protected void AddToBulkLoader( System.Type _type, CLogicParams _params )
+		protected void AddToBulkLoader( System.Type _type, CLogicParams _params = null )
         {
 			m_guiLogicsBulkLoader.Add(_type, _params);
 		}

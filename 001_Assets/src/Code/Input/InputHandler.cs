@@ -15,6 +15,9 @@ namespace Game.Input
 		//---------------------------------------------------------------------------------------------------------------------------------------------
 		private static string			s_rewiredScene = "Code/Input/Scene/RewiredInput";
 		public static int				MAX_PLAYERS = 4;
+		public const int				CID_CATEGORY_MENUS = 1;
+		public const int				CID_CATEGORY_INGAME = 2;
+		public const int				CID_CATEGORY_WORLDMAP = 8;
 
 		private static InputHandler		s_instance = null;
 

@@ -81,7 +81,7 @@ namespace Game.HudPause
 
         public void SelectBackAsDefault()
         {
-            if (m_BtnBack == null) { SetupFirstSelected(null); return; }
+            if (m_BtnBack == null) { SetupFirstSelected((UnityEngine.UI.Selectable)null); return; }
 
             SetupFirstSelected(m_BtnBack);
         }

@@ -16,7 +16,8 @@ public class CLogicManager : CDralaviaManagerBase
         ADD,
         START,
         END,
-        ENDALL
+        ENDALL,
+        FINISHED
     }
 
     // Internal stuff

@@ -178,7 +178,7 @@ namespace Game.Menu
         {
             if ((m_ForwardAllowed == false) && (m_BackAllowed == false))
             {
-                SetupFirstSelected(null);
+                SetupFirstSelected((Selectable)null);
             }
             else
             {

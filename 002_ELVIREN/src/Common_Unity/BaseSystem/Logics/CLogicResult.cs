@@ -1,0 +1,4 @@
+/** \brief	What a removed logic hands to the logic below it (CLogic.OnRemove -> OnChildLogicRemoved). */
+public class CLogicResult
+{
+}
