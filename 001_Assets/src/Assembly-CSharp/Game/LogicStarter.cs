@@ -3,7 +3,7 @@ using Game.Menu;
 using Game.Video;
 using Game.Worldmap;
 using UnityEngine;
-using static CTypes;
+using static Game.CTypes;
 
 namespace Game
 {

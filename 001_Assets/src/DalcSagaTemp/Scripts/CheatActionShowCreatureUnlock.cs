@@ -1,4 +1,4 @@
-using CTypes;
+using static Game.CTypes;
 using Data.Arena;
 using Game.Arena;
 

@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using Game.Arena;
+using Data.Arena;
 
 namespace Game.AI {
 // this unit has an enemy in attack range, he should attack

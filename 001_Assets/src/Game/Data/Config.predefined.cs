@@ -5,7 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using Dralavia.Xml;
 using EnumExtensions;
-using CTypes = Data.Globals.Types;
+using CTypes = Game.CTypes;
 
 namespace Game.Data {
     public class CMinisConfig {

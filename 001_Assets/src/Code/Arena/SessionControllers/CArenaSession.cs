@@ -2,7 +2,7 @@ using Arena.Data.MapEditor.Internal;
 using Arena.Session.ActionQueue.Actions;
 using Cinemachine;
 using Data.Arena;
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Data.DataModels.GameStates;
 using Data;
 using Data.Arena.Dir;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Data.Arena;
 using Data.Arena.EntityComponents;
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using UnityEngine;
 using Assets.LevelManager.EditorSharedClasses;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Data.Arena;
 using UnityEngine;
 using Assets.LevelManager.LevelEvents;

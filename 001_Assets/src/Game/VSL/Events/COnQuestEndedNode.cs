@@ -1,4 +1,4 @@
-using Game.CTypes;
+using static Game.CTypes;
 using Dralavia.VSL;
 
 public class COnQuestEndedEventData : CEventNodeBase.IEventData

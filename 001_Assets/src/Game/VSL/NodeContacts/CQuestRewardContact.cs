@@ -1,6 +1,6 @@
 using Dralavia.Utils;
 using Dralavia.Xml;
-using Game.CTypes;
+using static Game.CTypes;
 using EnumExtensions;
 
 /**

@@ -1,7 +1,7 @@
 using Dralavia.Xml;
 using Dralavia.VSL;
 using System.Collections.Generic;
-using Game.CTypes;
+using static Game.CTypes;
 using EnumExtensions;
 
 /**

@@ -2,7 +2,7 @@ using Dralavia.VSL;
 using System.Collections.Generic;
 using Dralavia.Xml;
 using UnityEngine;
-using static CTypes;
+using static Game.CTypes;
 using Dralavia.DRALAVIAEnum;
 using EnumExtensions;
 

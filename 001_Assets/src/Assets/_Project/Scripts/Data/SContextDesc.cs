@@ -1,7 +1,7 @@
 using UnityEngine; 
 using System.Collections;
 using Game.Arena;
-using Game.CTypes;
+using static Game.CTypes;
 using System.Collections.Generic;
 using Game.Data;
 

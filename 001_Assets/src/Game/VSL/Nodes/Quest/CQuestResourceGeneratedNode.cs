@@ -7,7 +7,7 @@ using Dralavia.PropertyHandling;
 using Dralavia.Xml;
 
 using Game;
-using Game.CTypes;
+using static Game.CTypes;
 
 [VSLNode("Resource Generated Node", "Events/", IsTriggerNode = true)]
 [NodeOutputContact("Amount", typeof(CIntContact))]

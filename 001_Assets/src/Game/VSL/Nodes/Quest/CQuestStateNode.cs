@@ -6,7 +6,7 @@ using Dralavia.VSL;
 using Game.VSL;
 using Dralavia.PropertyHandling;
 using Dralavia.Xml;
-using Game.CTypes;
+using static Game.CTypes;
 
 [VSLNode("State", "Quest/")]
 [NodeOutputContact("StateReached", typeof(CBoolContact))]

@@ -7,7 +7,7 @@ using Data.Arena;
 using DG.Tweening;
 using Rewired;
 using Smooth;
-using Game.CTypes;
+using static Game.CTypes;
 
 public class ConcreteEntityAIUnit : ConcreteEntityUnit
 {

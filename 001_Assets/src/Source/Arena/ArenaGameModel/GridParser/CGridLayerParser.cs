@@ -4,7 +4,7 @@ using Assets.Scripts.Arena.Grid;
 using Assets.Scripts.Arena.Units;
 using Data;
 using Data.Arena;
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Game.Arena;
 using UnityEngine.Serialization;
 using Object = System.Object;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using PRG_CommonUnity;
 using Data.Arena;
+using Game.Data;
 
 //----------------------------------------------------------------------------------------------------
 

@@ -4,6 +4,7 @@ using Assets.GameScripts.Helpers.ExtensionMethods;
 using Data.Arena;
 using Data.Mini;
 using Game.Data;
+using Assets.GameScripts.Game.ArenaGame.View.MiniRobot;
 using UnityEngine;
 
 namespace Game.Arena {

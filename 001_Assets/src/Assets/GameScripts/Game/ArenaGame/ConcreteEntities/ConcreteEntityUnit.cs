@@ -8,6 +8,7 @@ using DG.Tweening;
 using Game;
 using Game.Arena;
 using Game.Data;
+using Data.Arena;
 using Game.Sound;
 using UnityEngine;
 using Data.Singletons;

@@ -2,7 +2,7 @@ using System;
 using Assets.GameScripts.Helpers.ExtensionMethods;
 using Assets.LevelManager.EditorSharedClasses;
 using Game.Arena;
-using Game.CTypes;
+using static Game.CTypes;
 using The_Cradle;
 using UnityEngine;
 

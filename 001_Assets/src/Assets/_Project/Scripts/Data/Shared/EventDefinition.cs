@@ -7,7 +7,7 @@ using Game.Data;
 using Game.Arena;
 using UnityEngine;
 using System.Xml.Schema;
-using Game.CTypes;
+using static Game.CTypes;
 using Assets.LevelManager.LevelEvents;
 
 

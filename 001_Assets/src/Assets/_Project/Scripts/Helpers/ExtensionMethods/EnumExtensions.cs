@@ -1,5 +1,5 @@
 using Game.Arena;
-using Game.CTypes;
+using static Game.CTypes;
 using System;
 using Data.Arena;
 using System.Collections.Generic;

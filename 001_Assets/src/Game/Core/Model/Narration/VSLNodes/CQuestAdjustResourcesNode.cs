@@ -5,7 +5,7 @@ using Dralavia.Xml;
 using Dralavia.Utils;
 using Game;
 using Game.VSL;
-using Game.CTypes;
+using static Game.CTypes;
 
 /**
  * Node that adjusts the resources of the player by the given resource table.

@@ -1,7 +1,7 @@
 using System;
 
 using Game;
-using Game.CTypes;
+using static Game.CTypes;
 using Game.Data;
 
 namespace Assets.LevelManager.EditorSharedClasses

@@ -5,9 +5,9 @@ using UnityEngine;
 using PRG_CommonUnity.Extensions;
 
 using Data.Arena;
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 
-using Game.CTypes;
+using static Game.CTypes;
 
 
 namespace Assets.LevelManager.EditorSharedClasses

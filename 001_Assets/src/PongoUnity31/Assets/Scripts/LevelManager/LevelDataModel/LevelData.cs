@@ -6,10 +6,10 @@ using UnityEngine;
 using Assets.LevelManager.EditorSharedClasses;
 
 using Data.Arena;
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Assets.LevelManager.LevelEvents;
 
-using Game.CTypes;
+using static Game.CTypes;
 
 
 namespace Assets.LevelManager.LevelDataModel

@@ -6,7 +6,7 @@ using Data.Arena;
 using Assets.LevelManager.EditorSharedClasses;
 using PRG_CommonUnity.Extensions;
 using PRG_CommonUnity.Core;
-using Game.CTypes;
+using static Game.CTypes;
 using Data;
 using DG.Tweening;
 

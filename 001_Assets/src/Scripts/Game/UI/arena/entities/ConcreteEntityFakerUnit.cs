@@ -1,4 +1,4 @@
-using Game.CTypes;
+using static Game.CTypes;
 using Data.Arena;
 using System;
 using UnityEngine;

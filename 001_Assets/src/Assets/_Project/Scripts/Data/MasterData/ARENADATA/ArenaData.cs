@@ -1,7 +1,7 @@
 using Assets;
 using Assets.LevelManager.EditorSharedClasses;
 using Characters;
-using Game.CTypes;
+using static Game.CTypes;
 using UnityEngine;
 using UnityEngine.Assertions;
 

@@ -2,7 +2,7 @@ using Game;
 using UnityEngine;
 using Game.Sound;
 using Game.Arena;
-using Game.CTypes;
+using static Game.CTypes;
 using Game.Arena.Extension;
 using UnityEngine.Video;
 using System;

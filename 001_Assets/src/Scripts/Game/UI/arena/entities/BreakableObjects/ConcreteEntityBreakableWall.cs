@@ -4,7 +4,7 @@ using UnityEngine;
 using Assets.GameScripts.Helpers.ExtensionMethods;
 using System;
 using Game.Arena;
-using Game.CTypes;
+using static Game.CTypes;
 
 public class ConcreteEntityBreakableWall : ConcreteEntity, ISimpleSessionAccess
 {

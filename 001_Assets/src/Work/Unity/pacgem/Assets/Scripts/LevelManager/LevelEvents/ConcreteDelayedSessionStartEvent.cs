@@ -1,7 +1,7 @@
 using System;
 using Game.Arena;
 
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Assets.Helpers;
 
 namespace Assets.LevelManager.LevelEvents

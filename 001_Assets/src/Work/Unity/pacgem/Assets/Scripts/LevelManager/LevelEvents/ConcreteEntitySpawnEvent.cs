@@ -1,4 +1,4 @@
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Game.Arena;
 
 namespace Assets.LevelManager.LevelEvents

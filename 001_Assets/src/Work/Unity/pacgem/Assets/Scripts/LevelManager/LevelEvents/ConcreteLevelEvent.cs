@@ -2,7 +2,7 @@ using System;
 
 using Data.Arena;
 using Game;
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Assets.Helpers;
 
 namespace Assets.LevelManager.LevelEvents

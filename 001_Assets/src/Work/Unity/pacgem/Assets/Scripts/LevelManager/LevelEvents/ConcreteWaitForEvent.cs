@@ -1,7 +1,7 @@
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Game.Arena;
 using Game;
-using Game.CTypes;
+using static Game.CTypes;
 using UnityEngine;
 using DRALAVIA;
 
