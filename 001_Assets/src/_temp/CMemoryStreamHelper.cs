@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Text;
-using PRG.IO;
 
 namespace Game.Save {
 	public class CMemoryStreamHelper {

@@ -1,5 +1,3 @@
-using PRG_GUI.Tween;
-using PRG_BaseScript_Unity;
 
 using UnityEngine;
 

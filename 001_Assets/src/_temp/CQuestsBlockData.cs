@@ -1,19 +1,10 @@
-using PRG_BaseScript_Unity;
-using PRG_Common;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using PRG.Core;
-using PRG.IO;
-using PRG.Utils;
-using PRG.SaveHandlerCore;
-using PRG.SaveRemote;
 using SimpleJSON;
 
 using Game.Save;
-using Game.Common;
-using PRG.SaveRemote.PSN;
 
 namespace Game.Save.Data { 
     [AttributeSave(ESaveOption.OPTIONAL | ESaveOption.IGNOREHASH)]

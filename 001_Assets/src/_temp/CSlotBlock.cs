@@ -1,15 +1,7 @@
-using PRG_Common;
 using UnityEngine;
 
-using PRG_BaseScript_Unity;
-using PRG.Utils;
-using PRG.IO;
-using PRG.SaveHandlerCore;
-using PRG.SaveRemote;
-using PRG.Core;
 
 using Game.Save.Data;
-using Game.Common;
 using Game.Menu;
 
 namespace Game.Save

@@ -1,7 +1,4 @@
 using UnityEngine;
-using PRG.SaveHandlerCore;
-using PRG.Utils;
-using Game.Common;
 
 
 namespace Game.Save.Data { 

@@ -1,16 +1,8 @@
-using PRG_BaseScript_Unity;
-using PRG_Common;
 using UnityEngine;
 
-using PRG.Core;
-using PRG.IO;
-using PRG.Utils;
-using PRG.SaveHandlerCore;
-using PRG.SaveRemote;
 using SimpleJSON;
 
 using Game.Save;
-using Game.Common;
 using Game.Menu;
 
 namespace Game.Save.Data { 

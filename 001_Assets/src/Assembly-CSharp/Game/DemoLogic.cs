@@ -1,8 +1,6 @@
 using Data.Arena;
-using Game.Audio;
 using Game.Input;
 using Game.Menu;
-using Game.Pause;
 using Game.Sound;
 using Game.Video;
 using UnityEngine.SceneManagement;

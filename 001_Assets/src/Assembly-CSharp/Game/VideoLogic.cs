@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data.Tools;
 using Game.Video;
 using UnityEngine.SceneManagement;
 using Game.Sound;

@@ -2,6 +2,7 @@ using Game.Arena;
 using Data.Arena;
 using System;
 using UnityEngine;
+using Game;
 
 [CreateAssetMenu(fileName = "AssetDefinition", menuName = "AssetDatabases/AssetDefinition")]
 public class CAssetDefinition : ScriptableObject

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using App;
-using App.Localisation;
 using Dralavia.Xml;
 using UnityEngine;
-using XmlStream;
 
 namespace Game.Data
 {

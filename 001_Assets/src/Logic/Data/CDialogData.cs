@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using App;
 using EnumExtensions;
 using Dralavia.Xml;
-using IgorAbstract;
 
 namespace Game.Data
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DRALAVIA.DebugHelper;
 
 namespace Dralavia.Spline {
     [ExecuteInEditMode()]

@@ -1,17 +1,11 @@
-using Arena.Data.MapEditor.Internal;
-using Arena.Session.ActionQueue.Actions;
 using Cinemachine;
 using Data.Arena;
 using static Data.Arena.ArenaEvents;
-using Data.DataModels.GameStates;
 using Data;
-using Data.Arena.Dir;
 using Game.Data;
 using UnityEngine;
-using Game.Logic;
 using Assets.LevelManager.LevelDataModel;
 using Game.Sound;
-using Game.Utils;
 using Assets.LevelManager.EditorSharedClasses;
 
 namespace Game.Arena

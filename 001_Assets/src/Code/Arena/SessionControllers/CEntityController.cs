@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Data.Arena;
-using Data.Arena.EntityComponents;
 using static Data.Arena.ArenaEvents;
 using UnityEngine;
 using Assets.LevelManager.EditorSharedClasses;

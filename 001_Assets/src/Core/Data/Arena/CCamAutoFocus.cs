@@ -1,6 +1,6 @@
 using System;
 using DG.Tweening;
-using PRG.Extensions;
+using Game;
 using UnityEngine;
 
 public class CCamAutoFocus : MonoBehaviour

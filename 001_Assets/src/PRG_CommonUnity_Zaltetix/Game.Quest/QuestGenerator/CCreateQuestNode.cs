@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dralavia.Xml;
 using UnityEngine;
 using static Game.CTypes;
-using Dralavia.DRALAVIAEnum;
 using EnumExtensions;
 
 namespace Game

@@ -1,6 +1,5 @@
 using Game.Hud;
 using Game.Menu;
-using TutorialHands;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using System.Reflection;
 using UnityEngine.SceneManagement;
-using ELVIREN.Util;
 
 [assembly: Obfuscation(Exclude = false, Feature = "ren")]
 

@@ -1,14 +1,9 @@
 using System;
 using Data.Arena;
 using Game.Arena;
-using Game.Audio;
-using Game.Core;
 using Game.Input;
 using Game.Menu;
 using Game.Sound;
-using DRALAVIA.Tools;
-using Menu;
-using Serialization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

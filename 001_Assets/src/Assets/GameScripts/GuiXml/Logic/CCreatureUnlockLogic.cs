@@ -3,14 +3,10 @@ using Assets.GameScripts.Helpers.ExtensionMethods;
 using Assets.LevelManager.LevelDataModel;
 using Data.Arena;
 using Game.Arena;
-using Game.Audio;
-using Game.Core;
 using Game.Data;
 using Game.Input;
 using Game.Menu;
 using Game.Sound;
-using Menu;
-using Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 

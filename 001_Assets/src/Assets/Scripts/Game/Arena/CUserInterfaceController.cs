@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.Arena;
 using Data.Arena;
 using Game.Data;
 using Game.Sound;

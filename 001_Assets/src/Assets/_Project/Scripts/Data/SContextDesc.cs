@@ -4,6 +4,7 @@ using Game.Arena;
 using static Game.CTypes;
 using System.Collections.Generic;
 using Game.Data;
+using Game;
 
 namespace Data.Arena
 {

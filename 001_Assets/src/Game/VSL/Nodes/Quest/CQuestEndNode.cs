@@ -1,13 +1,11 @@
 using UnityEngine;
 
-using Dralavia.PropertyHandling;
 using Dralavia;
 using Dralavia.VSL;
 using Dralavia.Xml;
 
 using Game.VSL;
 using Game.Sound;
-using Dralavia.UI;
 
 using Game;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using DRALAVIA;
 using Dralavia.VSL;
-using Dralavia.PropertyHandling;
 using Dralavia.Xml;
 
 using Game;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Dralavia.VSL;
 using Game.VSL;
-using Dralavia.PropertyHandling;
 using Dralavia.Xml;
 
 [VSLNode("Quest Show Dialog Node", "Quest/")]

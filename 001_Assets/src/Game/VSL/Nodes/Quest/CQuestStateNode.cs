@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Dralavia.VSL;
 using Game.VSL;
-using Dralavia.PropertyHandling;
 using Dralavia.Xml;
 using static Game.CTypes;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using DRALAVIA;
 using Dralavia.VSL;
 using Dralavia.Xml;
-using Dralavia.PropertyHandling;
 
 using Game;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using PRG_CommonUnity.Extensions;
+using Game;
 
 namespace Assets.LevelManager.EditorSharedClasses
 {

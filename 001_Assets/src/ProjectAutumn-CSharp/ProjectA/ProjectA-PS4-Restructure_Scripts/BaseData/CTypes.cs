@@ -1,6 +1,5 @@
 using System;
 
-using Game.Varia;
 using Game.Data;
 
 using SimpleJSON;

@@ -2,7 +2,6 @@ using System;
 using Game.Data;
 using Data.Arena;
 using UnityEngine;
-using Game.UI;
 using System.Diagnostics;
 
 namespace Game.Arena {

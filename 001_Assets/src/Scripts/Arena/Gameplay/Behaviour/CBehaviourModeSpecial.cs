@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Game.Data;
-using Game.UI;
 using Data.Arena;
 using DRALAVIA;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 using Game.Arena;
 using Game.Hud;
-using Game.HudDataBinding;
-using PRG.EventManager;
 using UnityEngine;
 
 namespace Game

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Game.Arena;
+using Game.Data;
 using TMPro;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

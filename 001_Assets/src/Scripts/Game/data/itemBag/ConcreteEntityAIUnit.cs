@@ -6,7 +6,6 @@ using Assets.LevelManager.EditorSharedClasses;
 using Data.Arena;
 using DG.Tweening;
 using Rewired;
-using Smooth;
 using static Game.CTypes;
 
 public class ConcreteEntityAIUnit : ConcreteEntityUnit

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.CoreExtensions;
 using UnityEngine;
 
-using Assets.Scripts.Arena.Grid;
-using Assets.Scripts.Arena.Units;
 using Data;
 using Data.Arena;
 using Assets.LevelManager.LevelDataModel;

@@ -1,7 +1,5 @@
 using System;
 using Assets.GameScripts.Helpers.ExtensionMethods;
-using Corvus.Base.DataTypes;
-using Corvus.Base.Scripts;
 using DG.Tweening;
 using Game.Arena;
 using Game.Data;

@@ -1,6 +1,3 @@
-using Assets.Scripts.Arena.Grid;
-using Assets.Scripts.Arena.Units;
-using Corvus.Base.Scripts;
 using Data;
 using Game.Arena;
 using UnityEngine;

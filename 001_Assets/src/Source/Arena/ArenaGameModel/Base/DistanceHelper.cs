@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Assets.GameScripts.Helpers;
-using Assets.Scripts.Arena.Grid;
-using Assets.Scripts.Arena.Units;
 using Game.Arena;
 
 namespace Game.Arena

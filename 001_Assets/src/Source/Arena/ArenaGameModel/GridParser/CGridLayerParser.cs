@@ -1,19 +1,14 @@
 using UnityEngine;
 using Assets.GameScripts.Helpers;
-using Assets.Scripts.Arena.Grid;
-using Assets.Scripts.Arena.Units;
 using Data;
 using Data.Arena;
 using static Data.Arena.ArenaEvents;
 using Game.Arena;
 using UnityEngine.Serialization;
 using Object = System.Object;
-using CTH = CTypeHelper;
 using Assets.LevelManager.LevelDataModel;
-using Arena.Game.Data.Field.CorvusField;
 using Assets.LevelManager.EditorSharedClasses;
 
-using Assets.Scripts.Arena.Behaviour;
 
 namespace Game.Arena
 {

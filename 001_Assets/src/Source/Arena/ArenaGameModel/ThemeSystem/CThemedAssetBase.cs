@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Game.Arena;
 
-using CTH = CTypeHelper;
 
 namespace Game.Arena
 {

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using Game.Arena;
 
-using CTH = CTypeHelper;
 
 namespace Game.Arena
 {

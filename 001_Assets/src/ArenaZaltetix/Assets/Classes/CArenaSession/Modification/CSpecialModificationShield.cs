@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DataModifications;
 using Game.Data;
 using Data.Arena;
 using Game.Sound;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Data.Arena;
 using Assets.LevelManager.EditorSharedClasses;
-using DataModifications;
 
 //----------------------------------------------------------------------------------------------------
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.GameScripts.Helpers.ExtensionMethods;
 using Data.Arena;
-using Data.Mini;
 using Game.Data;
 using Assets.GameScripts.Game.ArenaGame.View.MiniRobot;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Data.Mini;
 using Data.Arena;
 
 

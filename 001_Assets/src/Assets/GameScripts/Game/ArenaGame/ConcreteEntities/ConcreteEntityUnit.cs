@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.GameScripts.Game.ArenaGame.View.Interactions.HumanIntefaceDevice;
-using Assets.GameScripts.Helpers.Analysis;
-using Core.ErrorHandling;
-using Core.TimeManaging.CustomTimer;
 using DG.Tweening;
 using Game;
 using Game.Arena;
@@ -11,9 +7,7 @@ using Game.Data;
 using Data.Arena;
 using Game.Sound;
 using UnityEngine;
-using Data.Singletons;
 using Assets.GameScripts.Helpers.ExtensionMethods;
-using PRG.Extensions;
 using static Game.CTypes;
 
 public abstract class ConcreteEntityUnit : ConcreteEntityPathMover

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Game.Arena;
-using Game.Audio;
 using UnityEngine;
 
 namespace Game

@@ -1,4 +1,3 @@
-using Game.Context;
 
 namespace Game.Arena
 {

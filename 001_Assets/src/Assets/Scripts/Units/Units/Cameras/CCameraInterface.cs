@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Game;
 
 public class CCameraInterface : MonoBehaviour
 {

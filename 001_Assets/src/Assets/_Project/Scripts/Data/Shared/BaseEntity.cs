@@ -3,7 +3,6 @@ using Assets.GameScripts.Helpers.ExtensionMethods;
 using Assets.LevelManager.EditorSharedClasses;
 using Game.Arena;
 using static Game.CTypes;
-using The_Cradle;
 using UnityEngine;
 
 namespace Data.Arena

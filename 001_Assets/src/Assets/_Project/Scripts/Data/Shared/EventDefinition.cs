@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using The_Cradle;
 using Assets.LevelManager.EditorSharedClasses;
 using Game.Data;
 using Game.Arena;

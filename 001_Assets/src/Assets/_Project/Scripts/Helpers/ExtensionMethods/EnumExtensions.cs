@@ -4,7 +4,7 @@ using System;
 using Data.Arena;
 using System.Collections.Generic;
 using UnityEngine.Assertions;
-using Game.Managers;
+using Game;
 using Game.Data;
 
 namespace Assets.GameScripts.Helpers.ExtensionMethods
@@ -121,7 +121,7 @@ namespace Assets.GameScripts.Helpers.ExtensionMethods
         
         public static CFactionAssetDatabase GetAssetDataBase(this EFaction _faction)
         {
-            return Game.CGlobalAssetsProvider.Instance.GetFactionDatabase(_faction);
+            return global::Game.CGlobalAssetsProvider.Instance.GetFactionDatabase(_faction);
         }
     }
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Game.Input;
 using Game.Hud;
-using Game.Utility;
 
 namespace Game.Video
 {

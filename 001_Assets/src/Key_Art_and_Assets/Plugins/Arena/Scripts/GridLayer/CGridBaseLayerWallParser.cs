@@ -2,7 +2,6 @@ using Assets.LevelManager.EditorSharedClasses;
 using Data.Arena;
 using Game.Data;
 using UnityEngine;
-using static Data.Arena.LevelAssetFactionDB;
 
 namespace Game.Arena
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using PRG_CommonUnity.Extensions;
+using Game;
 using Game.Arena;
 
 namespace Assets.LevelManager.EditorSharedClasses

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using PRG_CommonUnity.Extensions;
+using Game;
 
 using Data.Arena;
 using static Data.Arena.ArenaEvents;

@@ -3,13 +3,10 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 
-using PRG_CommonUnity.Extensions;
-using Common;
 
 using Assets.LevelManager.EditorSharedClasses;
 
 using Data.Arena;
-using Data.Entities;
 using Data;
 
 

@@ -1,5 +1,4 @@
 using System;
-using App.Collections;
 using Dralavia.Xml;
 using UnityEngine;
 

@@ -2,6 +2,7 @@ using static Game.CTypes;
 using Data.Arena;
 using System;
 using UnityEngine;
+using Game;
 
 public class ConcreteEntityFakerUnit : ConcreteEntityUnit
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Data.Arena;
 using Game.Arena;
 using UnityEngine;
+using Game;
 
 public class ConcreteEntityMovingTrap : ConcreteEntityPathMover, ISimpleSessionAccess
 {

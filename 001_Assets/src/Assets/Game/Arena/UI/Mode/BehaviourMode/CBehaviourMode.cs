@@ -1,4 +1,3 @@
-using Game.System.Event;
 
 namespace Game.Arena
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Data.Arena;
 using Game.Arena;
 using Game.Data;
-using PRG.Extensions;
+using Game;
 using UnityEngine;
 
 namespace Assets.GameScripts.Game.ArenaGame.View.MiniRobot

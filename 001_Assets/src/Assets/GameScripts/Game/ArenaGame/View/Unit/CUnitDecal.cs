@@ -1,4 +1,3 @@
-using PRG.Extensions;
 using UnityEngine;
 
 public class CUnitDecal : MonoBehaviour

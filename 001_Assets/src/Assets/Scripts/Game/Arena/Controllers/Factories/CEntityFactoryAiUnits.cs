@@ -1,5 +1,3 @@
-using Common.Extensions;
-using Common;
 using Data.Arena;
 using Game.Data;
 using UnityEngine;

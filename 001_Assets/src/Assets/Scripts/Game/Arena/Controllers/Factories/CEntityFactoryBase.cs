@@ -1,7 +1,4 @@
-using Common;
-using Common.Extensions;
 using Data.Arena;
-using Game.Arena.Plugins;
 using UnityEngine;
 
 namespace Game.Arena

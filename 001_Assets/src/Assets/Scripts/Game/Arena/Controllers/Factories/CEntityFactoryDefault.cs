@@ -1,4 +1,3 @@
-using Common.Extensions;
 using Data.Arena;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Common.Extensions;
-using Common;
 using Data.Arena;
 using Game.Data;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common;
-using Common.Extensions;
 using Data.Arena;
 
 namespace Game.Arena

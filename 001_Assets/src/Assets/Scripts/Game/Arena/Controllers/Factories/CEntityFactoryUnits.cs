@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Common;
-using Common.Extensions;
 using Game.Data;
 
 namespace Game.Arena

@@ -1,6 +1,4 @@
 using System;
-using Common;
-using Common.Extensions;
 using Data.Arena;
 using Game.Data;
 using UnityEngine;

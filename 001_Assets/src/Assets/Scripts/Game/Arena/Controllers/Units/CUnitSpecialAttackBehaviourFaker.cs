@@ -1,6 +1,5 @@
 using System;
-using Common;
-using Common.Extensions;
+using Game.Data;
 using Data.Arena;
 using UnityEngine;
 

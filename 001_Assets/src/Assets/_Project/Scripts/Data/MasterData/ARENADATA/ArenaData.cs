@@ -1,6 +1,5 @@
 using Assets;
 using Assets.LevelManager.EditorSharedClasses;
-using Characters;
 using static Game.CTypes;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -1,4 +1,4 @@
-using PRG_CommonUnity.Src;
+using Game;
 using System;
 
 using UnityEngine;

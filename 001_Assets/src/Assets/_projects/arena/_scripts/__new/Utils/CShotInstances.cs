@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PRG_CommonUnity.Src;
+using Game;
 using UnityEngine;
 
 public class CShotInstances : MonoBehaviour

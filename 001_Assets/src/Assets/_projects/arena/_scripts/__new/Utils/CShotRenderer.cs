@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using PRG_CommonUnity.Src;
+using Game;
 
 public class CShotRenderer : RawImage
 {

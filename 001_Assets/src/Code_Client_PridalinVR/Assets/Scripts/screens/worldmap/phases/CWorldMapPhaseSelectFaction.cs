@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Utility;
 using System.Collections;
 using Game.Hud;
 using Game.Menu;

@@ -3,6 +3,7 @@ using Data.Arena;
 using DG.Tweening;
 using Game.Data;
 using Game.Sound;
+using Assets.GameScripts.Game.ArenaGame.View.MiniRobot;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

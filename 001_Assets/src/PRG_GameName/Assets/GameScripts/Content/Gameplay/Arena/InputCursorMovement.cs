@@ -3,8 +3,6 @@ using Game.Data;
 using Game.Input;
 using Game.Menu;
 using Game.Sound;
-using Interpolate;
-using PRG;
 using Rewired;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using Game.Sound;
 using Game.Arena;
 using static Game.CTypes;
-using Game.Arena.Extension;
 using UnityEngine.Video;
 using System;
 using Assets.LevelManager.EditorSharedClasses;

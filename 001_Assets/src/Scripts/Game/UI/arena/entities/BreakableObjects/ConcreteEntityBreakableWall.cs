@@ -5,6 +5,7 @@ using Assets.GameScripts.Helpers.ExtensionMethods;
 using System;
 using Game.Arena;
 using static Game.CTypes;
+using Game;
 
 public class ConcreteEntityBreakableWall : ConcreteEntity, ISimpleSessionAccess
 {

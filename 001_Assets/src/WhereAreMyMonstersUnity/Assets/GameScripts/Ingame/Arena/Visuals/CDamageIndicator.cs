@@ -1,4 +1,5 @@
 using UnityEngine;
+using Game;
 public class CDamageIndicator : MonoBehaviour
 {
     public TextMesh m_damageVal;

@@ -2,6 +2,7 @@ using Assets.GameScripts.Helpers.ExtensionMethods;
 using Assets.LevelManager.EditorSharedClasses;
 using Game.Arena;
 using Tools;
+using Game;
 public class CMappingLayerToParser : CMappingToMonoBehaviour<string, CGridLayerParser>
 {
     public void BuildLayer(string _layer, GridDatasContainer _container)

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using PRG_CommonUnity.Src;
 using UnityEngine;
 using Assets.LevelManager.LevelDataModel;
 using Assets.LevelManager.EditorSharedClasses;
 using Data.Arena;
-using Assets.LevelManager.EditorSharedClasses.BackgroundData;
 using Assets.LevelManager;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Assets.LevelManager.EditorSharedClasses;
-using PRG_CommonUnity.Src;
+using Game;
 
 public class LevelPlacable : MonoBehaviour
 {

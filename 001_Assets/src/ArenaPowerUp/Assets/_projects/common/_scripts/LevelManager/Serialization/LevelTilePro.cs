@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.LevelManager.EditorSharedClasses;
-using PRG_CommonUnity.Src;
 
 public class LevelTilePro
 {

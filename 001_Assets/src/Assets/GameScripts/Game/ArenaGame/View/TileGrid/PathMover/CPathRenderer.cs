@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Data.Arena;
-using Data.GameConfig.Camera;
 using Game.Arena;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Data.Arena;
 using Game;
 using Game.Arena;
-using PRG.Extensions;
 using UnityEngine;
 
 public class CPathRendererContainer : MonoBehaviour, ISimpleSessionAccess

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Cinemachine;
 using Data.Arena;
-using DataModifications;
-using Game.Audio;
 using Game.Data;
 using Game.Sound;
 using Rewired;

@@ -1,7 +1,5 @@
-using PRG_CommonUnity;
 using UnityEngine;
 using DRALAVIA;
-using Game.Audio;
 using Game.Data;
 using Game.Sound;
 using Game.Menu;

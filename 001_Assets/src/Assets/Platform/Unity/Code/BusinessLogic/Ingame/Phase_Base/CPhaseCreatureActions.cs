@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using PRG_CommonUnity;
 using UnityEngine;
 
 namespace Game.Arena

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DataModifications;
 using Data.Arena;
 
 namespace Game.Arena

@@ -1,9 +1,6 @@
 using UnityEngine;
-using DataModifications;
 using Data.Arena;
-using PRG_CommonUnity;
 
-using Game.Audio;
 using Game.Data;
 using Game.Sound;
 using Rewired;

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Game.Data;
 using Game;
-using PRG_CommonUnity.Src;
-using Game.Localization;
 using Game.Sound;
 using UnityEngine.UI;
 

@@ -3,6 +3,7 @@ using Game.Arena;
 
 using static Data.Arena.ArenaEvents;
 using Assets.Helpers;
+using Game;
 
 namespace Assets.LevelManager.LevelEvents
 {

@@ -1,5 +1,6 @@
 using static Data.Arena.ArenaEvents;
 using Game.Arena;
+using Game;
 
 namespace Assets.LevelManager.LevelEvents
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PlayerPrefs = ELVIRENCommon.PlayerPrefs;
 
 public enum PlayType
 {

@@ -1,4 +1,3 @@
-using ELVIRENCommon;
 using UnityEngine;
 
 public interface ILogicManagerListener

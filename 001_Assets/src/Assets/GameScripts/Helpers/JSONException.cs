@@ -1,0 +1,11 @@
+using System;
+
+namespace SimpleJSON
+{
+    public class JSONException : Exception
+    {
+        public JSONException(string _message) : base(_message)
+        {
+        }
+    }
+}
