@@ -54,7 +54,7 @@ namespace Game
         public bool RequestAndClear(CHEAT_ACTION _cheatAction)
         {
             if (m_cheatActionMetas.TryGetValue(_cheatAction, out var ca)
-                && Input.GetKeyDown(ca.m_shortCut) )
+                && UnityEngine.Input.GetKeyDown(ca.m_shortCut) )
             {
                 return true;
             }
