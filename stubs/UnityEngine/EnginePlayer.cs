@@ -107,7 +107,7 @@ namespace UnityEngine
 				{
 					if (b.m_Destroyed || !b.m_Invokes.Contains(i) || i.time > Time.s_Time || !b.gameObject.activeInHierarchy) continue;
 					if (i.rate < 0f) b.m_Invokes.Remove(i); else i.time += Math.Max(i.rate, FrameTime);
-					Send(b, i.name, null);
+					if (!Send(b, i.name, null)) Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + i.name + " couldn't be called.");
 				}
 		}
 
@@ -346,7 +346,7 @@ namespace UnityEngine
 			List<FieldInfo> list = new List<FieldInfo>();
 			for (Type t = type; t != null && !s_Core.Contains(t); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized && (t.Assembly == typeof(Object).Assembly || JsonUtility.IsSerialized(f))) list.Add(f);
+					if (!f.IsDefined(typeof(NonSerializedAttribute)) && (t.Assembly == typeof(Object).Assembly || JsonUtility.IsSerialized(f))) list.Add(f);
 			return s_CloneFields[type] = list.ToArray();
 		}
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
@@ -376,7 +376,7 @@ namespace UnityEngine
 				foreach (object e in (IList)v) { object c = CloneValue(e, map, depth + 1); n.Add(c == Skip ? e : c); }
 				return n;
 			}
-			if (!t.IsSerializable || v is IEnumerable) return Skip;
+			if (!t.IsDefined(typeof(SerializableAttribute), false) || v is IEnumerable) return Skip;
 			object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 			CopyFields(v, copy, map, depth + 1);
 			return copy;
