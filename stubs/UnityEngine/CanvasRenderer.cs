@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.CanvasRenderer (Unity engine): keeps a UI element's color, alpha and material; draws nothing.
+namespace UnityEngine
+{
+	public sealed class CanvasRenderer : Component
+	{
+		Color m_Color = Color.white;
+		Material m_Material;
+		public bool cull { get; set; }
+		public int materialCount { get; set; }
+		public void SetColor(Color c) { m_Color = c; }
+		public Color GetColor() => m_Color;
+		public void SetAlpha(float a) { m_Color.a = a; }
+		public float GetAlpha() => m_Color.a;
+		public void SetMaterial(Material m, int index) { m_Material = m; materialCount = 1; }
+		public Material GetMaterial(int index = 0) => m_Material;
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.EventSystems.AxisEventData (Unity engine): a navigation move event.
+namespace UnityEngine.EventSystems
+{
+	public enum MoveDirection { Left = 0, Up = 1, Right = 2, Down = 3, None = 4 }
+
+	public class AxisEventData : BaseEventData
+	{
+		public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public Vector2 moveVector { get; set; }
+		public MoveDirection moveDir { get; set; }
+	}
+}

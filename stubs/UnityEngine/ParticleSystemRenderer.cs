@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.ParticleSystemRenderer (Unity engine): a renderer of a ParticleSystem; draws nothing.
+namespace UnityEngine
+{
+	public sealed class ParticleSystemRenderer : Renderer { }
+}

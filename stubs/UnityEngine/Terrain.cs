@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Terrain (Unity engine): no height data is shipped, so its surface is flat at its position.
+namespace UnityEngine
+{
+	public sealed class Terrain : Behaviour
+	{
+		public static Terrain activeTerrain => FindObjectOfType<Terrain>();
+		public static Terrain[] activeTerrains => FindObjectsOfType<Terrain>();
+		public float SampleHeight(Vector3 worldPosition) => 0f;
+	}
+}

@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.Texture2D (Unity engine): a pixel array of a size; nothing is uploaded.
+namespace UnityEngine
+{
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+	public class Texture2D : Texture
+	{
+		Color[] m_Pixels;
+		public TextureFormat format { get; private set; }
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; this.format = format; m_Pixels = new Color[width * height]; }
+		public Color GetPixel(int x, int y) => m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
+		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = c; }
+		public void Apply() { }
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.UI.Graphic (Unity engine): a UI element's color and material; nothing is drawn.
+using UnityEngine.EventSystems;
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : UIBehaviour
+	{
+		[SerializeField] protected Color m_Color = Color.white;
+		[SerializeField] protected Material m_Material;
+		[SerializeField] bool m_RaycastTarget = true;
+		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+		public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+		public RectTransform rectTransform => transform as RectTransform;
+		public Canvas canvas => GetComponentInParent<Canvas>();
+		public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+		public int depth => -1;
+		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { canvasRenderer.SetColor(targetColor); }
+		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
+		public virtual void SetAllDirty() { }
+		public virtual void SetVerticesDirty() { }
+		public virtual void SetMaterialDirty() { }
+	}
+}
