@@ -41,7 +41,7 @@ namespace Rewired
 			bool result = false;
 			float next;
 			if (GetButtonDown(actionId)) { m_NextRepeat[actionId] = Time.unscaledTime + 0.5f; result = true; }
-			else if (GetButton(actionId) && m_NextRepeat.TryGetValue(actionId, out next) && Time.unscaledTime >= next) { m_NextRepeat[actionId] = next + 0.1f; result = true; }
+			else if (GetButton(actionId) && m_NextRepeat.TryGetValue(actionId, out next) && Time.unscaledTime >= next) { m_NextRepeat[actionId] = Time.unscaledTime + 0.1f; result = true; }
 			m_RepeatFrame[actionId] = new KeyValuePair<int, bool>(Time.frameCount, result);
 			return result;
 		}
