@@ -63,11 +63,11 @@ namespace SimpleJSON
 		public static JSONNode Parse(string aJSON)
 		{
 			int i = 0;
-			JSONNode n = ParseValue(aJSON, ref i);
-			return n;
+			SkipWhite(aJSON, ref i);
+			return i < aJSON.Length ? ParseValue(aJSON, ref i) : null;
 		}
 
-		static void SkipWhite(string s, ref int i) { while (i < s.Length && char.IsWhiteSpace(s[i])) i++; }
+		static void SkipWhite(string s, ref int i) { while (i < s.Length && (char.IsWhiteSpace(s[i]) || s[i] == '\uFEFF')) i++; }
 
 		static JSONNode ParseValue(string s, ref int i)
 		{
