@@ -5,6 +5,10 @@ namespace UnityEngine
 	{
 		Color m_Color = Color.white;
 		Material m_Material;
+		public bool hasRectClipping { get; private set; }
+		public Rect clipRect { get; private set; }
+		public void EnableRectClipping(Rect rect) { clipRect = rect; hasRectClipping = true; }
+		public void DisableRectClipping() { hasRectClipping = false; }
 		public bool cull { get; set; }
 		public int materialCount { get; set; }
 		public void SetColor(Color c) { m_Color = c; }

@@ -2,6 +2,8 @@
 using System.Collections.Generic;
 namespace UnityEngine
 {
+	public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
+
 	public sealed class Mesh : Object
 	{
 		Vector3[] m_Vertices = new Vector3[0];
@@ -13,6 +15,7 @@ namespace UnityEngine
 		public Color[] colors { get; set; } = new Color[0];
 		public Bounds bounds { get; set; }
 		public void Clear() { m_Vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; colors = new Color[0]; bounds = new Bounds(); }
+		public void SetIndices(int[] indices, MeshTopology topology, int submesh) { triangles = (int[])indices.Clone(); }
 		public void RecalculateBounds()
 		{
 			if (m_Vertices.Length == 0) { bounds = new Bounds(); return; }

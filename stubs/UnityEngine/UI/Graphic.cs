@@ -16,6 +16,21 @@ namespace UnityEngine.UI
 		public int depth => -1;
 		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { canvasRenderer.SetColor(targetColor); }
 		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
+		public virtual bool Raycast(Vector2 sp, Camera eventCamera)
+		{
+			if (!isActiveAndEnabled) return false;
+			bool groups = true;
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				foreach (ICanvasRaycastFilter f in t.GetComponents<ICanvasRaycastFilter>())
+					if (!(f is Behaviour b && !b.enabled) && !f.IsRaycastLocationValid(sp, eventCamera)) return false;
+				CanvasGroup g = t.GetComponent<CanvasGroup>();
+				if (groups && g != null && g.enabled) { if (!g.blocksRaycasts) return false; groups = !g.ignoreParentGroups; }
+				Canvas c = t.GetComponent<Canvas>();
+				if (c != null && c.overrideSorting) break;
+			}
+			return true;
+		}
 		public virtual void SetAllDirty() { }
 		public virtual void SetVerticesDirty() { }
 		public virtual void SetMaterialDirty() { }

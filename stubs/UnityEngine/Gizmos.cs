@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.Gizmos (Unity engine): editor debug drawing; keeps the color, draws nothing.
+namespace UnityEngine
+{
+	public static class Gizmos
+	{
+		public static Color color { get; set; } = Color.white;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.SpriteRenderer (Unity engine): a renderer showing a sprite; bounds from the sprite, draws nothing.
+namespace UnityEngine
+{
+	public sealed class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+		protected override Bounds LocalBounds => sprite != null ? sprite.bounds : base.LocalBounds;
+	}
+}
