@@ -6,6 +6,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
 		public Shader shader { get; set; }
+		Material() { }
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; name = source.name; m_Props = new Dictionary<string, object>(source.m_Props); }
 		T Get<T>(string n, T def) => m_Props.TryGetValue(n, out object v) && v is T t ? t : def;

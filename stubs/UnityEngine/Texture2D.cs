@@ -7,6 +7,7 @@ namespace UnityEngine
 	{
 		Color[] m_Pixels;
 		public TextureFormat format { get; private set; }
+		Texture2D() : this(1, 1) { }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; this.format = format; m_Pixels = new Color[width * height]; }
 		public Color GetPixel(int x, int y) => m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
