@@ -1,9 +1,10 @@
 using UnityEngine; 
 using System.Collections;
 using Game.Arena;
-using Game.CTypes;
+using static Game.CTypes;
 using System.Collections.Generic;
 using Game.Data;
+using Game;
 
 namespace Data.Arena
 {

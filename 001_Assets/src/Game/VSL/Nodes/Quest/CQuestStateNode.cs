@@ -4,9 +4,8 @@ using UnityEngine;
 
 using Dralavia.VSL;
 using Game.VSL;
-using Dralavia.PropertyHandling;
 using Dralavia.Xml;
-using Game.CTypes;
+using static Game.CTypes;
 
 [VSLNode("State", "Quest/")]
 [NodeOutputContact("StateReached", typeof(CBoolContact))]

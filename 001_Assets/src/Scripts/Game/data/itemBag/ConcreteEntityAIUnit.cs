@@ -6,8 +6,7 @@ using Assets.LevelManager.EditorSharedClasses;
 using Data.Arena;
 using DG.Tweening;
 using Rewired;
-using Smooth;
-using Game.CTypes;
+using static Game.CTypes;
 
 public class ConcreteEntityAIUnit : ConcreteEntityUnit
 {

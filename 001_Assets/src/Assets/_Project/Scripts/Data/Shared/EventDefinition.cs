@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using The_Cradle;
 using Assets.LevelManager.EditorSharedClasses;
 using Game.Data;
 using Game.Arena;
 using UnityEngine;
 using System.Xml.Schema;
-using Game.CTypes;
+using static Game.CTypes;
 using Assets.LevelManager.LevelEvents;
 
 

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using PRG_CommonUnity.Extensions;
+using Game;
 
 using Data.Arena;
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 
-using Game.CTypes;
+using static Game.CTypes;
 
 
 namespace Assets.LevelManager.EditorSharedClasses

@@ -1,7 +1,8 @@
-using Game.CTypes;
+using static Game.CTypes;
 using Data.Arena;
 using System;
 using UnityEngine;
+using Game;
 
 public class ConcreteEntityFakerUnit : ConcreteEntityUnit
 {

@@ -1,8 +1,9 @@
 using System;
 using Game.Arena;
 
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Assets.Helpers;
+using Game;
 
 namespace Assets.LevelManager.LevelEvents
 {

@@ -1,5 +1,6 @@
-using Data.Arena.ArenaEvents;
+using static Data.Arena.ArenaEvents;
 using Game.Arena;
+using Game;
 
 namespace Assets.LevelManager.LevelEvents
 {
