@@ -482,7 +482,7 @@ public static class CUnityUtils
         return _Ret;
     }
 
-    public static void ForEachComponent<T>(GameObject _Parent, System.Action<T> _Action, string _ObjectName) where T : Component
+    public static void ForEachComponent<T>(GameObject _Parent, System.Action<T> _Action, string _ObjectName = null) where T : Component
     {
         if (null != _Parent && null != _Parent.transform)
         {
