@@ -7,13 +7,15 @@ namespace UnityEngine
 		bool m_Playing, m_Paused;
 		float m_Start, m_Offset;
 		readonly List<float> m_OneShotEnds = new List<float>();
-		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
-		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
-		public float spatialBlend { get; set; }
+		[SerializeField] AudioClip m_Clip;
+		[SerializeField] float m_Volume = 1f, m_Pitch = 1f;
+		[SerializeField] bool m_Loop, m_Mute, m_PlayOnAwake = true;
+		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
+		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
+		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
+		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 		float Length => clip != null ? clip.length : 0f;
 		float Now => Time.unscaledTime;
 		float Elapsed => m_Offset + (m_Paused ? 0f : (Now - m_Start) * Mathf.Abs(pitch));

@@ -77,6 +77,7 @@ namespace UnityEngine
 			if (orig - cur > 0f == output > orig) { output = orig; vel = (output - orig) / deltaTime; }
 			return output;
 		}
-		internal static string Fmt(string f, params float[] v) => "(" + string.Join(", ", v.Select(c => c.ToString(f, CultureInfo.InvariantCulture))) + ")";
+		// rounded to zero prints without a sign, as Unity's Mono did
+		internal static string Fmt(string f, params float[] v) => "(" + string.Join(", ", v.Select(c => { string t = c.ToString(f, CultureInfo.InvariantCulture); return t.TrimStart('-').Trim('0', '.') == "" ? t.TrimStart('-') : t; })) + ")";
 	}
 }

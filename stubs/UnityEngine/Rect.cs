@@ -27,6 +27,6 @@ namespace UnityEngine
 		public bool Equals(Rect o) => this == o;
 		public override bool Equals(object o) => o is Rect r && this == r;
 		public override int GetHashCode() => HashCode.Combine(x, y, width, height);
-		public override string ToString() => "(x:" + x.ToString("F2") + ", y:" + y.ToString("F2") + ", width:" + width.ToString("F2") + ", height:" + height.ToString("F2") + ")";
+		public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 	}
 }
