@@ -9,7 +9,6 @@ namespace UnityEngine
 		public Keyframe[] keys = new Keyframe[0];
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public int length => keys.Length;
-		public Keyframe this[int i] => keys[i];
 		public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
 		public int AddKey(Keyframe k)
 		{
@@ -26,7 +25,6 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(t0, v0, 0f, s), new Keyframe(t1, v1, s, 0f));
 		}
 		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-		public static AnimationCurve Constant(float t0, float t1, float v) => new AnimationCurve(new Keyframe(t0, v), new Keyframe(t1, v));
 		public float Evaluate(float t)
 		{
 			if (keys.Length == 0) return 0f;

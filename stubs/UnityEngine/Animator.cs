@@ -13,7 +13,6 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public AnimatorControllerParameter[] parameters => m_Params.Values.ToArray();
-		public int parameterCount => m_Params.Count;
 
 		public static int StringToHash(string name)
 		{
@@ -46,7 +45,6 @@ namespace UnityEngine
 		public float GetFloat(string name) => Find(StringToHash(name))?.defaultFloat ?? 0f;
 		public float GetFloat(int id) => Find(id)?.defaultFloat ?? 0f;
 		public void SetInteger(string name, int v) { Param(StringToHash(name), name, AnimatorControllerParameterType.Int).defaultInt = v; }
-		public int GetInteger(string name) => Find(StringToHash(name))?.defaultInt ?? 0;
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(StringToHash(stateName), layer, normalizedTime); }
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class AnimatorControllerParameter
 	{
 		public string name { get; set; }
-		public int nameHash => Animator.StringToHash(name);
 		public AnimatorControllerParameterType type { get; set; }
 		public float defaultFloat { get; set; }
 		public int defaultInt { get; set; }

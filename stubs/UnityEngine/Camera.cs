@@ -17,11 +17,9 @@ namespace UnityEngine
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture { get; set; }
-		public int renderCount { get; private set; }
 
 		public static Camera main => allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
 		public static Camera[] allCameras => FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled).OrderBy(c => c.depth).ToArray();
-		public static int allCamerasCount => allCameras.Length;
 
 		float TargetW => targetTexture != null ? targetTexture.width : Screen.width;
 		float TargetH => targetTexture != null ? targetTexture.height : Screen.height;
@@ -30,7 +28,7 @@ namespace UnityEngine
 		public int pixelHeight => (int)pixelRect.height;
 		public float aspect => pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f;
 
-		public void Render() { renderCount++; }
+		public void Render() { }
 
 		float HalfHeight(float dist) => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * dist;
 		public Vector3 WorldToViewportPoint(Vector3 p)

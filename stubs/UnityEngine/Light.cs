@@ -1,14 +1,5 @@
-// Stand-in for UnityEngine.Light (Unity engine): keeps its settings; lights nothing.
+// Stand-in for UnityEngine.Light (Unity engine): a light placed by its transform; lights nothing.
 namespace UnityEngine
 {
-	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
-
-	public sealed class Light : Behaviour
-	{
-		public LightType type { get; set; } = LightType.Point;
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
-		public float range { get; set; } = 10f;
-		public float spotAngle { get; set; } = 30f;
-	}
+	public sealed class Light : Behaviour { }
 }

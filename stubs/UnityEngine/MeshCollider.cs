@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
 		protected override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : base.LocalBounds;
 	}
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
 		public EmissionModule emission => new EmissionModule { m_System = this };
 		public float time => m_Paused || !m_Playing ? m_Elapsed : m_Elapsed + Time.time - m_Start;
 		public bool isPlaying { get { if (m_Playing && !m_Paused && !m_Loop && time >= m_Duration) { m_Playing = false; m_Elapsed = 0f; } return m_Playing && !m_Paused; } }
-		public bool isPaused => m_Playing && m_Paused;
-		public bool isStopped => !isPlaying && !m_Paused;
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
 		{

@@ -7,11 +7,8 @@ namespace UnityEngine
 	{
 		bool m_Created;
 		public int depth { get; set; }
-		public RenderTextureFormat format { get; set; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
-		public static RenderTexture active { get; set; }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default) { this.width = width; this.height = height; this.depth = depth; }
 		public bool IsCreated() => m_Created;
 		public bool Create() { m_Created = true; return true; }
-		public void Release() { m_Created = false; }
 	}
 }

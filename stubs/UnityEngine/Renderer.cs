@@ -8,12 +8,8 @@ namespace UnityEngine
 		bool m_Instanced;
 		Bounds? m_Bounds;
 		public bool enabled { get; set; } = true;
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-		public bool receiveShadows { get; set; } = true;
-		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; m_Instanced = false; } }
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; m_Instanced = false; } }
 		// reading material(s) gives this renderer its own copies, as Unity does
 		public Material[] materials

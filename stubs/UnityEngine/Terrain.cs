@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public sealed class Terrain : Behaviour
 	{
-		public static Terrain activeTerrain => FindObjectOfType<Terrain>();
-		public static Terrain[] activeTerrains => FindObjectsOfType<Terrain>();
 		public float SampleHeight(Vector3 worldPosition) => 0f;
 	}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 		Texture2D() : this(1, 1) { }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; this.format = format; m_Pixels = new Color[width * height]; }
-		public Color GetPixel(int x, int y) => m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = c; }
 		public void SetPixels(Color[] colors) { System.Array.Copy(colors, m_Pixels, System.Math.Min(colors.Length, m_Pixels.Length)); }
 		public void Apply() { }

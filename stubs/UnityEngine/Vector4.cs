@@ -17,9 +17,6 @@ namespace UnityEngine
 		public static Vector4 one => new Vector4(1, 1, 1, 1);
 		public float sqrMagnitude => x * x + y * y + z * z + w * w;
 		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-		public Vector4 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		public static Vector4 Lerp(Vector4 a, Vector4 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
 		public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
 		public static Vector4 operator -(Vector4 a) => new Vector4(-a.x, -a.y, -a.z, -a.w);

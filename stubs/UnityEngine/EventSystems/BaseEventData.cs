@@ -5,9 +5,6 @@ namespace UnityEngine.EventSystems
 	{
 		protected readonly EventSystem m_EventSystem;
 		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-		public bool used { get; private set; }
-		public void Use() { used = true; }
-		public void Reset() { used = false; }
 		public GameObject selectedObject { get { return m_EventSystem.currentSelectedGameObject; } set { m_EventSystem.SetSelectedGameObject(value, this); } }
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem (Unity engine): the current selection (sending select and deselect events)
-// and the input module run each frame. No graphic raycaster draws, so RaycastAll finds nothing.
+// Stand-in for UnityEngine.EventSystems.EventSystem (Unity engine): the current selection, sending select and deselect events.
+// No graphic raycaster runs, so RaycastAll finds nothing.
 using System.Collections.Generic;
 namespace UnityEngine.EventSystems
 {
@@ -13,8 +13,6 @@ namespace UnityEngine.EventSystems
 		public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
 		public GameObject currentSelectedGameObject => m_Selected;
 		public bool alreadySelecting => m_Selecting;
-		public bool sendNavigationEvents { get; set; } = true;
-		public BaseInputModule currentInputModule { get; private set; }
 
 		public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
 		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
@@ -34,13 +32,5 @@ namespace UnityEngine.EventSystems
 
 		protected override void OnEnable() { base.OnEnable(); s_Systems.Add(this); }
 		protected override void OnDisable() { s_Systems.Remove(this); base.OnDisable(); }
-		protected virtual void Update()
-		{
-			if (current != this) return;
-			BaseInputModule module = null;
-			foreach (BaseInputModule m in GetComponents<BaseInputModule>()) { m.UpdateModule(); if (module == null && m.IsModuleSupported() && m.ShouldActivateModule()) module = m; }
-			if (module != currentInputModule) { currentInputModule?.DeactivateModule(); currentInputModule = module; module?.ActivateModule(); }
-			if (module != null) module.Process();
-		}
 	}
 }

@@ -6,10 +6,8 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] protected Color m_Color = Color.white;
 		[SerializeField] protected Material m_Material;
-		[SerializeField] bool m_RaycastTarget = true;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
-		public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public RectTransform rectTransform => transform as RectTransform;
 		public Canvas canvas => GetComponentInParent<Canvas>();
 		public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
@@ -31,8 +29,5 @@ namespace UnityEngine.UI
 			}
 			return true;
 		}
-		public virtual void SetAllDirty() { }
-		public virtual void SetVerticesDirty() { }
-		public virtual void SetMaterialDirty() { }
 	}
 }

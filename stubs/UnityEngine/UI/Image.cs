@@ -4,17 +4,12 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] Type m_Type;
 		[SerializeField] float m_FillAmount = 1f;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Sprite overrideSprite { get; set; }
 		public Type type { get { return m_Type; } set { m_Type = value; } }
-		public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-		public bool preserveAspect { get; set; }
 		public float preferredWidth => m_Sprite != null ? m_Sprite.rect.width : 0f;
-		public float preferredHeight => m_Sprite != null ? m_Sprite.rect.height : 0f;
 	}
 }

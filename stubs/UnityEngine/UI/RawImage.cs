@@ -5,6 +5,5 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] Texture m_Texture;
 		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-		public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 	}
 }

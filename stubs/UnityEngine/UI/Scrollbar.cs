@@ -21,7 +21,6 @@ namespace UnityEngine.UI
 			get { float v = m_Value; if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1); return v; }
 			set { Set(value, true); }
 		}
-		public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 		float StepSize => m_NumberOfSteps > 1 ? 1f / (m_NumberOfSteps - 1) : 0.1f;
 		void Set(float input, bool sendCallback)
 		{

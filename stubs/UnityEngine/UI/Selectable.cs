@@ -17,13 +17,11 @@ namespace UnityEngine.UI
 		[SerializeField] Graphic m_TargetGraphic;
 		bool isPointerInside, isPointerDown, hasSelection;
 
-		public static Selectable[] allSelectablesArray => s_Selectables.ToArray();
 		public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
 		public Transition transition { get { return m_Transition; } set { m_Transition = value; OnSetProperty(); } }
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; OnSetProperty(); } }
 		public AnimationTriggers animationTriggers { get { return m_AnimationTriggers; } set { m_AnimationTriggers = value; OnSetProperty(); } }
 		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; OnSetProperty(); } }
-		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 		public Animator animator => GetComponent<Animator>();
 		public bool interactable
 		{

@@ -23,7 +23,6 @@ namespace UnityEngine.UI
 			get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
 			set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
 		}
-		public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 		float StepSize => m_WholeNumbers ? 1f : (m_MaxValue - m_MinValue) * 0.1f;
 		protected virtual void Set(float input, bool sendCallback)
 		{

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 		public Graphic graphic;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
-		public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 		void Set(bool value, bool send)
 		{
 			if (m_IsOn == value) return;
