@@ -63,6 +63,7 @@ namespace UnityEngine
 					b.m_Started = true;
 					if (Message(b, "Start") is IEnumerator e) b.StartCoroutine(e);
 				}
+			if (Time.s_FrameCount == 0) SendToAll("OnApplicationFocus", true);
 			Broadcast("Update");
 			OnFrame?.Invoke();
 			RunInvokes();
@@ -90,7 +91,6 @@ namespace UnityEngine
 			SceneManager.Init();
 			Resources.ClearCache();
 			Time.Reset();
-			ScriptedInput.Clear();
 			QuitRequested = s_QuitSent = false;
 		}
 

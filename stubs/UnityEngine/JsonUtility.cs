@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
@@ -18,8 +19,16 @@ namespace UnityEngine
 
 		internal static bool IsSerialized(FieldInfo f)
 		{
-			return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
-				&& !typeof(Delegate).IsAssignableFrom(f.FieldType) && !typeof(IDictionary).IsAssignableFrom(f.FieldType);
+			return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && IsSerializable(f.FieldType, true);
+		}
+		// Unity serializes primitives, enums, strings, UnityEngine.Object references, [Serializable] structs and classes, and arrays or Lists of those.
+		static bool IsSerializable(Type t, bool allowList)
+		{
+			if (allowList && t.IsArray && t.GetArrayRank() == 1) return IsSerializable(t.GetElementType(), false);
+			if (allowList && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0], false);
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || typeof(Object).IsAssignableFrom(t)) return true;
+			return t != typeof(object) && !t.IsAbstract && !t.IsArray && !typeof(Delegate).IsAssignableFrom(t) && (!t.IsGenericType || !typeof(IEnumerable).IsAssignableFrom(t))
+				&& (t.IsDefined(typeof(SerializableAttribute), false) || t.IsValueType && t.Assembly == typeof(Object).Assembly);
 		}
 		internal static FieldInfo[] SerializedFields(Type type)
 		{
@@ -46,6 +55,7 @@ namespace UnityEngine
 			protected override JsonObjectContract CreateObjectContract(Type objectType)
 			{
 				JsonObjectContract c = base.CreateObjectContract(objectType);
+				if (!objectType.IsAbstract && c.DefaultCreator == null && !objectType.IsValueType) c.DefaultCreator = () => RuntimeHelpers.GetUninitializedObject(objectType);
 				if (typeof(ISerializationCallbackReceiver).IsAssignableFrom(objectType))
 				{
 					c.OnSerializingCallbacks.Add((o, _) => ((ISerializationCallbackReceiver)o).OnBeforeSerialize());
@@ -76,7 +86,7 @@ namespace UnityEngine
 		internal static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings
 		{
 			ContractResolver = new Resolver(), ObjectCreationHandling = ObjectCreationHandling.Replace, ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
-			MissingMemberHandling = MissingMemberHandling.Ignore, NullValueHandling = NullValueHandling.Include
+			MissingMemberHandling = MissingMemberHandling.Ignore, ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor
 		};
 
 		public static string ToJson(object obj) { return ToJson(obj, false); }

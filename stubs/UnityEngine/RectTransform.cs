@@ -60,6 +60,14 @@ namespace UnityEngine
 			if (axis == Axis.Horizontal) m_SizeDelta.x = size - p.width * (m_AnchorMax.x - m_AnchorMin.x);
 			else m_SizeDelta.y = size - p.height * (m_AnchorMax.y - m_AnchorMin.y);
 		}
+		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+		{
+			int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
+			bool end = edge == Edge.Top || edge == Edge.Right;
+			m_AnchorMin[axis] = m_AnchorMax[axis] = end ? 1f : 0f;
+			m_SizeDelta[axis] = size;
+			m_AnchoredPosition[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
+		}
 		public void GetLocalCorners(Vector3[] corners)
 		{
 			Rect r = rect;

@@ -88,6 +88,7 @@ namespace UnityEngine.SceneManagement
 			foreach (Pending p in s_Pending.ToArray())
 			{
 				if (p.unload) { s_Pending.Remove(p); if (s_Scenes.Contains(p.scene)) Unload(p.scene); p.op.Complete(); continue; }
+				if (!s_Scenes.Contains(p.scene)) { s_Pending.Remove(p); p.op.Complete(); continue; }
 				p.op.m_Progress = 0.9f;
 				if (!p.op.allowSceneActivation) continue;
 				s_Pending.Remove(p);
