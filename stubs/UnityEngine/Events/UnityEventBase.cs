@@ -6,7 +6,7 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEventBase
 	{
-		readonly List<Delegate> m_Calls = new List<Delegate>();
+		[NonSerialized] readonly List<Delegate> m_Calls = new List<Delegate>();
 		protected void Add(Delegate d) { m_Calls.Add(d); }
 		protected void Remove(Delegate d) { m_Calls.Remove(d); }
 		protected Delegate[] Calls => m_Calls.ToArray();
