@@ -113,7 +113,7 @@ public class CDralaviaMasterManager
     /// </summary>
     private void CreateUpdater()
     {
-        GameObject updater = GameObject.Find("MasterManagerUpdater");
+        GameObject updater = GameObject.Find(CUtils.GetSystemStringPrefix("MasterManagerUpdater"));
         if (updater == null && Application.isPlaying) //do not create updater in editor mode only in playmode
         {
             updater = new GameObject(CUtils.GetSystemStringPrefix("MasterManagerUpdater"));

@@ -1,4 +1,3 @@
-using Dralavia.Utility;
 using Dralavia.Xml;
 using System;
 using System.IO;
@@ -12,14 +11,15 @@ public class CDralaviaFileLoader : CSingleton<CDralaviaFileLoader>
 	public enum LoadMode
 	{
 	   Resources,
-	   WWW
+	   WWW,
+	   AssetDatabase
 	}
 
 	public T LoadFile<T>(LoadMode _loadMode, string _filename, Type _type) where T : UnityEngine.Object
 	{
         T _res = null;
 
-		if(_loadMode == LoadMode.Resources) //Loaden über Resources
+		if(_loadMode == LoadMode.Resources || _loadMode == LoadMode.AssetDatabase) //Loaden über Resources
 		{
             TrimResourcesPath(ref _filename);
 

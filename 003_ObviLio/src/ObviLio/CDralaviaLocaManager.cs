@@ -1,4 +1,3 @@
-using Dralavia.Utility;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

@@ -634,7 +634,7 @@ public class CResourceTable
 		{
 			resource = SResourceInfo.FromJSON(_node);
 			amountRange			= IntRange.Parse (_node ["amount"]);
-			CNumberParser.TryParse (_node ["chance"], ref chance);
+			CNumberParser.TryParse (_node ["chance"], out chance);
 		}
 
 		public bool JSONEquals (CResourceTable.CTableRow _other)

@@ -25,7 +25,9 @@ public enum CDralaviaLogType
     AssetProcessor = 0x800,
     Memory = 0x1000,
     Tk2d = 0x2000,
-    Entity = 0x4000
+    Entity = 0x4000,
+    WWISE = 0x8000,
+    WAITING_FOR_MERGE = 0x10000
 }
 
 [Flags]

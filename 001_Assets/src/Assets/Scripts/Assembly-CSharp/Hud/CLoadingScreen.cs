@@ -230,7 +230,7 @@ namespace Game
 		{
 			if (m_fProgress < m_fTargetProgress)
 			{
-				m_fProgress += Game.CUtils.DeltaTimeUnaffected;
+				m_fProgress += CUtils.DeltaTimeUnaffected;
 				if (m_fProgress > m_fTargetProgress)
 				{
 					m_fProgress = m_fTargetProgress;
