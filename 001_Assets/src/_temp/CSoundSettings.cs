@@ -89,14 +89,14 @@ namespace Game.Save.Data {
 		// ==================================
 		public void FetchFromCore() {
 			Music = CAudioManager.Instance.GetCategoryVolume( AudioCategory.Music );
-			Effect = CAudioManager.Instance.GetCategoryVolume( AudioCategory.Effects );
-			Speech = CAudioManager.Instance.GetCategoryVolume( AudioCategory.Dialogue );
+			Effect = CAudioManager.Instance.GetCategoryVolume( AudioCategory.SoundEffects );
+			Speech = CAudioManager.Instance.GetCategoryVolume( AudioCategory.Speech );
 		}
 
 		public void ApplyToCore() {
 			CAudioManager.Instance.SetCategoryVolume( AudioCategory.Music, Music );
-			CAudioManager.Instance.SetCategoryVolume( AudioCategory.Effects, Effect );
-			CAudioManager.Instance.SetCategoryVolume( AudioCategory.Dialogue, Speech );
+			CAudioManager.Instance.SetCategoryVolume( AudioCategory.SoundEffects, Effect );
+			CAudioManager.Instance.SetCategoryVolume( AudioCategory.Speech, Speech );
 		}
 	}
 }

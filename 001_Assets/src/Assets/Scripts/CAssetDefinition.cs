@@ -84,7 +84,7 @@ public class CAssetDefinition : ScriptableObject
         return InstantiatePrefab(_parent, ArenaGridHelper.GridTo3DPos(_row, _column, _snapPoint), Space.World);
     }
 
-    public GameObject InstantiatePrefab(Transform _parent, SGridCoord _coords, ETileGridSnapPoint _snapPoint)
+    public GameObject InstantiatePrefab(Transform _parent, SGridCoord _coords, ETileGridSnapPoint _snapPoint = ETileGridSnapPoint.MiddleCenter)
     {
         return InstantiatePrefab(_parent, ArenaGridHelper.GridTo3DPos(_coords.Row, _coords.Column, _snapPoint), Space.World);
     }

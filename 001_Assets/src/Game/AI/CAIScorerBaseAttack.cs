@@ -6,7 +6,7 @@ namespace Game.AI {
 // this unit has an enemy in attack range, he should attack
 public class CAIScorerBaseAttack : CUtilityAIScorer {
 
-    CTileValidatorAttack          m_tileAttackValidator = new CTileValidatorAttack( true, noObstacleOnPath: false );
+    CTileValidatorAttack          m_tileAttackValidator = new CTileValidatorAttack( true, false );
     public ConcreteEntityUnit   FindEnemyInAttackRange( ConcreteEntityUnit _unit ) {
         var grid = CSimpleSessionAccessProvider.GridController( this );
         var range = grid.GetRange( _unit.GridPos, _unit.MinAttackRange, _unit.MaxAttackRange, m_tileAttackValidator, ERangeType.Circular );

@@ -74,7 +74,7 @@ public class CAIScorerMove : CUtilityAIScorer {
                 var originalCost = path.PathCost;
                 path.ClipToLength( _unit.GetStepRange() );
 
-                while ( path.PathCost > 0 && !CSimpleSessionAccessProvider.GridController( this ).IsTileWalkable( path.Last.Row, path.Last.Column, noAnyUnit: false, noDammagingObstacle: true, _checkLastResistanceOnly:true) ) {
+                while ( path.PathCost > 0 && !CSimpleSessionAccessProvider.GridController( this ).IsTileWalkable( path.Last.Row, path.Last.Column, false, true, true) ) {
                     path.ClipFromEnd( 1 );
                 }
 

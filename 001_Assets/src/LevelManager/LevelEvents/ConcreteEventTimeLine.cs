@@ -156,7 +156,7 @@ namespace Assets.LevelManager.LevelEvents
 
             if (m_currentEvent is ConcreteTimelinePlayDirectionEvent)
             {
-                m_currentPlaydirectionLeft = (m_currentEvent as ConcreteTimelinePlayDirectionEvent).DataPro.m_directionType == ArenaTimelinePlayDirection.DirectionType.LEFT;
+                m_currentPlaydirectionLeft = (m_currentEvent as ConcreteTimelinePlayDirectionEvent).DataPro.m_directionType == (int)TimelinePlayDirectionEvent.PlayDirection.left;
                 ProcessPointer();
                 ProcessPlayList();
                 return;

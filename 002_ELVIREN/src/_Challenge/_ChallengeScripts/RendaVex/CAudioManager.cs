@@ -38,7 +38,7 @@ public class CAudioManager : CDralaviaManagerBase {
 	private float									m_DuckingVolume					= 0.4f;
 	private float									m_DuckingFadeOutTime			= 0.2f;
 	private float									m_DuckingFadeInTime				= 0.5f;
-	private AudioCategory[]							m_DuckingCategories				= new AudioCategory[] { AudioCategory.VO };
+	private AudioCategory[]							m_DuckingCategories				= new AudioCategory[] { AudioCategory.Speech };
 
 	private List<CCategorizedAudio>					m_DuckingPrimaryAudios			= null;
 	private float									m_DuckingFadeOutStartTime		= float.MinValue;
@@ -270,7 +270,7 @@ public class CAudioManager : CDralaviaManagerBase {
 		else {
 			CRandomAudio ra = GetRandomAudio(_Name);
 			if (ra != null) {
-				ca = ra.Play(-1, _PlayType);
+				ca = ra.Play(-1, _PlayType, 0, false);
 			}
 		}
 		
@@ -889,7 +889,7 @@ public class CAudioManager : CDralaviaManagerBase {
 	public void Clear() {
 
 		foreach (CCategorizedAudio ca in m_CategorizedAudios.Values) {
-			Destroy(ca.gameObject);
+			GameObject.Destroy(ca.gameObject);
 		}
 		
 		m_CategorizedAudios.Clear();
@@ -898,7 +898,7 @@ public class CAudioManager : CDralaviaManagerBase {
 
 
 		foreach (CRandomAudio ra in m_RandomAudioInstances) {
-			Destroy(ra.gameObject);
+			GameObject.Destroy(ra.gameObject);
 		}
 		m_RandomAudioInstances.Clear();
 
@@ -912,7 +912,7 @@ public class CAudioManager : CDralaviaManagerBase {
 		
 		if (m_CategorizedAudios.TryGetValue(_Name, out ca)) {
 
-			Destroy(ca.gameObject);
+			GameObject.Destroy(ca.gameObject);
 			
 			m_CategorizedAudios.Remove(_Name);
 			

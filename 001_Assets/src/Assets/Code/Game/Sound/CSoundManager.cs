@@ -163,7 +163,7 @@ namespace Game.Sound
 				return null;
 			if (CAudioManager.Instance == null)
 				return null;	
-			return CAudioManager.Instance.TryPlay(_sound, (_looped) ? PlayType.LOOPED : PlayType.NONLOOPED);
+			return CAudioManager.Instance.TryPlay(_sound, (_looped) ? PlayType.Loop : PlayType.Once);
 		}
 
 		public static CCategorizedAudio PlaySpeach(string _sound, bool _looped = false)
@@ -296,14 +296,14 @@ namespace Game.Sound
 			{
 				if ((m_sCurrentMusic != null) && CAudioManager.Instance.IsPlaying(m_sCurrentMusic))
 				{
-					CAudioManager.Instance.Fade(m_sCurrentMusic, 0.25f, FadeType.FADE_OUT);
+					CAudioManager.Instance.Fade(m_sCurrentMusic, 0.25f, FadeType.OUT);
 				}
 				m_sCurrentMusic = null;
 			}
 
             if ((file != null) && file.Length > 0)
             {
-                CAudioManager.Instance.PlayAndFadeIn(file, PlayType.LOOPED, 0.75f);
+                CAudioManager.Instance.PlayAndFadeIn(file, PlayType.Loop, 0.75f);
                 m_sCurrentMusic = file;
             }
             else
@@ -358,7 +358,7 @@ namespace Game.Sound
 				return;
 			}
 			m_sCurrentMusic = "msc_me_titleloop";
-			CAudioManager.Instance.PlayAndFadeIn(m_sCurrentMusic, PlayType.LOOPED, 0.75f);
+			CAudioManager.Instance.PlayAndFadeIn(m_sCurrentMusic, PlayType.Loop, 0.75f);
 		}
 
 		public static void PlaySaveScreenMusic()

@@ -126,7 +126,7 @@ namespace Game
         private void BuildArenaGrid()
         {
             m_arenaBuilder = GameObject.FindObjectOfType<CArenaBuilder>();
-            m_arenaId = new SArenaId("Reward", 0, m_Params.LastArenaId != null ? m_Params.LastArenaId.m_theme : CTypes.EFaction.UNDEAD);
+            m_arenaId = new SArenaId("Reward", 0, m_Params.LastArenaId != null ? m_Params.LastArenaId.m_theme : CTypes.EFaction.LAVA);
             m_arenaBuilder.Build(m_arenaId);
         }
 

@@ -45,7 +45,7 @@ namespace Game.Arena
 			return 0f;
 		}
 
-		public bool IsTileLevelBase(SGridCoord _normalizedCoord, bool _staticBlockedAllowed)
+		public bool IsTileLevelBase(SGridCoord _normalizedCoord, bool _staticBlockedAllowed = false)
 		{
 			if (!_normalizedCoord.IsValid)
 			{
@@ -262,7 +262,7 @@ namespace Game.Arena
 			return null;
 		}
 
-		public bool HasNeighbourWithProperty(SGridCoord _coord, global::Data.Arena.EEntityProperty _neighboursProperty, bool _includeDiagonal)
+		public bool HasNeighbourWithProperty(SGridCoord _coord, global::Data.Arena.EEntityProperty _neighboursProperty, bool _includeDiagonal = false)
 		{
 			m_coordsBuffer.Clear();
 			SGridCoord coord = _coord.GetNeighbourByDirection(EDirection.Top);

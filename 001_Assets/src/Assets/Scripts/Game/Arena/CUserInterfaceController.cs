@@ -81,7 +81,7 @@ namespace Game.Arena
 			m_cameraInterface.FocusTargets(_targets);
 		}
 
-		public void FocusTargets(global::Data.Arena.SGridSpots _gridsTiles)
+		public void FocusTargets(SGridSpots _gridsTiles)
 		{
 			System.Collections.Generic.IList<SGridCoord> coords = _gridsTiles.GetCoords();
 			UnityEngine.Transform[] targets = new UnityEngine.Transform[coords.Count];
@@ -105,7 +105,7 @@ namespace Game.Arena
 			m_cursorInput.CenterCursor();
 		}
 
-		public void ActivateCursor(bool _activate, bool _center)
+		public void ActivateCursor(bool _activate, bool _center = false)
 		{
 			if (_center)
 			{

@@ -381,7 +381,7 @@ public class CVisWorldMapController: MonoBehaviour
         }
     }
 
-    public void ZoomIn(CVisWorldContinent _continent, bool _Immediate)
+    public void ZoomIn(CVisWorldContinent _continent, bool _Immediate = false)
     {
         if (m_zoomState == EZoomState.IN)
         {
@@ -424,7 +424,7 @@ public class CVisWorldMapController: MonoBehaviour
         }
     }
 
-    public void ZoomOut(bool _Immediate)
+    public void ZoomOut(bool _Immediate = false)
     {
         if (m_zoomState == EZoomState.OUT)
         {

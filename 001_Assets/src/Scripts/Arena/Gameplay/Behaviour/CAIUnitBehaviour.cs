@@ -136,12 +136,12 @@ namespace Game.Arena {
 						break;
 					case EAIAction.MOVE_TO_BASE_ATTACK_POS:
 						m_possibleActions.Remove(EAIAction.MOVE_TO_SPECIAL_ATTACK_POS);
-						var pathToAttackSpot = m_moveScorer.FindPathToAttackSpot(m_currentUnit, out var usedBaseAttackDestFallback, performTrim: false);
+						var pathToAttackSpot = m_moveScorer.FindPathToAttackSpot(m_currentUnit, out var usedBaseAttackDestFallback, _specialRangeBased: false);
 						CSimpleSessionAccessProvider.ActionController(this).RequestMoveToTargetAction(m_currentUnit, pathToAttackSpot.Last).Process(OnActionDone);
 						break;
 					case EAIAction.MOVE_TO_SPECIAL_ATTACK_POS:
 						m_possibleActions.Remove(EAIAction.MOVE_TO_BASE_ATTACK_POS);
-						var specialAttackSpot = m_moveScorer.FindPathToAttackSpot(m_currentUnit, out var usedSpecialAttackDestFallback, performTrim: true);
+						var specialAttackSpot = m_moveScorer.FindPathToAttackSpot(m_currentUnit, out var usedSpecialAttackDestFallback, _specialRangeBased: true);
 						CSimpleSessionAccessProvider.ActionController(this).RequestMoveToTargetAction(m_currentUnit, specialAttackSpot.Last).Process(OnActionDone);
 						break;
 					default:

@@ -81,7 +81,7 @@ namespace Game.Arena {
 			var miniData = CStaticDataManager.Instance.GetMiniData(SelectedMini);
 			CSessionDataProviderMinis.GetTargetsForMini(CSimpleSessionAccessProvider.Session(this), m_targetCache, miniData);
 
-			var stateToSet = miniData.m_targetType == EMiniTargetType.UNIT_OWN ? EBehaviourGridTileState.MINI_SELF : EBehaviourGridTileState.MINI_TARGET;
+			var stateToSet = miniData.m_targetType == EMiniTargetType.UNIT_OWN ? EBehaviourGridTileState.ACTIVE_BUFF_OWN : EBehaviourGridTileState.ACTIVE_AGRESSIVE;
 			SetVirtualTiles(m_targetCache, stateToSet, true, true);
 		}
 

@@ -80,7 +80,7 @@ namespace Game.Arena
     /// </summary>
     /// <returns>The position in world position.</returns>
     /// <param name="_coord">Coord.</param>
-    public static Vector3 GridCenterTo3DPos(SGridCoord _coord)
+    public static Vector3 GridCenterTo3DPos(this SGridCoord _coord)
     {
         return GridCenterTo3DPos(_coord.Row, _coord.Column);
     }
@@ -184,7 +184,7 @@ namespace Game.Arena
         };
     }
 
-    public static bool IsGridPosInBounds(SGridCoord _coord)
+    public static bool IsGridPosInBounds(this SGridCoord _coord)
     {
       if (!_coord.IsValid)
         return false;

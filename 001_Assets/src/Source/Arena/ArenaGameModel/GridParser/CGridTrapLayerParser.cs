@@ -15,7 +15,7 @@ namespace Game.Arena
         return;
 
       var mov = new MovingTrapEntity();
-      mov.m_entityType = (int)EEntityType.TRAP;
+      mov.m_entityType = (int)EntityType.MovingTrap;
       mov.m_entityId = "trap_{0}_{1}".ReplaceTags(_row, _column);
 
       var data = new BuildTimeSpawnRequest

@@ -17,7 +17,7 @@ namespace Game.Arena
         //Methods
         protected void ForEach(System.Action<T, CTypes.EFaction> _action)
         {
-            for (int i = 0, n = (int)CTypes.EFaction.COUNT; i < n; i++)
+            for (int i = 0, n = (int)CTypes.EFaction.MAX; i < n; i++)
             {
                 T appearence = GetAppearance((CTypes.EFaction)i);
                 if (appearence)

@@ -21,7 +21,7 @@ namespace Game.Arena
                     break;
                 case CTypes.EPhaseType.CREATURES:
                     ConcreteEntityUnit unit = ((phase as CPhaseCreatureActions).GetCurrentUnit());
-                    desc.m_turnType = unit == null ? CTypes.ETurnType.NONE : (unit.IsPlayerUnit ? CTypes.ETurnType.PLAYER : CTypes.ETurnType.AI);
+                    desc.m_turnType = unit == null ? CTypes.ETurnType.NONE : (unit.IsPlayerUnit ? CTypes.ETurnType.CREATURE_OWN : CTypes.ETurnType.CREATURE_ENEMY);
                     desc.m_entityId = unit == null ? string.Empty : unit.m_staticData.m_entityId;
                     break;
             }
@@ -40,7 +40,7 @@ namespace Game.Arena
                 ConcreteEntityUnit unit = units[i];
                 bool isPlayer = unit is ConcreteEntityPlayerUnit;
 
-                turns.Add(new TurnDescriptor() { m_turnType = isPlayer ? CTypes.ETurnType.PLAYER : CTypes.ETurnType.AI, m_entityId = unit.m_staticData.m_entityId });
+                turns.Add(new TurnDescriptor() { m_turnType = isPlayer ? CTypes.ETurnType.CREATURE_OWN : CTypes.ETurnType.CREATURE_ENEMY, m_entityId = unit.m_staticData.m_entityId });
             }
 
             if(_session.PhaseController.HasMiniPhase)

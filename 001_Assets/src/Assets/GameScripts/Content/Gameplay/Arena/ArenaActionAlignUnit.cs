@@ -14,6 +14,7 @@ namespace Game.Arena {
 		protected override void OnExecute() {
 			if(!m_target.IsValid) {
 				StringExtensions.LogError("Invalid Pos");
+				CallComplete();
 				return;
 			}
 			m_entity.RotateTowards(m_target, CallComplete);

@@ -37,7 +37,7 @@ namespace Game.Arena {
 
 
 			m_robotLogic = CreateMini();
-			modFactory().Apply(m_robotLogic, STargetDesc.FromEntity(m_target), CallComplete);
+			modFactory().Apply(m_robotLogic, STargetDesc.FromEntity(m_target), CallComplete, default);
 		}
 
 

@@ -24,6 +24,7 @@ namespace Game.Arena {
 
             if(!m_cachedPath.IsValid) {
                 StringExtensions.LogError("Invalid Path");
+                CallComplete();
                 return;
             }
 

@@ -175,6 +175,8 @@ namespace Data.Arena
     /// </summary>
     public class BreakableBridgeEntity : DestructableEntity, IDirectionProvider
     {
+        public enum EDestructionState { A, B, C }
+
         public EDirection m_direction = EDirection.Right;
 
         public EDirection GetDirection()

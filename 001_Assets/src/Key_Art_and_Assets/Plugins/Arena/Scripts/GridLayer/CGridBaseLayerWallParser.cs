@@ -118,7 +118,7 @@ namespace Game.Arena
             {
                 EntityBase ground = GetGroundEntityForPosition(resource);
                 if (ground != null 
-                    && (ground.Type == EntityType.BRIDGE_ENTRANCE || ground.Type == EntityType.BRIDGE_EXIT))
+                    && (ground.Type == EntityType.BreakableBridge || ground.Type == EntityType.SwitchableBridge))
                 {
                     EDirection direction = ((IDirectionProvider)ground).GetDirection();
                     // a the bridge is horizontally aligned

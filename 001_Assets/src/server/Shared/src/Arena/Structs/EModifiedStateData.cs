@@ -12,6 +12,7 @@ namespace Game.Arena
         /// <summary>
         /// Modifier applied by special attack.
         /// </summary>
-        SPECIAL_ATTACK
+        SPECIAL_ATTACK,
+        BLOCK_ALL_MODIFIERS
     }
 }

@@ -53,5 +53,6 @@ public enum ERequestedGameAction {
 	/// <summary>
 	/// UI only! An UI special execution was performed.
 	/// </summary>
-	UI_SPECIAL_EXECUTION
+	UI_SPECIAL_EXECUTION,
+	UNIT_TELEPORT
 }

@@ -21,7 +21,7 @@ namespace Game
         public CPathFinder(CGridController _gridController, int maxColumns, int maxRows)
         {
             m_gridController = _gridController;
-            m_containerPathNodes = new CGridContainer<CGridTileStatePathNode>(maxColumns, maxRows);
+            m_containerPathNodes = new CGridContainer<CGridTileStatePathNode>(maxColumns, maxRows, true);
             m_openList = new List<CGridTileStatePathNode>();
             m_closedList = new List<CGridTileStatePathNode>();
             m_tmpNodeList = new List<CGridTileStatePathNode>();

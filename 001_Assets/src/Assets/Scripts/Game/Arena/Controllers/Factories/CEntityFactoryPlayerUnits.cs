@@ -28,7 +28,7 @@ public class CEntityFactoryPlayerUnits : CEntityFactoryUnits
             if (m_deckBuffer.Count == 0)
             {
                 var newUnitType = unitData.m_overrideUnitType == CTypes.EUnitType.NONE
-                    ? CTypes.EUnitType.SOLDIER_NORMAL
+                    ? CTypes.EUnitType.STARTER
                     : unitData.m_overrideUnitType;
 
                 m_deckBuffer.Add(newUnitType);

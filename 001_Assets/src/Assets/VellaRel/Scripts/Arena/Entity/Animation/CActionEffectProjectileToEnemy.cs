@@ -30,7 +30,7 @@ namespace Game.Arena
 			particle.transform.DOMove(target.position + targetOffset, (m_projectileSpeed), false).SetEase(Ease.Linear).SetSpeedBased().OnComplete(() =>
 			{
 				if (EnemyHitFX_01)
-					CAdvHelper.PlayParticle(EnemyHitFX_01, target, target.position + targetOffset);
+					CAdvHelper.PlayParticle(EnemyHitFX_01, target, target.position + targetOffset, Quaternion.identity);
 
 				if (ImpactSoundId.NotNullOrEmpty())
 					CSoundManager.PlaySfx(ImpactSoundId);

@@ -86,7 +86,7 @@ namespace Game.Arena
             if (!CanBeUsedItself())
                 return false;
 
-            if (TargetType == ESpecialAttackTargetType.ENEMY)
+            if (TargetType == ESpecialAttackTargetType.UNIT_ENEMY)
             {
                 if (!(_target.OwnerId != ConcreteUnit.OwnerId))
                     return false;
@@ -98,7 +98,7 @@ namespace Game.Arena
             }
 
             if (SpecialAttackData.m_modification != EModificationFlags.NONE && 
-                TargetType == ESpecialAttackTargetType.ENEMY && 
+                TargetType == ESpecialAttackTargetType.UNIT_ENEMY && 
                 !_target.CanUnitReceiveModifier(SpecialAttackData.m_modification, EModifierSource.SPECIAL_ATTACK)
             )
                 return false;

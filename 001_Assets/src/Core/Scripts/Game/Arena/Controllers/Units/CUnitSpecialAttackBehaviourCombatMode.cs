@@ -108,7 +108,7 @@ namespace Game.Arena
             {
                 case ERequestedGameAction.UNIT_DIED:                
                 case ERequestedGameAction.UNIT_TELEPORT:
-                case ERequestedGameAction.UNIT_MOVES:
+                case ERequestedGameAction.UNIT_ABOUT_TO_MOVE:
                     ConcreteUnit.SetIdleMode(false);
                     Deactivate(_completeCallBack);
                     break;

@@ -177,7 +177,7 @@ namespace Game.Arena
 		{
 			var miniData = CStaticDataManager.Instance.GetMiniData(ModifierType);
 			if (_target is ConcreteEntityUnit)
-				(_target as ConcreteEntityUnit).ApplyDamage(miniData.m_value, _onComplete);
+				(_target as ConcreteEntityUnit).ApplyDamage(miniData.m_value, _onComplete, null);
 			else 
 			if (_target.HasProperty(EEntityProperty.DestructableByPlayer))
 			{
@@ -398,7 +398,7 @@ namespace Game.Arena
 				damageValue -= _sourceUnit.GetModifierBaseValueSum(EModificationFlags.ATTACK_REDUCE);
 			}
 
-			CTypes.EDamageSource damageSource = bIsAttackingUnit ? CTypes.EDamageSource.ATTACKER_UNIT : CTypes.EDamageSource.UNSPECIFIED;
+			CTypes.EDamageSource damageSource = bIsAttackingUnit ? CTypes.EDamageSource.UNSPECIFIED : CTypes.EDamageSource.DOT;
 
 			Unit.ApplyDamage(damageValue, _onComplete, _sourceUnit, damageSource);
 		}

@@ -30,7 +30,7 @@ public class ConcreteEntityStaticTrap : ConcreteEntity, ISimpleSessionAccess
 
     protected override void ProcessMessageInternal(EntityMessageType _messageType, Action _callBack)
     {
-        if (_messageType == EntityMessageType.EntityMessage_SpikeTriggered)
+        if (_messageType == EntityMessageType.DoTrigger)
         {
             m_animator.SetTrigger("Trigger");
             EventBusExtensions.Dispatch(Game.INGAME_EVENT.SPIKE_TRIGGERED);

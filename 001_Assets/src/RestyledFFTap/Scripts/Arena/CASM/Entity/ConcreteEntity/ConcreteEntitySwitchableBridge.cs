@@ -68,7 +68,7 @@ public class ConcreteEntitySwitchableBridge : ConcreteEntity, ISimpleSessionAcce
         {
             m_renderer.material.DOFloat(newData.m_active ? 1f : 0.1f, "Vector1_62DDED0B", 1.5f).OnComplete(()=> 
             {
-                _onStateChanged();
+                OnStateChangeCompleted(_onStateChanged);
             });
 
             m_renderer.material.SetFloat("Vector1_F112F376", newData.m_active ? 4.54f : 0.45f);

@@ -103,7 +103,7 @@ public class ConcreteEntityTrigger : ConcreteEntity, ISimpleSessionAccess
     {
         foreach (TimeLineGotoVO vo in (m_staticData as Entity).m_noTriggerTimelineNav.m_gotoDatas)
         {
-            if (vo.m_gotoType != default(ETimeLineGotoType))
+            if (vo.m_gotoType != default(GotoType))
                 return true;
         }
 
@@ -127,7 +127,7 @@ public class ConcreteEntityTrigger : ConcreteEntity, ISimpleSessionAccess
         {
             EventBusExtensions.Register(INGAME_EVENT.RETURN_FLOW_CONTROL, (CEventBusParams _p) =>
             {
-                if (d.m_switchType == Entity.TriggerType.Switch)
+                if (d.m_switchType == Entity.TriggerType.StayTrigger)
                 {
                     foreach (CPathRenderer renderer in m_activePaths)
                     {

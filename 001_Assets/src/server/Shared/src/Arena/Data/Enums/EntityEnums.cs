@@ -20,6 +20,8 @@ namespace Data.Arena
 		StaticTrap
 	}
 
+	public enum EStageLayout { Destroyed, Damaged, Intact }
+
 	/// <summary>
 	/// Property flags for entities. Use these to decide upon a certain entity's behavior.
 	/// </summary>

@@ -10,7 +10,7 @@ namespace Assets.LevelManager.EditorSharedClasses
         public TimeLinesNavVO()
         {
         }
-        public TimeLinesNavVO(GotoType _defaultGotoType, int _defaultTargetFrame, string _defaultTargetTimeline = "this")
+        public TimeLinesNavVO(GotoType _defaultGotoType, int _defaultTargetFrame = -1, string _defaultTargetTimeline = "this")
         {
 
         }

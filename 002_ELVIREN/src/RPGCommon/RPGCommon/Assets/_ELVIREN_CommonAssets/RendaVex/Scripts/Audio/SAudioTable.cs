@@ -6,4 +6,5 @@ public enum AudioCategory
 	SoundEffects,
 	Speech,
 	Ambient,
+	None,
 }
