@@ -11,7 +11,7 @@ public class CAIScorerMove : CUtilityAIScorer {
 
     CTileValidatorMoveAI        m_tileMoveValidator = new CTileValidatorMoveAI( false );
     CTileValidatorAttackSpotCandidateAI   m_tileAttackSpotCandidateValidator = new CTileValidatorAttackSpotCandidateAI();
-    CTileValidatorSpotEnemyUnit m_tileEnemySpotValidator = new CTileValidatorSpotEnemyUnit();
+    CTileValidatorSpotEnemyUnit m_tileEnemySpotValidator = new CTileValidatorSpotEnemyUnit( 0 );
 
     bool        HasEnemyInSpotRange( ConcreteEntityAIUnit _unit ) {
         if ( _unit.EnemySpotRange == -1 ) {

@@ -51,7 +51,7 @@ namespace Game.Arena
 
         private static void TryAddUnitToTargetList(STargetCollection _targets, ConcreteEntityUnit _unit, CMiniData _miniData)
         {
-            if (!_unit.IsDead && _unit.CanUnitReceiveModifier(_miniData.m_modification, DataModifications.EModifierSource.MINI))
+            if (!_unit.IsDead && _unit.CanUnitReceiveModifier(_miniData.m_modification, EModifierSource.MINI))
             {
                 STargetDesc targetDesc = new STargetDesc();
                 targetDesc.SetEntity(_unit);

@@ -9,8 +9,15 @@ namespace Data.Arena
     [Serializable]
     public abstract class EntityBase
     {
+        // "[Full.Type.Name]": LevelJsonDataWrapper reads the entity's type from it
+        public string m_classId;
         public string m_entityId;
         public int m_entityType;
+
+        protected EntityBase()
+        {
+            m_classId = "[" + GetType() + "]";
+        }
 
         public EntityType Type
         {

@@ -121,7 +121,7 @@ namespace Assets.GameScripts.Helpers.ExtensionMethods
         
         public static CFactionAssetDatabase GetAssetDataBase(this EFaction _faction)
         {
-            return Game.CGlobalAssetsProvider.Instance.GetFactionDatabase(_faction);
+            return global::Game.CGlobalAssetsProvider.Instance.GetFactionDatabase(_faction);
         }
     }
 

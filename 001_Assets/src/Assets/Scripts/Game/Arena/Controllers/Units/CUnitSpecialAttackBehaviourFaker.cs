@@ -2,6 +2,7 @@ using System;
 using Common;
 using Common.Extensions;
 using Data.Arena;
+using Game.Data;
 using UnityEngine;
 
 namespace Game.Arena

@@ -56,7 +56,8 @@ namespace Game.Arena
 				{
 					GameObject particle = CAdvHelper.PlayParticle(definition.FXPrefab,
 						(definition.FXParentAsSpawnPos) ? null : spawnTransform,
-						spawnTransform.position
+						spawnTransform.position,
+						Quaternion.identity
 					);
 
 					if (definition.FXParentAsSpawnPos)
