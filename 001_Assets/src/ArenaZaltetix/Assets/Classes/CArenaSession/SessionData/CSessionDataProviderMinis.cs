@@ -1,5 +1,4 @@
 using UnityEngine;
-using PRG_CommonUnity;
 using Data.Arena;
 using Game.Data;
 

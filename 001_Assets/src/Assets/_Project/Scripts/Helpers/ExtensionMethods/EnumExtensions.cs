@@ -4,7 +4,7 @@ using System;
 using Data.Arena;
 using System.Collections.Generic;
 using UnityEngine.Assertions;
-using Game.Managers;
+using Game;
 using Game.Data;
 
 namespace Assets.GameScripts.Helpers.ExtensionMethods
