@@ -1,7 +1,6 @@
 using System;
 using Game.Data;
 using Data.Arena;
-using Game.Data;
 using UnityEngine;
 
 namespace Game.Arena
