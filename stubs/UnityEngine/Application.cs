@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() { EnginePlayer.QuitRequested = true; }
-		public static void Quit(int exitCode) { Quit(); }
 		public static void OpenURL(string url) { }
 	}
 }

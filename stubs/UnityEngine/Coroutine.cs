@@ -6,14 +6,12 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_Owner;
-		internal readonly IEnumerator m_Routine;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-		internal string m_MethodName;
 		internal object m_Wait;
 		internal int m_WaitFrame, m_WaitPhase;
 		internal float m_ResumeTime;
 		internal bool m_Done;
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Routine = routine; m_Stack.Push(routine); }
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Stack.Push(routine); }
 		internal void Stop() { m_Done = true; m_Owner.m_Coroutines.Remove(this); }
 	}
 }

@@ -25,7 +25,7 @@ namespace UnityEngine
 		}
 
 		internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
-		static readonly List<KeyValuePair<Object, float>> s_ToDestroy = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> s_ToDestroy = new List<Object>();
 		internal static readonly List<AsyncOperation> s_Completing = new List<AsyncOperation>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
@@ -46,13 +46,12 @@ namespace UnityEngine
 			ScriptedInput.BeginFrame(Time.s_FrameCount);
 			Time.s_UnscaledDeltaTime = FrameTime;
 			Time.s_DeltaTime = FrameTime * Time.timeScale;
-			foreach (AsyncOperation op in s_Completing.ToArray()) { s_Completing.Remove(op); op.Complete(); }
+			foreach (AsyncOperation op in s_Completing.ToArray()) { s_Completing.Remove(op); op.m_Done = true; }
 			SceneManager.Process();
 			Time.s_InFixed = true;
 			while (Time.fixedDeltaTime > 0f && Time.s_FixedTime <= Time.s_Time)
 			{
 				Broadcast("FixedUpdate");
-				RunCoroutines(1);
 				Time.s_FixedTime += Time.fixedDeltaTime;
 			}
 			Time.s_InFixed = false;
@@ -63,15 +62,14 @@ namespace UnityEngine
 					b.m_Started = true;
 					if (Message(b, "Start") is IEnumerator e) b.StartCoroutine(e);
 				}
-			if (Time.s_FrameCount == 0) SendToAll("OnApplicationFocus", true);
+			if (Time.s_FrameCount == 0) foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live) Send(b, "OnApplicationFocus", true);
 			Broadcast("Update");
 			OnFrame?.Invoke();
-			RunInvokes();
-			RunCoroutines(0);
+			RunCoroutines(false);
 			FlushDestroy();
 			Broadcast("LateUpdate");
 			FlushDestroy();
-			RunCoroutines(2);
+			RunCoroutines(true);
 			FlushDestroy();
 			if (QuitRequested && !s_QuitSent)
 			{
@@ -87,7 +85,6 @@ namespace UnityEngine
 		{
 			foreach (SceneData s in SceneManager.s_Scenes.ToArray()) foreach (GameObject go in s.roots.ToArray()) DestroyNow(go);
 			s_Behaviours.Clear(); s_ToDestroy.Clear(); s_Completing.Clear();
-			SceneManager.ClearEvents();
 			SceneManager.Init();
 			Resources.ClearCache();
 			Time.Reset();
@@ -100,19 +97,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live && b.m_Started && !b.m_Destroyed) Message(b, message);
 		}
 
-		static void RunInvokes()
-		{
-			foreach (MonoBehaviour b in s_Behaviours.ToArray())
-				foreach (MonoBehaviour.Invocation i in b.m_Invokes.ToArray())
-				{
-					if (b.m_Destroyed || !b.m_Invokes.Contains(i) || i.time > Time.s_Time || !b.gameObject.activeInHierarchy) continue;
-					if (i.rate < 0f) b.m_Invokes.Remove(i); else i.time += Math.Max(i.rate, FrameTime);
-					if (!Send(b, i.name, null)) Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + i.name + " couldn't be called.");
-				}
-		}
-
-		// kind: 0 after Update, 1 after FixedUpdate, 2 at the end of the frame
-		static void RunCoroutines(int kind)
+		// after Update, or at the end of the frame
+		static void RunCoroutines(bool endOfFrame)
 		{
 			s_Phase++;
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
@@ -120,9 +106,8 @@ namespace UnityEngine
 				{
 					if (c.m_Done || b.m_Destroyed) continue;
 					object w = c.m_Wait;
-					bool ready = kind == 2 ? w is WaitForEndOfFrame && s_Phase > c.m_WaitPhase
-						: kind == 1 ? w is WaitForFixedUpdate && s_Phase > c.m_WaitPhase
-						: w is WaitForEndOfFrame || w is WaitForFixedUpdate ? false
+					bool ready = endOfFrame ? w is WaitForEndOfFrame && s_Phase > c.m_WaitPhase
+						: w is WaitForEndOfFrame ? false
 						: w is WaitForSeconds ? Time.s_Time >= c.m_ResumeTime && Time.s_FrameCount > c.m_WaitFrame
 						: w is Coroutine co ? co.m_Done
 						: w is AsyncOperation op ? op.isDone
@@ -176,7 +161,7 @@ namespace UnityEngine
 			if (m != null) { Call(target, m, null); return true; }
 			return false;
 		}
-		internal static void SendToAll(string name, object value) { foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live) Send(b, name, value); }
+
 
 		// --- activation: Awake and OnEnable when a component becomes active, OnDisable when it stops being so ---
 		internal static void Refresh(GameObject go, Component only = null)
@@ -201,7 +186,6 @@ namespace UnityEngine
 		// --- scene roots ---
 		internal static void AddRoot(GameObject go, SceneData scene) { go.m_Scene = scene; scene?.roots.Add(go); }
 		internal static void RemoveRoot(GameObject go) { go.m_Scene?.roots.Remove(go); go.m_Scene = null; }
-		internal static List<GameObject> Siblings(Transform t) { return t.gameObject.m_Scene?.roots ?? new List<GameObject>(); }
 		internal static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -245,11 +229,12 @@ namespace UnityEngine
 		}
 
 		// --- destroy ---
-		internal static void ScheduleDestroy(Object obj, float t) { s_ToDestroy.Add(new KeyValuePair<Object, float>(obj, Time.s_Time + t)); }
+		internal static void ScheduleDestroy(Object obj) { s_ToDestroy.Add(obj); }
 		static void FlushDestroy()
 		{
-			foreach (KeyValuePair<Object, float> d in s_ToDestroy.ToArray())
-				if (d.Value <= Time.s_Time) { s_ToDestroy.Remove(d); DestroyNow(d.Key); }
+			Object[] due = s_ToDestroy.ToArray();
+			s_ToDestroy.Clear();
+			foreach (Object o in due) DestroyNow(o);
 		}
 		static void Retire(MonoBehaviour b, bool disable)
 		{
@@ -268,14 +253,14 @@ namespace UnityEngine
 				if (go.transform.m_Parent != null) go.transform.m_Parent.m_Children.Remove(go.transform); else RemoveRoot(go);
 				foreach (GameObject g in tree)
 				{
-					foreach (Component c in g.m_Components) { c.m_Destroyed = true; if (c is MonoBehaviour b) { s_Behaviours.Remove(b); b.m_Invokes.Clear(); } }
+					foreach (Component c in g.m_Components) { c.m_Destroyed = true; if (c is MonoBehaviour b) s_Behaviours.Remove(b); }
 					g.m_Destroyed = true;
 				}
 			}
 			else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
 			else if (obj is Component comp)
 			{
-				if (comp is MonoBehaviour b) { Retire(b, true); Retire(b, false); s_Behaviours.Remove(b); b.m_Invokes.Clear(); }
+				if (comp is MonoBehaviour b) { Retire(b, true); Retire(b, false); s_Behaviours.Remove(b); }
 				comp.m_Destroyed = true;
 				comp.gameObject.m_Components.Remove(comp);
 			}
@@ -287,7 +272,7 @@ namespace UnityEngine
 		}
 
 		// --- Instantiate: clones the object tree; serialized fields are copied as Unity does, references inside the tree remapped ---
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			if (original is ScriptableObject)
@@ -303,12 +288,16 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject root = CloneTree(src, map);
 			foreach (KeyValuePair<Object, Object> p in map.ToArray())
-				if (p.Key is Component && !(p.Key is Transform)) CopyFields(p.Key, p.Value, map, 0);
+				if (p.Key is Component && !(p.Key is Transform))
+				{
+					(p.Key as ISerializationCallbackReceiver)?.OnBeforeSerialize();
+					CopyFields(p.Key, p.Value, map, 0);
+					(p.Value as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+				}
 			root.name = src.name + "(Clone)";
 			Transform rt = root.transform;
 			if (parent != null) { rt.m_Parent = parent; parent.m_Children.Add(rt); } else AddRoot(root, SceneManager.s_Active);
 			if (position.HasValue) { rt.rotation = rotation.Value; rt.position = position.Value; }
-			else if (parent != null && worldStays) { rt.rotation = src.transform.rotation; rt.position = src.transform.position; }
 			Refresh(root);
 			return map[original];
 		}
@@ -316,7 +305,6 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name, false, src.transform.GetType()) { tag = src.tag, layer = src.layer };
 			dst.m_ActiveSelf = src.m_ActiveSelf;
-			dst.hideFlags = src.hideFlags;
 			map[src] = dst; map[src.transform] = dst.transform;
 			dst.transform.CopyLocal(src.transform);
 			foreach (Component c in src.m_Components.Skip(1))

@@ -3,12 +3,17 @@ namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis { Horizontal = 0, Vertical = 1 }
 		public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 		Vector2 m_AnchoredPosition, m_SizeDelta = new Vector2(100f, 100f), m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f);
 		float m_Z;
 
 		Rect ParentRect { get { return m_Parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0); } }
+		// localPosition follows from the anchored position, measured from the pivot's point between the anchors in the parent's rect
+		internal override Vector3 LocalPos
+		{
+			get { Vector2 p = AnchorRef + m_AnchoredPosition; return new Vector3(p.x, p.y, m_Z); }
+			set { m_AnchoredPosition = new Vector2(value.x, value.y) - AnchorRef; m_Z = value.z; }
+		}
 		Vector2 AnchorRef
 		{
 			get
@@ -18,11 +23,6 @@ namespace UnityEngine
 				return new Vector2(r.xMin + r.width * a.x, r.yMin + r.height * a.y);
 			}
 		}
-		internal override Vector3 LocalPos
-		{
-			get { Vector2 p = AnchorRef + m_AnchoredPosition; return new Vector3(p.x, p.y, m_Z); }
-			set { m_AnchoredPosition = new Vector2(value.x, value.y) - AnchorRef; m_Z = value.z; }
-		}
 		internal override void CopyLocal(Transform t)
 		{
 			base.CopyLocal(t);
@@ -30,8 +30,8 @@ namespace UnityEngine
 		}
 
 		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
-		public Vector3 anchoredPosition3D { get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_Z); } set { m_AnchoredPosition = value; m_Z = value.z; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
+		// anchorMin, anchorMax and pivot are set by prefabs (see Resources)
 		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
 		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
 		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
@@ -44,22 +44,6 @@ namespace UnityEngine
 				return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
 			}
 		}
-		public Vector2 offsetMin
-		{
-			get { return m_AnchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-			set { Vector2 o = value - offsetMin; m_SizeDelta -= o; m_AnchoredPosition += Vector2.Scale(o, Vector2.one - m_Pivot); }
-		}
-		public Vector2 offsetMax
-		{
-			get { return m_AnchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-			set { Vector2 o = value - offsetMax; m_SizeDelta += o; m_AnchoredPosition += Vector2.Scale(o, m_Pivot); }
-		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Rect p = ParentRect;
-			if (axis == Axis.Horizontal) m_SizeDelta.x = size - p.width * (m_AnchorMax.x - m_AnchorMin.x);
-			else m_SizeDelta.y = size - p.height * (m_AnchorMax.y - m_AnchorMin.y);
-		}
 		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
 		{
 			int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
@@ -68,17 +52,5 @@ namespace UnityEngine
 			m_SizeDelta[axis] = size;
 			m_AnchoredPosition[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
 		}
-		public void GetLocalCorners(Vector3[] corners)
-		{
-			Rect r = rect;
-			corners[0] = new Vector3(r.xMin, r.yMin); corners[1] = new Vector3(r.xMin, r.yMax);
-			corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
-		}
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			GetLocalCorners(corners);
-			for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
-		}
-		public void ForceUpdateRectTransforms() { }
 	}
 }

@@ -77,16 +77,12 @@ namespace UnityEngine
 			if (type.IsInstanceOfType(o)) return o;
 			return o is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
 		}
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			string key = Key(path);
 			return Index.Where(e => key.Length == 0 || e.Key == key || e.Key.StartsWith(key + "/")).OrderBy(e => e.Key)
 				.SelectMany(e => e.Value).Select(f => Match(LoadFile(f), systemTypeInstance)).Where(o => o != null).ToArray();
 		}
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
 			ResourceRequest r = new ResourceRequest { m_Asset = Load(path, type) };
@@ -94,7 +90,6 @@ namespace UnityEngine
 			return r;
 		}
 		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); EnginePlayer.s_Completing.Add(op); return op; }
-		public static void UnloadAsset(Object assetToUnload) { }
 
 		static Object LoadFile(string file)
 		{

@@ -4,13 +4,9 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		byte[] m_Bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
+		readonly byte[] m_Bytes;
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text { get { int bom = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0; return Encoding.UTF8.GetString(m_Bytes, bom, m_Bytes.Length - bom); } }
 		public byte[] bytes { get { return m_Bytes; } }
-		public long dataSize { get { return m_Bytes.Length; } }
-		public override string ToString() { return text; }
 	}
 }

@@ -6,7 +6,6 @@ using UnityEngine.Events;
 namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single = 0, Additive = 1 }
-	public enum UnloadSceneOptions { None = 0, UnloadAllEmbeddedSceneObjects = 1 }
 
 	public static class SceneManager
 	{
@@ -18,15 +17,14 @@ namespace UnityEngine.SceneManagement
 
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static event UnityAction<Scene> sceneUnloaded;
-		public static event UnityAction<Scene, Scene> activeSceneChanged;
 
 		static SceneManager() { Init(); }
 		internal static void Init()
 		{
 			s_Scenes.Clear(); s_Pending.Clear();
+			sceneLoaded = null; sceneUnloaded = null;
 			s_DontDestroy = NewScene("DontDestroyOnLoad", true);
 			s_Active = NewScene("Startup", true);
-			s_Active.buildIndex = 0;
 		}
 		static SceneData NewScene(string name, bool loaded)
 		{
@@ -37,32 +35,25 @@ namespace UnityEngine.SceneManagement
 		static IEnumerable<SceneData> Listed { get { return s_Scenes.Where(s => s != s_DontDestroy); } }
 
 		public static int sceneCount { get { return Listed.Count(); } }
-		public static int sceneCountInBuildSettings { get { return 0; } }
 		public static Scene GetActiveScene() { return new Scene(s_Active == null ? 0 : s_Active.handle); }
 		public static bool SetActiveScene(Scene scene)
 		{
 			SceneData s = scene.Data;
 			if (s == null || !s.loaded || s == s_DontDestroy) return false;
-			Scene old = GetActiveScene();
 			s_Active = s;
-			if (old != scene) activeSceneChanged?.Invoke(old, scene);
 			return true;
 		}
 		public static Scene GetSceneAt(int index) { return new Scene(Listed.ElementAt(index).handle); }
 		public static Scene GetSceneByName(string name) { SceneData s = Listed.FirstOrDefault(x => x.name == name); return new Scene(s == null ? 0 : s.handle); }
-		public static Scene GetSceneByBuildIndex(int buildIndex) { SceneData s = Listed.FirstOrDefault(x => x.buildIndex == buildIndex); return new Scene(s == null ? 0 : s.handle); }
 
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(sceneName, mode); }
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			Pending p = new Pending { scene = NewScene(sceneName, false), mode = mode, op = new AsyncOperation() };
 			s_Pending.Add(p);
 			return p.op;
 		}
 		public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex)); }
 		public static AsyncOperation UnloadSceneAsync(Scene scene)
 		{
 			if (scene.Data == null) return null;
@@ -70,8 +61,7 @@ namespace UnityEngine.SceneManagement
 			s_Pending.Add(p);
 			return p.op;
 		}
-		public static bool UnloadScene(string sceneName) { return UnloadScene(GetSceneByName(sceneName)); }
-		public static bool UnloadScene(Scene scene) { if (scene.Data == null) return false; Unload(scene.Data); return true; }
+		public static bool UnloadScene(string sceneName) { SceneData s = GetSceneByName(sceneName).Data; if (s != null) Unload(s); return s != null; }
 
 		static void Unload(SceneData s)
 		{
@@ -87,23 +77,24 @@ namespace UnityEngine.SceneManagement
 		{
 			foreach (Pending p in s_Pending.ToArray())
 			{
-				if (p.unload) { s_Pending.Remove(p); if (s_Scenes.Contains(p.scene)) Unload(p.scene); p.op.Complete(); continue; }
-				if (!s_Scenes.Contains(p.scene)) { s_Pending.Remove(p); p.op.Complete(); continue; }
-				p.op.m_Progress = 0.9f;
-				if (!p.op.allowSceneActivation) continue;
-				s_Pending.Remove(p);
-				if (p.mode == LoadSceneMode.Single)
-					foreach (SceneData s in Listed.Where(x => x != p.scene && x.loaded).ToArray()) Unload(s);
-				p.scene.loaded = true;
-				if (p.mode == LoadSceneMode.Single || s_Active == null)
+				bool gone = !s_Scenes.Contains(p.scene);
+				if (!p.unload && !gone)
 				{
-					Time.s_LevelLoadTime = Time.s_Time;
-					SetActiveScene(new Scene(p.scene.handle));
+					p.op.m_Progress = 0.9f;
+					if (!p.op.allowSceneActivation) continue;
 				}
-				sceneLoaded?.Invoke(new Scene(p.scene.handle), p.mode);
-				p.op.Complete();
+				s_Pending.Remove(p);
+				if (!gone && p.unload) Unload(p.scene);
+				else if (!gone)
+				{
+					if (p.mode == LoadSceneMode.Single)
+						foreach (SceneData s in Listed.Where(x => x != p.scene && x.loaded).ToArray()) Unload(s);
+					p.scene.loaded = true;
+					if (p.mode == LoadSceneMode.Single || s_Active == null) s_Active = p.scene;
+					sceneLoaded?.Invoke(new Scene(p.scene.handle), p.mode);
+				}
+				p.op.m_Done = true;
 			}
 		}
-		internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
 	}
 }
