@@ -1,7 +1,7 @@
 namespace Dralavia.Xml
 {
     /// <summary>
-    /// a node of the document: an element or an attribute. InnerText is the text directly inside the node.
+    /// a node of the document: an element or an attribute. InnerText is the text directly inside the node (empty if none).
     /// </summary>
     public class XmlNode
     {
@@ -14,7 +14,7 @@ namespace Dralavia.Xml
         }
 
         public string Name { get; set; }
-        public string InnerText { get; set; }
+        public string InnerText { get; set; } = string.Empty;
         public XmlNode ParentNode { get; private set; }
         public XmlNodeList ChildNodes { get { return m_ChildNodes; } }
 
