@@ -5,7 +5,7 @@ namespace UnityEngine.SceneManagement
 	internal sealed class SceneData
 	{
 		public int handle;
-		public string name;
+		public string name, path;
 		public bool loaded;
 		public readonly List<GameObject> roots = new List<GameObject>();
 	}
@@ -16,6 +16,7 @@ namespace UnityEngine.SceneManagement
 		internal Scene(int handle) { m_Handle = handle; }
 		internal SceneData Data { get { int h = m_Handle; return SceneManager.s_Scenes.Find(s => s.handle == h); } }
 		public string name { get { return Data?.name; } }
+		public string path { get { return Data?.path ?? ""; } }
 		public bool isLoaded { get { return Data != null && Data.loaded; } }
 		public bool IsValid() { return Data != null; }
 		public GameObject[] GetRootGameObjects() { return Data == null ? new GameObject[0] : Data.roots.ToArray(); }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement.SceneManager (Unity engine): scenes by name; a loaded scene starts empty
 // (engine scenes are not written), is marked loaded at the start of the next frame, then sceneLoaded fires.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine.Events;
 namespace UnityEngine.SceneManagement
@@ -26,9 +27,11 @@ namespace UnityEngine.SceneManagement
 			s_DontDestroy = NewScene("DontDestroyOnLoad", true);
 			s_Active = NewScene("Startup", true);
 		}
+		// a scene is asked for by name or by its path below Assets ("Code/Input/Scene/RewiredInput")
 		static SceneData NewScene(string name, bool loaded)
 		{
-			SceneData s = new SceneData { handle = ++s_NextHandle, name = name, loaded = loaded };
+			string path = name.EndsWith(".unity") ? name : name + ".unity";
+			SceneData s = new SceneData { handle = ++s_NextHandle, name = Path.GetFileNameWithoutExtension(path), path = path.StartsWith("Assets/") ? path : "Assets/" + path, loaded = loaded };
 			s_Scenes.Add(s);
 			return s;
 		}
@@ -44,7 +47,7 @@ namespace UnityEngine.SceneManagement
 			return true;
 		}
 		public static Scene GetSceneAt(int index) { return new Scene(Listed.ElementAt(index).handle); }
-		public static Scene GetSceneByName(string name) { SceneData s = Listed.FirstOrDefault(x => x.name == name); return new Scene(s == null ? 0 : s.handle); }
+		public static Scene GetSceneByName(string name) { SceneData s = Listed.FirstOrDefault(x => x.name == name || x.path == name || x.path == "Assets/" + name + ".unity"); return new Scene(s == null ? 0 : s.handle); }
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(sceneName, mode); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
