@@ -25,30 +25,32 @@ namespace UnityEngine
 		static readonly string[] s_TextExt = { ".txt", ".xml", ".json", ".bytes", ".dat", ".csv" };
 		static readonly string[] s_Art = { "Sprite", "Texture", "AudioClip", "Material", "Mesh", "Shader", "Font", "AnimationClip", "RuntimeAnimatorController", "VideoClip", "PhysicMaterial", "TMP_FontAsset", "TMP_SpriteAsset" };
 		static Dictionary<string, List<string>> s_Index;
+		static string[] s_Roots;
+		static readonly HashSet<string> s_Missed = new HashSet<string>();
 		static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
-		internal static void ClearCache() { s_Index = null; s_Cache.Clear(); }
+		internal static void ClearCache() { s_Index = null; s_Roots = null; s_Missed.Clear(); s_Cache.Clear(); }
 		static string Key(string path) { return path.Replace('\\', '/').Trim('/').ToLowerInvariant(); }
-		static Dictionary<string, List<string>> Index
+		// the files of a Resources path; the folders are read again once for each path not found (a test may write files later)
+		static List<string> Files(string key)
 		{
-			get
+			s_Roots ??= Directory.Exists(EnginePlayer.DataPath) ? Directory.GetDirectories(EnginePlayer.DataPath, "Resources", SearchOption.AllDirectories) : new string[0];
+			if (s_Index == null || !s_Index.ContainsKey(key) && s_Missed.Add(key))
 			{
-				if (s_Index != null) return s_Index;
 				s_Index = new Dictionary<string, List<string>>();
-				if (!Directory.Exists(EnginePlayer.DataPath)) return s_Index;
-				foreach (string root in Directory.GetDirectories(EnginePlayer.DataPath, "Resources", SearchOption.AllDirectories))
+				foreach (string root in s_Roots.Where(Directory.Exists))
 					foreach (string f in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
 					{
-						string rel = Path.GetRelativePath(root, f), key;
-						if (rel.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase) || rel.EndsWith(".asset.json", StringComparison.OrdinalIgnoreCase)) key = rel.Substring(0, rel.LastIndexOf('.', rel.Length - 6));
+						string rel = Path.GetRelativePath(root, f), k;
+						if (rel.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase) || rel.EndsWith(".asset.json", StringComparison.OrdinalIgnoreCase)) k = rel.Substring(0, rel.LastIndexOf('.', rel.Length - 6));
 						else if (rel.EndsWith(".meta") || rel.EndsWith(".cs")) continue;
-						else key = Path.ChangeExtension(rel, null);
-						key = Key(key);
-						if (!s_Index.TryGetValue(key, out List<string> list)) s_Index[key] = list = new List<string>();
+						else k = Path.ChangeExtension(rel, null);
+						k = Key(k);
+						if (!s_Index.TryGetValue(k, out List<string> list)) s_Index[k] = list = new List<string>();
 						list.Add(f);
 					}
-				return s_Index;
 			}
+			return s_Index.TryGetValue(key, out List<string> files) ? files : new List<string>();
 		}
 		static bool IsArt(Type t) { for (; t != null; t = t.BaseType) if (s_Art.Contains(t.Name)) return true; return false; }
 
@@ -56,16 +58,14 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			string key = Key(path);
-			if (Index.TryGetValue(key, out List<string> files))
-				foreach (string f in files)
-				{
-					Object o = Match(LoadFile(f), systemTypeInstance);
-					if (o != null) return o;
-				}
-			if (!IsArt(systemTypeInstance)) return null;
-			string artKey = systemTypeInstance.FullName + ":" + key;
+			string key = Key(path), artKey = systemTypeInstance.FullName + ":" + key;
 			if (s_Cache.TryGetValue(artKey, out Object art) && art) return art;
+			foreach (string f in Files(key))
+			{
+				Object o = Match(LoadFile(f), systemTypeInstance);
+				if (o != null) return o;
+			}
+			if (!IsArt(systemTypeInstance)) return null;
 			art = (Object)(systemTypeInstance.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(systemTypeInstance, true) : RuntimeHelpers.GetUninitializedObject(systemTypeInstance));
 			art.name = Path.GetFileName(key);
@@ -80,7 +80,8 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			string key = Key(path);
-			return Index.Where(e => key.Length == 0 || e.Key == key || e.Key.StartsWith(key + "/")).OrderBy(e => e.Key)
+			Files(key);
+			return s_Index.Where(e => key.Length == 0 || e.Key == key || e.Key.StartsWith(key + "/")).OrderBy(e => e.Key)
 				.SelectMany(e => e.Value).Select(f => Match(LoadFile(f), systemTypeInstance)).Where(o => o != null).ToArray();
 		}
 		public static ResourceRequest LoadAsync(string path, Type type)
