@@ -1,5 +1,5 @@
-// Stand-in for Unity's player loop (Unity engine): runs frames (Awake, OnEnable, Start, FixedUpdate, Update, coroutines,
-// Invoke timers, LateUpdate, end of frame, Destroy), clones and destroys objects, keeps scene roots. Used by the start
+// Stand-in for Unity's player loop (Unity engine): runs frames (Awake, OnEnable, Start, FixedUpdate, Update, tweens through
+// OnFrame, coroutines, LateUpdate, end of frame, Destroy), clones and destroys objects, keeps scene roots. Used by the start
 // program and the tests.
 using System;
 using System.Collections;
@@ -162,7 +162,6 @@ namespace UnityEngine
 			return false;
 		}
 
-
 		// --- activation: Awake and OnEnable when a component becomes active, OnDisable when it stops being so ---
 		internal static void Refresh(GameObject go, Component only = null)
 		{
@@ -193,21 +192,21 @@ namespace UnityEngine
 			RemoveRoot(go);
 			AddRoot(go, SceneManager.s_DontDestroy);
 		}
-		internal static IEnumerable<GameObject> AllGameObjects(bool includeInactive)
+		// the active objects of the loaded scenes
+		internal static IEnumerable<GameObject> AllGameObjects()
 		{
-			return SceneManager.s_Scenes.Where(s => s.loaded).SelectMany(s => s.roots.ToArray()).SelectMany(r => r.Tree(includeInactive));
+			return SceneManager.s_Scenes.Where(s => s.loaded).SelectMany(s => s.roots.ToArray()).SelectMany(r => r.Tree(false));
 		}
-		internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
+		internal static IEnumerable<Object> FindObjects(Type type)
 		{
-			if (typeof(GameObject).IsAssignableFrom(type)) return AllGameObjects(includeInactive);
-			return AllGameObjects(includeInactive).SelectMany(g => g.Live(type));
+			return typeof(GameObject).IsAssignableFrom(type) ? AllGameObjects() : AllGameObjects().SelectMany(g => g.Live(type));
 		}
 		internal static GameObject FindGameObject(string name)
 		{
-			if (!name.Contains('/')) return AllGameObjects(false).FirstOrDefault(g => g.name == name);
+			if (!name.Contains('/')) return AllGameObjects().FirstOrDefault(g => g.name == name);
 			bool rooted = name.StartsWith("/");
 			string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-			foreach (GameObject g in AllGameObjects(false))
+			foreach (GameObject g in AllGameObjects())
 			{
 				if (g.name != parts[0] || rooted && g.transform.parent != null) continue;
 				Transform t = parts.Length == 1 ? g.transform : g.transform.Find(parts[1]);

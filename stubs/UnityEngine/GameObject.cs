@@ -96,6 +96,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) { return EnginePlayer.FindGameObject(name); }
-		public static GameObject FindGameObjectWithTag(string tag) { return EnginePlayer.AllGameObjects(false).FirstOrDefault(g => g.tag == tag); }
+		public static GameObject FindGameObjectWithTag(string tag) { return EnginePlayer.AllGameObjects().FirstOrDefault(g => g.tag == tag); }
 	}
 }

@@ -32,7 +32,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { if (obj) EnginePlayer.ScheduleDestroy(obj); }
 		public static void DontDestroyOnLoad(Object target) { EnginePlayer.DontDestroyOnLoad(target); }
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)EnginePlayer.FindObjects(typeof(T), false).FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return EnginePlayer.FindObjects(typeof(T), false).Cast<T>().ToArray(); }
+		public static T FindObjectOfType<T>() where T : Object { return (T)EnginePlayer.FindObjects(typeof(T)).FirstOrDefault(); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return EnginePlayer.FindObjects(typeof(T)).Cast<T>().ToArray(); }
 	}
 }
