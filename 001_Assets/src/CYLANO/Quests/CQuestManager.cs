@@ -307,7 +307,7 @@ public class CQuestManager : CDralaviaManagerBase
         foreach (CQuest quest in m_ActiveQuests.Values)
         {
 
-            bool saveGameNeedsUpdate = false;
+            bool saveGameNeedsUpdate = quest.IsDirty;
             if (quest.IsDone)
             {
                 saveGameNeedsUpdate = true;

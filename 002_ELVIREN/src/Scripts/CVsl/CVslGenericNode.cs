@@ -2,6 +2,7 @@ using UnityEngine;
 using Dralavia.VSL;
 using Dralavia.Xml;
 using System;
+using EContactType = CNodeContact.ContactTypeEnum;
 
 #region Helper Attributes
 public class SpriteId

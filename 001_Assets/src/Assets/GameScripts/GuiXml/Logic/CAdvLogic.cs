@@ -109,6 +109,7 @@ namespace Game
             {
                 m_Persistence.DeserializeLevelData();
                 m_Persistence.RestoreAllPersistentObjectStates();
+                CQuestManager.Instance.NotifyAboutAdvLevelLoaded(_loadedScene.name);
                 InitPlayerCharacter();
                 return true;
             }

@@ -381,7 +381,7 @@ namespace Dralavia.VSL
         {
             base.DeSerializeFromSaveGame(serialized);
 
-            m_Sum = serialized.GetInt("s");
+            m_Sum = serialized.GetFloat("s");
         }
 
         public override bool HasSavegameSerialization

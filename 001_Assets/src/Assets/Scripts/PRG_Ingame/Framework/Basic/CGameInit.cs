@@ -262,6 +262,9 @@ namespace Game
       CDralaviaMasterManager.Instance.AddManager<CZaltetixPlayerDataManager>("ZaltetixPlayerDataManager");
       CDralaviaMasterManager.Instance.AddManager<CCreatureShoutsManager>("CreatureShoutsManager");
       CDralaviaMasterManager.Instance.AddManager<CTutorialManager>("TutorialManager");
+      CDralaviaMasterManager.Instance.AddManager<CVSLFunctionManager>("VSLFunctionManager");
+      CDralaviaMasterManager.Instance.AddManager<CQuestManager>("QuestManager");
+      CQuestManager.Instance.Init();
 
       CLogicManager.Instance.AddLogic<CEntityShotLogic>();
 

@@ -55,6 +55,7 @@ namespace Dralavia.VSL
             if (!string.IsNullOrEmpty(m_FunctionName))
             {
                 m_FunctionBehaviour = GetFunctionAssetByName(m_FunctionName);
+                m_Container.VslBehaviour = m_FunctionBehaviour;
 
                 TextAsset txtAsset = m_FunctionBehaviour.XMLAsset;
                 if (txtAsset != null)

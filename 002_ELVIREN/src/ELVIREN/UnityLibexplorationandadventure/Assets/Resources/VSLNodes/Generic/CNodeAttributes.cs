@@ -133,12 +133,15 @@ namespace Dralavia.VSL
                 m_CreateOutputExecutionNode = value;
             }
         }
+        public string Category { get { return m_EditorPath; } set { m_EditorPath = value; } }
+        public string Description { get; set; }
         public VSLNodeAttribute(string name, string editorPath)
             : base(name)
         {
             m_NodeName = name;
             m_EditorPath = editorPath;
         }
+        public VSLNodeAttribute(string name) : this(name, string.Empty) { }
 
     }
 
@@ -149,5 +152,7 @@ namespace Dralavia.VSL
     public class NodeOutputContactAttribute : NodeContactAttribute
     {
         public NodeOutputContactAttribute(string name, Type type) : base(name, CNodeContact.ContactTypeEnum.Output, type) { }
+        public NodeOutputContactAttribute(string name, string description, Type type) : this(name, type) { Description = description; }
+        public string Description { get; set; }
     }
 }

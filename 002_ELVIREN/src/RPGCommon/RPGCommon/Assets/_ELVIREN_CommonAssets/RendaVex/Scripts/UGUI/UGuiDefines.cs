@@ -23,6 +23,7 @@ public interface IUGuiCallbackReceiver
 [Flags]
 public enum EUGuiEvents
 {
+	None                        = 0,
 	PointerEnter                = 1 << (int)EventTriggerType.PointerEnter,                                //0x1
 	PointerExit                 = 1 << (int)EventTriggerType.PointerExit,                                //0x2
 	PointerDown                 = 1 << (int)EventTriggerType.PointerDown,                                //0x4
