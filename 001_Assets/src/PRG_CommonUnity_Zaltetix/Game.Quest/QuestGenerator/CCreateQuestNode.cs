@@ -2,8 +2,7 @@ using Dralavia.VSL;
 using System.Collections.Generic;
 using Dralavia.Xml;
 using UnityEngine;
-using static CTypes;
-using Dralavia.DRALAVIAEnum;
+using static Game.CTypes;
 using EnumExtensions;
 
 namespace Game

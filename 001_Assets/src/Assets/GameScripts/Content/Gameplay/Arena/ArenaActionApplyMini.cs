@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using Assets.GameScripts.Helpers.ExtensionMethods;
 using Data.Arena;
-using Data.Mini;
 using Game.Data;
+using Assets.GameScripts.Game.ArenaGame.View.MiniRobot;
 using UnityEngine;
 
 namespace Game.Arena {

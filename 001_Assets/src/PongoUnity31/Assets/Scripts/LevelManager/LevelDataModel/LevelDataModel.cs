@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Data.Arena;
 using Assets.LevelManager.EditorSharedClasses;
-using PRG_CommonUnity.Extensions;
-using PRG_CommonUnity.Core;
-using Game.CTypes;
+using Game;
+using static Game.CTypes;
 using Data;
 using DG.Tweening;
 

@@ -3,7 +3,8 @@ using UnityEngine;
 using Assets.GameScripts.Helpers.ExtensionMethods;
 using System;
 using Game.Arena;
-using Game.CTypes;
+using static Game.CTypes;
+using Game;
 
 public class ConcreteEntityBreakableBridge : ConcreteEntity, ISimpleSessionAccess
 {

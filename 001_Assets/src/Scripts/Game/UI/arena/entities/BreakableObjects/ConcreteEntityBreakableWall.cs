@@ -4,7 +4,8 @@ using UnityEngine;
 using Assets.GameScripts.Helpers.ExtensionMethods;
 using System;
 using Game.Arena;
-using Game.CTypes;
+using static Game.CTypes;
+using Game;
 
 public class ConcreteEntityBreakableWall : ConcreteEntity, ISimpleSessionAccess
 {

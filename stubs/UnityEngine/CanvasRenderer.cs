@@ -1,0 +1,19 @@
+// Stand-in for UnityEngine.CanvasRenderer (Unity engine): keeps a UI element's color, alpha and material; draws nothing.
+namespace UnityEngine
+{
+	public sealed class CanvasRenderer : Component
+	{
+		Color m_Color = Color.white;
+		Material m_Material;
+		public bool hasRectClipping { get; private set; }
+		public Rect clipRect { get; private set; }
+		public void EnableRectClipping(Rect rect) { clipRect = rect; hasRectClipping = true; }
+		public void DisableRectClipping() { hasRectClipping = false; }
+		public void SetColor(Color c) { m_Color = c; }
+		public Color GetColor() => m_Color;
+		public void SetAlpha(float a) { m_Color.a = a; }
+		public float GetAlpha() => m_Color.a;
+		public void SetMaterial(Material m, int index) { m_Material = m; }
+		public Material GetMaterial(int index = 0) => m_Material;
+	}
+}
