@@ -11,7 +11,7 @@ public class CAIScorerMove : CUtilityAIScorer {
 
     CTileValidatorMoveAI        m_tileMoveValidator = new CTileValidatorMoveAI( false );
     CTileValidatorAttackSpotCandidateAI   m_tileAttackSpotCandidateValidator = new CTileValidatorAttackSpotCandidateAI();
-    CTileValidatorSpotEnemyUnit m_tileEnemySpotValidator = new CTileValidatorSpotEnemyUnit();
+    CTileValidatorSpotEnemyUnit m_tileEnemySpotValidator = new CTileValidatorSpotEnemyUnit( 0 );
 
     bool        HasEnemyInSpotRange( ConcreteEntityAIUnit _unit ) {
         if ( _unit.EnemySpotRange == -1 ) {
@@ -74,7 +74,7 @@ public class CAIScorerMove : CUtilityAIScorer {
                 var originalCost = path.PathCost;
                 path.ClipToLength( _unit.GetStepRange() );
 
-                while ( path.PathCost > 0 && !CSimpleSessionAccessProvider.GridController( this ).IsTileWalkable( path.Last.Row, path.Last.Column, noAnyUnit: false, noDammagingObstacle: true, _checkLastResistanceOnly:true) ) {
+                while ( path.PathCost > 0 && !CSimpleSessionAccessProvider.GridController( this ).IsTileWalkable( path.Last.Row, path.Last.Column, false, true, true) ) {
                     path.ClipFromEnd( 1 );
                 }
 
