@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using Game;
+using Game.Data;
+using Xunit;
+
+public class CreatureShoutTests
+{
+	static SCreatureShoutResult Kill(CTypes.EFaction _victim)
+	{
+		return CCreatureShoutsManager.Instance.PlayShout(ECreatureShoutType.KILL, CTypes.EUnitType.STARTER, _victim);
+	}
+
+	[Fact]
+	public void ShoutsFitThePlayerFactionAndComeBackWhenAllWereUsed()
+	{
+		FeatureGame.BootWithSlot();
+		CZaltetixPlayerDataManager.Instance.PlayerFaction = CTypes.EFaction.LAVA;
+		CCreatureShoutsManager.Instance.Initialize();
+
+		// a kill of an ICE creature: the general shouts and LAVA's shout about ICE, never ICE's shout about LAVA
+		HashSet<int> played = new HashSet<int>();
+		for (int i = 0; i < 3; i++)
+			played.Add(Kill(CTypes.EFaction.ICE).LocaId);
+		Assert.Equal(new HashSet<int> { 400, 401, 402 }, played);
+		Assert.Contains(Kill(CTypes.EFaction.ICE).LocaId, played);
+
+		// a kill of the player's own faction gets a general shout only
+		for (int i = 0; i < 4; i++)
+			Assert.Contains(Kill(CTypes.EFaction.LAVA).LocaId, new[] { 400, 401 });
+
+		CSaveDataManager.Instance.GetCurrentSlot().GetOverview().ToggleCreatureShoutsEnabled();
+		SCreatureShoutResult off = Kill(CTypes.EFaction.ICE);
+		Assert.False(off.WasPlayed);
+		Assert.Equal(-1, off.LocaId);
+	}
+}
