@@ -4,7 +4,7 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		Material[] m_Materials = new Material[0];
+		[SerializeField] Material[] m_Materials = new Material[0]; // serialized as in Unity, so a prefab can give its materials
 		bool m_Instanced;
 		Bounds? m_Bounds;
 		public bool enabled { get; set; } = true;
