@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Cinemachine;
+using Data.Arena;
+using Game;
+using Game.Arena;
+using Tools;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+// The arena the way the game reaches it: boots, then CLogicStarter.LoadArenaScene; when the engine loads the (unwritten) scenes
+// "Arena" and "Hud_Ingame", creates the objects those scenes would hold. Start() returns once the session's first phase runs.
+public static class ArenaScene
+{
+	public const string SceneName = "Arena";
+	static readonly string[] s_HudParts = { "Hud_Dialog", "Hud_MissionLose", "Hud_MissionWon", "Hud_ActionSelect", "Hud_Turnlist", "Hud_MinisAction", "Hud_Entity2dOverlays", "Hud_SpecialActionSubUI", "Hud_Subtitle" };
+
+	public static CArenaSession Session { get { return CArenaSession.Instance; } }
+	// the exceptions that the logics threw (CLogicManager catches them) since Start
+	public static readonly List<Exception> Errors = new List<Exception>();
+
+	sealed class ErrorListener : ILogicExtendedListener
+	{
+		public void OnLogicAction(CLogic _logic, CLogicManager.EAction _action) { }
+		public void OnLogicUpdate(CLogic _logic) { }
+		public void OnLogicPostUpdate(CLogic _logic) { }
+		public bool OnLogicException(Exception _exception) { Errors.Add(_exception); return false; }
+	}
+
+	// boots (saves in a fresh folder), selects save slot 0 as the save menu does, loads level _level of package _package and
+	// runs frames until the first phase is running (level 0 of Region1: P1's turn, Move mode)
+	public static CArenaSession Start(int _level = 0, string _package = "Region1")
+	{
+		EnginePlayer.PersistentDataPath = Directory.CreateTempSubdirectory("arena").FullName;
+		TestGame.Boot(0);
+		CEventBus.Instance.ClearAllListeners();
+		SceneManager.sceneLoaded += OnSceneLoaded;
+		EnginePlayer.RunFrames(30);
+		Errors.Clear();
+		CLogicManager.Instance.AddListener(new ErrorListener());
+		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
+		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level));
+		Assert(RunUntil(() => Session != null && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
+		return Session;
+	}
+
+	// runs frames until _done holds (true) or _maxFrames passed (false)
+	public static bool RunUntil(Func<bool> _done, int _maxFrames = 600)
+	{
+		for (int i = 0; i < _maxFrames; i++)
+		{
+			if (_done()) return true;
+			EnginePlayer.Step();
+		}
+		return _done();
+	}
+
+	// the cursor's submit on a grid tile, as CInputCursorMovement dispatches it
+	public static void Submit(SGridCoord _coord)
+	{
+		INGAME_EVENT.CURSOR_GRIDPOS_SUBMIT.Dispatch(_coord);
+	}
+
+	static void Assert(bool _ok, string _message) { if (!_ok) throw new InvalidOperationException(_message); }
+
+	static void OnSceneLoaded(Scene _scene, LoadSceneMode _mode)
+	{
+		Scene active = SceneManager.GetActiveScene();
+		SceneManager.SetActiveScene(_scene);
+		if (_scene.name == SceneName) BuildArena();
+		else if (_scene.name == "Hud_Ingame") BuildGui("Hud_Ingame", s_HudParts);
+		else if (_scene.name == "LoadingScreen") BuildLoadingScreen();
+		else if (_scene.name == "RewiredInput") Obj("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().gameObject.AddComponent<Rewired.Integration.UnityUI.RewiredStandaloneInputModule>();
+		SceneManager.SetActiveScene(active.IsValid() ? active : _scene);
+		if (_scene.name == "Hud_Ingame") SceneManager.sceneLoaded -= OnSceneLoaded;
+	}
+
+	static GameObject Obj(string _name, Transform _parent = null, string _tag = null, bool _active = true)
+	{
+		GameObject go = new GameObject(_name);
+		go.SetActive(_active);
+		if (_parent != null) go.transform.SetParent(_parent);
+		if (_tag != null) go.tag = _tag;
+		return go;
+	}
+
+	static T Set<T>(T _component, string _json) where T : Component
+	{
+		JsonUtility.FromJsonOverwrite(_json, _component);
+		return _component;
+	}
+
+	static void BuildArena()
+	{
+		GameObject assets = Obj("GlobalAssets", null, null, false);
+		Set(assets.AddComponent<CGlobalAssetsProvider>(), "{\"m_assets\":\"Arena/GlobalAssets\"}");
+		assets.SetActive(true);
+
+		GameObject builderObj = Obj("ArenaBuilder", null, null, false);
+		CMappingLayerToParser parsers = builderObj.AddComponent<CMappingLayerToParser>();
+		Set(builderObj.AddComponent<CArenaBuilder>(), "{\"m_entityMapping\":\"Arena/EntityTypeToConcreteEntity\"}");
+		GameObject grid = Obj("VirtualGrid", builderObj.transform);
+		grid.AddComponent<CVirtualGridRenderer>();
+		CGridLayerParser baseParser = Set(Obj("Base", grid.transform).AddComponent<CGridBaseLayerParser>(), "{\"m_floorTile\":\"Arena/Prefabs/FloorTileVisual\"}");
+		CGridLayerParser trapParser = Obj("Traps", builderObj.transform).AddComponent<CGridTrapLayerParser>();
+		parsers.m_keyList.AddRange(new[] { "Base", "Traps" });
+		parsers.m_valList.AddRange(new[] { baseParser, trapParser });
+		typeof(CArenaBuilder).GetField("m_layerParsers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(builderObj.GetComponent<CArenaBuilder>(), parsers);
+		builderObj.SetActive(true);
+
+		foreach (string layer in new[] { "OwnUnitsLayer", "ForeignUnitsLayer", "EntitiesLayer", "MinisLayer" }) Obj(layer, null, layer);
+
+		CPathRenderer path = Obj("MovePathRenderer", null, "MovePathRenderer").AddComponent<CPathRenderer>();
+		path.m_lineRenderer = path.gameObject.AddComponent<LineRenderer>();
+		Obj("EntityPaths").AddComponent<CPathRendererContainer>().m_lineRendererPrefab = path;
+
+		Camera cam = Obj("MainCamera", null, "MainCamera").AddComponent<Camera>();
+		cam.gameObject.AddComponent<CMainCam>();
+
+		GameObject camRig = Obj("CameraRig", null, null, false);
+		Transform camTarget = Obj("CamTarget", camRig.transform).transform;
+		BoxCollider bounds = Obj("CamBounds", camRig.transform).AddComponent<BoxCollider>();
+		bounds.size = new Vector3(40f, 1f, 40f);
+		CinemachineVirtualCamera isoCam = Obj("IsoCam", camRig.transform).AddComponent<CinemachineVirtualCamera>();
+		isoCam.gameObject.AddComponent<CinemachineFramingTransposer>();
+		CCameraInterface camInterface = camRig.AddComponent<CCameraInterface>();
+		camInterface.m_camInput = camRig.AddComponent<CInputCamMovement>();
+		camInterface.m_camInput.m_camTarget = camTarget;
+		camInterface.m_camInput.m_bounds = bounds;
+		camInterface.m_camInput.m_vIsoCam = isoCam;
+		camInterface.m_camAutoFocus = camRig.AddComponent<CCamAutoFocus>();
+		camInterface.m_camAutoFocus.m_camTarget = camTarget;
+		camInterface.m_camAutoFocus.m_bounds = bounds;
+		camInterface.m_camMovableFocus = camRig.AddComponent<CCamMovableFocus>();
+		camInterface.m_camMovableFocus.m_camTarget = camTarget;
+		camInterface.m_camEntityOrbiter = camRig.AddComponent<CCamEntityOrbiter>();
+		camInterface.m_camEntityOrbiter.m_cam = Obj("OrbitCam", camRig.transform).AddComponent<CinemachineVirtualCamera>();
+		camInterface.m_camEntityOrbiter.m_focusTarget = Obj("OrbitTarget", camRig.transform).transform;
+		camInterface.m_camMultiFocus = camRig.AddComponent<CCamMultiFocus>();
+		camInterface.m_camMultiFocus.m_cam = Obj("MultiCam", camRig.transform).AddComponent<CinemachineVirtualCamera>();
+		camInterface.m_camMultiFocus.m_targetGroup = Obj("TargetGroup", camRig.transform).AddComponent<CinemachineTargetGroup>();
+
+		GameObject cursorObj = Obj("CursorInput", camRig.transform);
+		CArenaCursor cursor = Obj("ArenaCursor", cursorObj.transform).AddComponent<CArenaCursor>();
+		cursor.m_renderer = cursor.gameObject.AddComponent<MeshRenderer>();
+		cursor.m_particles = cursor.gameObject.AddComponent<ParticleSystemRenderer>();
+		cursor.m_animationTarget = Obj("CursorVisual", cursor.transform).transform;
+		cursor.m_cursorStates = Resources.Load<CMappingCursorStateToAssetDefinition>("Arena/CursorStateToAssetDefinition");
+		CInputCursorMovement cursorInput = cursorObj.AddComponent<CInputCursorMovement>();
+		cursorInput.m_arenaCursor = cursor;
+		cursorInput.m_bounds = bounds;
+		cursorInput.m_camTarget = camTarget;
+		cursorInput.m_camMovement = camInterface.m_camInput;
+		camRig.SetActive(true);
+
+		GameObject canvas = Obj("RewiredCanvas", null, "RewiredCanvas");
+		canvas.AddComponent<Canvas>();
+		GameObject cursor2d = Obj("Cursor2D", canvas.transform);
+		Set(cursor2d.AddComponent<C2DCursor>(), "{}");
+	}
+
+	// a GUI scene: its root with the CUGuiScreen that registers to the logic of that scene, and the named RectTransforms
+	static GameObject BuildGui(string _scene, string[] _parts)
+	{
+		GameObject root = Obj(_scene, null, null, false);
+		root.AddComponent<RectTransform>();
+		root.AddComponent<Canvas>();
+		Set(root.AddComponent<CUGuiScreen>(), "{\"m_SceneName\":\"" + _scene + "\"}");
+		foreach (string part in _parts) Obj(part, root.transform).AddComponent<RectTransform>();
+		root.SetActive(true);
+		return root;
+	}
+
+	static void BuildLoadingScreen()
+	{
+		GameObject root = BuildGui("LoadingScreen", new[] { "Background", "Tips", "ProgressBar", "ProgressBarBg", "MainContent", "LoadingOverlay" });
+		root.transform.Find("Background").gameObject.AddComponent<ImageDRALAVIA>();
+		root.transform.Find("Tips").gameObject.AddComponent<TextAssignerDRALAVIA>();
+		root.transform.Find("ProgressBar").gameObject.AddComponent<Image>();
+	}
+}
