@@ -18,6 +18,8 @@ public static class ArenaScene
 	static readonly string[] s_HudParts = { "Hud_Dialog", "Hud_MissionLose", "Hud_MissionWon", "Hud_ActionSelect", "Hud_Turnlist", "Hud_MinisAction", "Hud_Entity2dOverlays", "Hud_SpecialActionSubUI", "Hud_Subtitle" };
 
 	public static CArenaSession Session { get { return CArenaSession.Instance; } }
+	// the player's unit behaviour as the HUD's action selection shows it (set when a player unit's turn starts)
+	public static CPlayerUnitBehaviour Player { get { return CIngameHUD.CurrentInstance?.ActionSelection.DataProvider; } }
 	// the exceptions that the logics threw (CLogicManager catches them) since Start
 	public static readonly List<Exception> Errors = new List<Exception>();
 
@@ -46,6 +48,13 @@ public static class ArenaScene
 		return Session;
 	}
 
+	// runs frames until a player unit's turn has begun (a mode is chosen, after the camera's focus), returns its behaviour
+	public static CPlayerUnitBehaviour PlayerTurn(int _maxFrames = 600)
+	{
+		Assert(RunUntil(() => Player != null && Player.IsRunning && Player.Mode != EBehaviourMode.None, _maxFrames), "no player turn began");
+		return Player;
+	}
+
 	// runs frames until _done holds (true) or _maxFrames passed (false)
 	public static bool RunUntil(Func<bool> _done, int _maxFrames = 600)
 	{
@@ -70,7 +79,7 @@ public static class ArenaScene
 		Scene active = SceneManager.GetActiveScene();
 		SceneManager.SetActiveScene(_scene);
 		if (_scene.name == SceneName) BuildArena();
-		else if (_scene.name == "Hud_Ingame") BuildGui("Hud_Ingame", s_HudParts);
+		else if (_scene.name == "Hud_Ingame") BuildHud();
 		else if (_scene.name == "LoadingScreen") BuildLoadingScreen();
 		else if (_scene.name == "RewiredInput") Obj("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().gameObject.AddComponent<Rewired.Integration.UnityUI.RewiredStandaloneInputModule>();
 		SceneManager.SetActiveScene(active.IsValid() ? active : _scene);
@@ -92,6 +101,12 @@ public static class ArenaScene
 		return _component;
 	}
 
+	// a private serialized field that refers to an object of the scene (the inspector's link)
+	static void SetField(object _target, string _field, object _value)
+	{
+		_target.GetType().GetField(_field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(_target, _value);
+	}
+
 	static void BuildArena()
 	{
 		GameObject assets = Obj("GlobalAssets", null, null, false);
@@ -107,7 +122,7 @@ public static class ArenaScene
 		CGridLayerParser trapParser = Obj("Traps", builderObj.transform).AddComponent<CGridTrapLayerParser>();
 		parsers.m_keyList.AddRange(new[] { "Base", "Traps" });
 		parsers.m_valList.AddRange(new[] { baseParser, trapParser });
-		typeof(CArenaBuilder).GetField("m_layerParsers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(builderObj.GetComponent<CArenaBuilder>(), parsers);
+		SetField(builderObj.GetComponent<CArenaBuilder>(), "m_layerParsers", parsers);
 		builderObj.SetActive(true);
 
 		foreach (string layer in new[] { "OwnUnitsLayer", "ForeignUnitsLayer", "EntitiesLayer", "MinisLayer" }) Obj(layer, null, layer);
@@ -171,6 +186,66 @@ public static class ArenaScene
 		foreach (string part in _parts) Obj(part, root.transform).AddComponent<RectTransform>();
 		root.SetActive(true);
 		return root;
+	}
+
+	static T Ui<T>(Transform _parent, string _name, bool _active = true) where T : Component
+	{
+		GameObject go = Obj(_name, _parent, null, _active);
+		go.AddComponent<RectTransform>();
+		return typeof(T) == typeof(RectTransform) ? go.GetComponent<T>() : go.AddComponent<T>();
+	}
+
+	static TextAssignerDRALAVIA Label(Transform _parent, string _name)
+	{
+		TextAssignerDRALAVIA label = Ui<TextAssignerDRALAVIA>(_parent, _name);
+		label.m_uiText = label.gameObject.AddComponent<Text>();
+		return label;
+	}
+
+	// the in-game HUD: the parts CIngameHUD finds and the elements its components find in them
+	static void BuildHud()
+	{
+		Transform hud = BuildGui("Hud_Ingame", s_HudParts).transform;
+		Transform Part(string _name) { return hud.Find(_name); }
+
+		Label(Part("Hud_Dialog"), "grp_Info").gameObject.AddComponent<TextAssignerFetcherDRALAVIA>();
+
+		Transform won = Part("Hud_MissionWon");
+		foreach (string name in new[] { "BtnWonContinueLabel", "RequiredTurns", "3StarLimit" }) Ui<TMPro.TextMeshProUGUI>(won, name);
+		Ui<UiList>(won, "minies_selector");
+		Ui<Image>(won, "FlyingMini");
+		for (int i = 1; i <= 3; i++) { Ui<CShotRenderer>(won, "Pack_" + i, false); Ui<Image>(won, "Star" + i); }
+		foreach (Transform result in new[] { won, Part("Hud_MissionLose") }) { Ui<Image>(result, "Background"); Ui<RectTransform>(result, "Banner"); }
+
+		CGamepadSelectionGroup actions = Ui<CGamepadSelectionGroup>(Part("Hud_ActionSelect"), "action_selection_entries");
+		foreach (string mode in new[] { "Move", "Attack", "Special" })
+		{
+			Button button = Ui<Button>(actions.transform, mode);
+			SetField(button.gameObject.AddComponent<CUIActionSelectionEntry>(), "m_button", button);
+		}
+		foreach (string name in new[] { "BtnSkip", "BtnCenter" }) Ui<Button>(Part("Hud_ActionSelect"), name);
+
+		UiList turns = Ui<UiList>(Part("Hud_Turnlist"), "TurnList");
+		CUITurnEntry turn = Ui<CUITurnEntry>(turns.transform, "TurnEntry", false);
+		turn.m_layoutElement = turn.gameObject.AddComponent<LayoutElement>();
+		turn.m_image = turn.gameObject.AddComponent<Image>();
+		turn.m_content = Ui<RectTransform>(turn.transform, "Content");
+		turn.m_portrait = Ui<Image>(turn.transform, "Portrait");
+		Set(turn, "{\"m_minisPhaseSprite\":[\"Arena/Sprites/turn_minis\",\"Arena/Sprites/turn_minis_hl\"]}");
+		turns.m_listEntry = turn;
+
+		GameObject minis = Ui<CGamepadSelectionGroup>(Part("Hud_MinisAction"), "minies_selector").gameObject;
+		minis.AddComponent<UiList>();
+		Ui<TMPro.TextMeshProUGUI>(Part("Hud_MinisAction"), "MiniDescTxt");
+
+		CUIOverlayUnit overlay = Ui<CUIOverlayUnit>(Part("Hud_Entity2dOverlays"), "UiOverlayCreature");
+		overlay.m_nameLbl = Label(overlay.transform, "Name");
+		overlay.m_armorGrp = Ui<RectTransform>(overlay.transform, "Armor").gameObject;
+		overlay.m_armorLbl = Label(overlay.m_armorGrp.transform, "ArmorLabel");
+		overlay.m_hpIndicator = Ui<Image>(overlay.transform, "Hp");
+		overlay.m_modifications = overlay.gameObject.AddComponent<CMappingModificationToComponent>();
+
+		Label(Part("Hud_Subtitle"), "txt_Subtitle");
 	}
 
 	static void BuildLoadingScreen()
