@@ -35,17 +35,24 @@ public static class ArenaScene
 	// runs frames until the first phase is running (level 0 of Region1: P1's turn, Move mode)
 	public static CArenaSession Start(int _level = 0, string _package = "Region1")
 	{
+		Boot();
+		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level));
+		Assert(RunUntil(() => Session != null && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
+		return Session;
+	}
+
+	// the boot alone (the scenes' objects built as they load), save slot 0 selected
+	public static void Boot()
+	{
 		EnginePlayer.PersistentDataPath = Directory.CreateTempSubdirectory("arena").FullName;
 		TestGame.Boot(0);
 		CEventBus.Instance.ClearAllListeners();
+		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		EnginePlayer.RunFrames(30);
 		Errors.Clear();
 		CLogicManager.Instance.AddListener(new ErrorListener());
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
-		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level));
-		Assert(RunUntil(() => Session != null && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
-		return Session;
 	}
 
 	// runs frames until a player unit's turn has begun (a mode is chosen, after the camera's focus), returns its behaviour

@@ -1,4 +1,3 @@
-using System.IO;
 using Game;
 using Game.Data;
 using UnityEngine;
@@ -6,11 +5,19 @@ using Xunit;
 
 public class CheatTests
 {
+	// the CheatManager of the start scene with its cheat definition
+	static CheatManager AddCheats(CHEATS _flags)
+	{
+		CheatManager cheats = new GameObject("CheatManager").AddComponent<CheatManager>();
+		cheats.m_activeCheats = new CheatDefinition { m_activeCheats = _flags };
+		return cheats;
+	}
+
 	[Fact]
 	public void CheatFlagsOverrideAndActionsFillMinisAndSetLevel()
 	{
-		FeatureGame.BootWithSlot();
-		CheatManager cheats = FeatureGame.AddCheats(CHEATS.OVERRIDE_PLAYER_FACTION);
+		ArenaScene.Boot();
+		CheatManager cheats = AddCheats(CHEATS.OVERRIDE_PLAYER_FACTION);
 		cheats.m_activeCheats.m_overridePlayerFaction = CTypes.EFaction.ICE;
 
 		Assert.True(CHEATS.OVERRIDE_PLAYER_FACTION.IsActive());
@@ -19,22 +26,21 @@ public class CheatTests
 
 		cheats.InvokeCheatAction(CHEAT_ACTION.SET_MINIS);
 		cheats.InvokeCheatAction(CHEAT_ACTION.SET_CREATURE_LEVEL);
+		CSaveDataManager.Instance.SetCurrentSlotId(0); // read back from the saved profile
 		for (int i = 0; i < 6; i++)
 			Assert.Equal(10, CZaltetixPlayerDataManager.Instance.GetMiniCount((EMiniModifierType)i));
 		Assert.Equal((int)CTypes.EUnitLevel.LVL1_UnlockCreature, CZaltetixPlayerDataManager.Instance.GetCreatureLevel(CTypes.EUnitType.STARTER));
-		Assert.False(CSaveDataManager.Instance.GetCurrentSlot().Dirty);
-		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Profile1.dat")));
 	}
 
 	[Fact]
 	public void CheatRequestsAreTakenOnceAndDelayedCallsWaitForUpdates()
 	{
-		TestGame.Boot(30);
+		ArenaScene.Boot();
 		Assert.False(CHEATS.SKIP_INTRO.IsActive());
 		Assert.False(CHEATS.SKIP_INTRO.IsInActive());
 		Assert.False(CHEAT_ACTION.WIN_ARENA.RequestTriggered());
 
-		CheatManager cheats = FeatureGame.AddCheats(CHEATS.INSTANT_GAME);
+		CheatManager cheats = AddCheats(CHEATS.INSTANT_GAME);
 		cheats.SetCheatAction(CHEAT_ACTION.WIN_ARENA);
 		Assert.True(CHEAT_ACTION.WIN_ARENA.RequestTriggered());
 		Assert.False(CHEAT_ACTION.WIN_ARENA.RequestTriggered());

@@ -13,7 +13,7 @@ public class CreatureShoutTests
 	[Fact]
 	public void ShoutsFitThePlayerFactionAndComeBackWhenAllWereUsed()
 	{
-		FeatureGame.BootWithSlot();
+		ArenaScene.Boot();
 		CZaltetixPlayerDataManager.Instance.PlayerFaction = CTypes.EFaction.LAVA;
 		CCreatureShoutsManager.Instance.Initialize();
 

@@ -9,7 +9,7 @@ public class TutorialTests
 	[Fact]
 	public void InputLocksAndTheirExceptionsHighlightTheAllowedControl()
 	{
-		FeatureGame.BootWithSlot();
+		ArenaScene.Boot();
 		CTutorialManager tutorial = CTutorialManager.Instance;
 		int changes = 0;
 		INGAME_EVENT.INPUT_LOCK_CHANGED.Register(_p => changes++, false);
