@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Game;
 using Game.Data;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class CreatureShoutTests
@@ -8,6 +10,22 @@ public class CreatureShoutTests
 	static SCreatureShoutResult Kill(CTypes.EFaction _victim)
 	{
 		return CCreatureShoutsManager.Instance.PlayShout(ECreatureShoutType.KILL, CTypes.EUnitType.STARTER, _victim);
+	}
+
+	[Fact]
+	public void KillShoutInTheArenaShowsItsSubtitleForAWhile()
+	{
+		ArenaScene.Start();
+		ArenaScene.PlayerTurn();
+
+		SCreatureShoutResult shout = Kill(CTypes.EFaction.ICE);
+		Assert.True(shout.WasPlayed);
+		TextAssignerDRALAVIA subtitle = GameObject.Find("txt_Subtitle").GetComponent<TextAssignerDRALAVIA>();
+		Assert.Equal(CDralaviaLocaManager.GetInstance().Get(shout.LocaId), subtitle.Text);
+		EnginePlayer.RunFrames(170);
+		Assert.True(subtitle.gameObject.activeSelf);
+		EnginePlayer.RunFrames(20);
+		Assert.False(subtitle.gameObject.activeSelf);
 	}
 
 	[Fact]

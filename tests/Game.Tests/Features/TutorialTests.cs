@@ -1,11 +1,55 @@
 using Game;
 using Game.Arena;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Layer = Game.CTutorialManager.ETutorialInputLockLayer;
 
 public class TutorialTests
 {
+	// the player confirms the open dialog (UI submit pressed and released)
+	internal static void Confirm()
+	{
+		EnginePlayer.RunFrames(20);
+		ScriptedInput.SetButton("UISUBMIT", true);
+		EnginePlayer.RunFrames(2);
+		ScriptedInput.SetButton("UISUBMIT", false);
+		EnginePlayer.RunFrames(2);
+	}
+
+	static string DialogText { get { return GameObject.Find("grp_Info").GetComponent<TextAssignerDRALAVIA>().Text; } }
+
+	[Fact]
+	public void TutorialDialogHoldsTheArenaUntilEachTextIsConfirmed()
+	{
+		ArenaScene.Start();
+		ArenaScene.PlayerTurn();
+		CTutorialManager tutorial = CTutorialManager.Instance;
+		bool done = false;
+		tutorial.ShowTutorialDialog("wm_intro", () => done = true);
+
+		Assert.Equal(CTutorialManager.ETutorialState.TUTORIAL_DIALOG, tutorial.TutorialState);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(CDralaviaLocaManager.GetInstance().Get(300), DialogText);
+		Confirm();
+		Assert.Equal(CDralaviaLocaManager.GetInstance().Get(301), DialogText);
+		Assert.False(done);
+		Confirm();
+		Assert.True(done);
+		Assert.False(CIngameHUD.CurrentInstance.IsDialogOpen);
+		Assert.Equal(CTutorialManager.ETutorialState.NONE, tutorial.TutorialState);
+		Assert.Equal(1f, Time.timeScale);
+
+		// an unknown dialog shows the stand-by dialog; without pause the arena runs on
+		tutorial.ShowTutorialDialog("no_such_dialog", () => done = false, false);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(CDralaviaLocaManager.GetInstance().Get(312), DialogText);
+		Assert.True(CIngameHUD.CurrentInstance.IsDialogOpen);
+		Confirm();
+		Assert.False(CIngameHUD.CurrentInstance.IsDialogOpen);
+		Assert.False(done);
+	}
+
 	[Fact]
 	public void InputLocksAndTheirExceptionsHighlightTheAllowedControl()
 	{
