@@ -8,7 +8,7 @@ namespace Game
         {
             if (CArenaSession.Instance != null)
             {
-                CArenaSession.Instance.PhaseController.CompleteGameInstant();
+                CArenaSession.Instance.PhaseController.CompleteGameInstant(true);
             }
             else
             {
