@@ -33,10 +33,10 @@ public static class ArenaScene
 
 	// boots (saves in a fresh folder), selects save slot 0 as the save menu does, loads level _level of package _package and
 	// runs frames until the first phase is running (level 0 of Region1: P1's turn, Move mode)
-	public static CArenaSession Start(int _level = 0, string _package = "Region1")
+	public static CArenaSession Start(int _level = 0, string _package = "Region1", int _worldmapLocationId = -1)
 	{
 		Boot();
-		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level));
+		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level), _worldmapLocationId);
 		Assert(RunUntil(() => Session != null && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
 		return Session;
 	}
@@ -87,10 +87,11 @@ public static class ArenaScene
 		SceneManager.SetActiveScene(_scene);
 		if (_scene.name == SceneName) BuildArena();
 		else if (_scene.name == "Hud_Ingame") BuildHud();
+		else if (_scene.name == "Hud_Pause") BuildGui("Hud_Pause", new string[0]);
 		else if (_scene.name == "LoadingScreen") BuildLoadingScreen();
+		else if (_scene.name == "EntityShots") { GameObject shots = Obj("ShotInstances", null, null, false); Set(shots.AddComponent<CShotInstances>(), "{\"m_layers\":[\"Shot1\",\"Shot2\",\"Shot3\"]}"); shots.SetActive(true); }
 		else if (_scene.name == "RewiredInput") Obj("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().gameObject.AddComponent<Rewired.Integration.UnityUI.RewiredStandaloneInputModule>();
 		SceneManager.SetActiveScene(active.IsValid() ? active : _scene);
-		if (_scene.name == "Hud_Ingame") SceneManager.sceneLoaded -= OnSceneLoaded;
 	}
 
 	static GameObject Obj(string _name, Transform _parent = null, string _tag = null, bool _active = true)
@@ -221,7 +222,9 @@ public static class ArenaScene
 		foreach (string name in new[] { "BtnWonContinueLabel", "RequiredTurns", "3StarLimit" }) Ui<TMPro.TextMeshProUGUI>(won, name);
 		Ui<UiList>(won, "minies_selector");
 		Ui<Image>(won, "FlyingMini");
-		for (int i = 1; i <= 3; i++) { Ui<CShotRenderer>(won, "Pack_" + i, false); Ui<Image>(won, "Star" + i); }
+		for (int i = 1; i <= 3; i++) { Set(Ui<CShotRenderer>(won, "Pack_" + i, false), "{\"m_type\":1,\"m_entityShotId\":\"Arena/Prefabs/MiniUnpack\"}"); Ui<Image>(won, "Star" + i); }
+		Ui<Button>(won, "BtnWonContinue");
+		Ui<Button>(Part("Hud_MissionLose"), "BtnLostContinue");
 		foreach (Transform result in new[] { won, Part("Hud_MissionLose") }) { Ui<Image>(result, "Background"); Ui<RectTransform>(result, "Banner"); }
 
 		CGamepadSelectionGroup actions = Ui<CGamepadSelectionGroup>(Part("Hud_ActionSelect"), "action_selection_entries");
