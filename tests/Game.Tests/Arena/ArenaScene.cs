@@ -87,6 +87,7 @@ public static class ArenaScene
 		SceneManager.SetActiveScene(_scene);
 		if (_scene.name == SceneName) BuildArena();
 		else if (_scene.name == "Hud_Ingame") BuildHud();
+		else if (_scene.name == "CreatureUnlock") BuildCreatureUnlock();
 		else if (_scene.name == "Hud_Pause") BuildGui("Hud_Pause", new string[0]);
 		else if (_scene.name == "LoadingScreen") BuildLoadingScreen();
 		else if (_scene.name == "EntityShots") { GameObject shots = Obj("ShotInstances", null, null, false); Set(shots.AddComponent<CShotInstances>(), "{\"m_layers\":[\"Shot1\",\"Shot2\",\"Shot3\"]}"); shots.SetActive(true); }
@@ -115,7 +116,8 @@ public static class ArenaScene
 		_target.GetType().GetField(_field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(_target, _value);
 	}
 
-	static void BuildArena()
+	// the arena's asset provider and builder with its layer parsers (scenes Arena and CreatureUnlock)
+	static void BuildBuilder()
 	{
 		GameObject assets = Obj("GlobalAssets", null, null, false);
 		Set(assets.AddComponent<CGlobalAssetsProvider>(), "{\"m_assets\":\"Arena/GlobalAssets\"}");
@@ -132,7 +134,11 @@ public static class ArenaScene
 		parsers.m_valList.AddRange(new[] { baseParser, trapParser });
 		SetField(builderObj.GetComponent<CArenaBuilder>(), "m_layerParsers", parsers);
 		builderObj.SetActive(true);
+	}
 
+	static void BuildArena()
+	{
+		BuildBuilder();
 		foreach (string layer in new[] { "OwnUnitsLayer", "ForeignUnitsLayer", "EntitiesLayer", "MinisLayer" }) Obj(layer, null, layer);
 
 		CPathRenderer path = Obj("MovePathRenderer", null, "MovePathRenderer").AddComponent<CPathRenderer>();
@@ -256,6 +262,29 @@ public static class ArenaScene
 		overlay.m_modifications = overlay.gameObject.AddComponent<CMappingModificationToComponent>();
 
 		Label(Part("Hud_Subtitle"), "txt_Subtitle");
+	}
+
+	// the reward arena with the creature's profile card
+	static void BuildCreatureUnlock()
+	{
+		BuildBuilder();
+		Obj("OwnUnitsLayer", null, "OwnUnitsLayer");
+		Transform root = BuildGui("CreatureUnlock", new[] { "Background", "ProfileCard" }).transform;
+		Label(root, "txt_CreatureTitle");
+		root.Find("Background").gameObject.AddComponent<CThemedImage>();
+		CProfileCard card = root.Find("ProfileCard").gameObject.AddComponent<CProfileCard>();
+		card.m_image = Ui<CThemedImage>(card.transform, "Image");
+		card.m_specialLocked = Obj("SpecialLocked", card.transform);
+		card.m_specialUnlocked = Obj("SpecialUnlocked", card.transform);
+		card.m_passiveLocked = Obj("PassiveLocked", card.transform);
+		card.m_passiveUnlocked = Obj("PassiveUnlocked", card.transform);
+		card.m_armorCheck = Obj("ArmorCheck", card.transform);
+		card.m_specialTxt = Label(card.transform, "SpecialTxt");
+		card.m_passiveTxt = Label(card.transform, "PassiveTxt");
+		card.m_hpVal = Label(card.transform, "Hp");
+		card.m_moveVal = Label(card.transform, "Move");
+		card.m_attackVal = Label(card.transform, "Attack");
+		card.m_stars = new[] { Ui<Image>(card.transform, "Star1"), Ui<Image>(card.transform, "Star2"), Ui<Image>(card.transform, "Star3") };
 	}
 
 	static void BuildLoadingScreen()
