@@ -10,6 +10,7 @@ public static class TestGame
 		Application.Quit();
 		EnginePlayer.Step();
 		EnginePlayer.Reset();
+		EnginePlayer.DataPath = null;
 		ScriptedInput.Clear();
 		FieldInfo state = typeof(Game.CDralaviaGameInit).GetField("m_CurInitState", BindingFlags.NonPublic | BindingFlags.Static);
 		state.SetValue(null, System.Enum.ToObject(state.FieldType, 0));

@@ -20,6 +20,7 @@ namespace Game.Tests.ObviLio
         static CDralaviaLocaManager LoadTexts()
         {
             TempProject.Create("Data/Resources/Data/texts.xml", TEXTS);
+            CDralaviaLocaXmlIO.XmlPath = "Assets/Data/Resources/Data/texts.xml"; // the boot points it elsewhere
             CDralaviaLocaManager loca = CDralaviaLocaManager.GetInstance();
             loca.IO = CDralaviaLocaManager.IOType.XML;
             // the singleton may hold another texts.xml already: reload it from the file path the game uses
