@@ -48,7 +48,8 @@ namespace UnityEngine
 				p.Readable = p.Writable = true;
 				Type t = p.PropertyType;
 				Type item = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
-				if (typeof(Object).IsAssignableFrom(t)) p.Converter = s_Ref;
+				if (t == typeof(string)) p.ValueProvider = new EmptyForNull(p.ValueProvider);
+				else if (typeof(Object).IsAssignableFrom(t)) p.Converter = s_Ref;
 				else if (item != null && typeof(Object).IsAssignableFrom(item)) p.ItemConverter = s_Ref;
 				return p;
 			}
@@ -63,6 +64,14 @@ namespace UnityEngine
 				}
 				return c;
 			}
+		}
+		// Unity writes a null string field as ""
+		sealed class EmptyForNull : IValueProvider
+		{
+			readonly IValueProvider m_Inner;
+			public EmptyForNull(IValueProvider inner) { m_Inner = inner; }
+			public object GetValue(object target) { return m_Inner.GetValue(target) ?? ""; }
+			public void SetValue(object target, object value) { m_Inner.SetValue(target, value); }
 		}
 		sealed class RefConverter : JsonConverter
 		{
