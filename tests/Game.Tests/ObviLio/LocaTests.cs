@@ -25,6 +25,7 @@ namespace Game.Tests.ObviLio
             loca.IO = CDralaviaLocaManager.IOType.XML;
             // the singleton may hold another texts.xml already: reload it from the file path the game uses
             ((CDralaviaLocaXmlIO)loca.IOManager).ReloadLocaData(CDralaviaFileLoader.GetInstance().LoadXmlFile(CDralaviaLocaXmlIO.XmlPath));
+            ((CDralaviaLocaXmlIO)loca.IOManager).DefaultLanguage = null; // no fallback until a test sets one
             loca.Language = "ger";
             loca.Language = "eng";
             return loca;
