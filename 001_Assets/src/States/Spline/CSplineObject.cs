@@ -401,7 +401,7 @@ namespace Dralavia.Spline {
 
             // +1 and again Clamp
             int useIdx = startIdx + 1;
-            if (useIdx >= NumPoints - 1)
+            if (m_bIsCircleSpline && useIdx >= NumPoints - 1)
                 useIdx -= (NumPoints - 1);
 
             // Return Point
