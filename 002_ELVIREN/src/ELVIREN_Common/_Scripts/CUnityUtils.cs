@@ -20,7 +20,7 @@ public static class CUnityUtils
         while (iCount > 1)
         {
             iCount--;
-            int iIndex = UnityEngine.Random.Range(0, iCount);
+            int iIndex = UnityEngine.Random.Range(0, iCount + 1);
 
             T tValue = _List[iIndex];
             _List[iIndex] = _List[iCount];
