@@ -15,6 +15,7 @@ namespace Game.Tests.Tools
 		public void ShippedLevelGivesTheGridPositionsAndAWay()
 		{
 			TestGame.Reset();
+			EnginePlayer.DataPath = null; // the game's own Assets folder (another test may have pointed it elsewhere)
 			DynamicLevelDataPro level = new DynamicLevelDataPro(LevelDataModel.Instance.GetPackageData("Region1").GetLevelData(0));
 			Assert.Equal(4, level.Tiles.Count);
 			Assert.All(level.Tiles, _row => Assert.Equal(6, _row.Count));
