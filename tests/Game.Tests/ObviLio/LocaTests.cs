@@ -20,10 +20,12 @@ namespace Game.Tests.ObviLio
         static CDralaviaLocaManager LoadTexts()
         {
             TempProject.Create("Data/Resources/Data/texts.xml", TEXTS);
+            CDralaviaLocaXmlIO.XmlPath = "Assets/Data/Resources/Data/texts.xml"; // the boot points it elsewhere
             CDralaviaLocaManager loca = CDralaviaLocaManager.GetInstance();
             loca.IO = CDralaviaLocaManager.IOType.XML;
             // the singleton may hold another texts.xml already: reload it from the file path the game uses
             ((CDralaviaLocaXmlIO)loca.IOManager).ReloadLocaData(CDralaviaFileLoader.GetInstance().LoadXmlFile(CDralaviaLocaXmlIO.XmlPath));
+            ((CDralaviaLocaXmlIO)loca.IOManager).DefaultLanguage = null; // no fallback until a test sets one
             loca.Language = "ger";
             loca.Language = "eng";
             return loca;
