@@ -27,7 +27,9 @@ public class AdventureTests
 		});
 		CSaveDataManager.Instance.GetCurrentSlot().GetAdvLevelData().AddObjectData("chest", JSON.Parse("{\"open\":true}"));
 		CLogicStarter.LoadTestScene(null, "AdvTest");
-		Assert.True(RunUntil(() => CAdvLogic.Current != null && CAdvLogic.Current.LoadFinished));
+		CAdvLogic logic = null;
+		Assert.True(RunUntil(() => (logic = CLogicManager.Instance.GetLogic<CAdvLogic>()) != null && logic.LoadFinished));
+		Assert.Same(logic, CAdvLogic.Current);
 		return chest;
 	}
 
@@ -56,6 +58,7 @@ public class AdventureTests
 
 		CAdvLogic.Current.ProcessBack();
 		Assert.True(RunUntil(() => CLogicManager.Instance.GetLogic<Game.Menu.CDralaviaMenuScreen>() != null));
+		Assert.Null(CLogicManager.Instance.GetLogic<CAdvLogic>());
 		Assert.Null(CAdvLogic.Current);
 		Assert.Empty(Errors);
 	}

@@ -29,8 +29,9 @@ public class LogicScenesTests
 		if (_which == "template") CLogicStarter.LoadGameTemplate(null);
 		else if (_which == "demo") CLogicStarter.LoadDemoGame(null);
 		else StartBehindLoadingScreen(() => CLogicManager.Instance.AddLogic<CTestSceneLogic>(new CTestSceneLogicParams { sceneName = "TestScene", OnGameFinished = onFinished }));
+		string type = _which == "template" ? "Game.CGameLogicTemplate" : _which == "demo" ? "Game.CDemoLogic" : "Game.CTestSceneLogic";
 		CBaseLogic logic = null;
-		Assert.True(RunUntil(() => (logic = CBaseLogic.Instance) != null && logic.LoadFinished));
+		Assert.True(RunUntil(() => (logic = (CBaseLogic)CLogicManager.Instance.GetLogic(type)) != null && logic.LoadFinished));
 		Assert.Equal(_which == "template" ? "GameTemplateScene" : _which == "demo" ? "TerrainCreation" : "TestScene", logic.Scene);
 		Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName(logic.Scene).isLoaded);
 		Assert.False(CLoadingScreen.currentInstance.Enabled);
@@ -40,7 +41,7 @@ public class LogicScenesTests
 
 		logic.ProcessBack();
 		Assert.True(RunUntil(() => CLogicManager.Instance.GetLogic<CDralaviaMenuScreen>() != null));
-		Assert.Null(CBaseLogic.Instance);
+		Assert.Null(CLogicManager.Instance.GetLogic(type));
 		Assert.True(finished);
 		Assert.Empty(Errors);
 	}
@@ -66,7 +67,8 @@ public class LogicScenesTests
 			go.SetActive(true);
 		});
 		StartBehindLoadingScreen(() => CLogicManager.Instance.AddLogic<CVideoLogic>(new CVideoLogicParams { cutscene = _cutscene }));
-		Assert.True(RunUntil(() => CVideoLogic.Instance != null && CVideoLogic.Instance.LoadFinished));
+		CVideoLogic logic = null;
+		Assert.True(RunUntil(() => (logic = CLogicManager.Instance.GetLogic<CVideoLogic>()) != null && logic.LoadFinished));
 		Assert.False((bool)Get(handler, "m_EndHandled"));
 		EnginePlayer.Step();
 		UnityEngine.Video.VideoPlayer player = GameObject.Find("VideoCamera").GetComponent<UnityEngine.Video.VideoPlayer>();
@@ -74,8 +76,9 @@ public class LogicScenesTests
 		Assert.True(RunUntil(() => (bool)Get(handler, "m_EndHandled"), 10));
 		Assert.False(player.isPlaying);
 
-		CLogicManager.Instance.RemoveLogic(CVideoLogic.Instance);
+		CLogicManager.Instance.RemoveLogic(logic);
 		EnginePlayer.RunFrames(2);
+		Assert.Null(CLogicManager.Instance.GetLogic<CVideoLogic>());
 		Assert.Null(CVideoLogic.Instance);
 		Assert.Empty(Errors);
 	}

@@ -44,7 +44,7 @@ public class WorldMapTests
 	{
 		CWorldMapLogic logic = Load(EWorldMapPhase.INTRO);
 		Assert.True(RunUntil(() => logic.Phase == EWorldMapPhase.SELECT_FACTION));
-		Assert.Equal("Long ago, the four tribes lived in peace.", GameObject.Find("txt_Subtitle").GetComponent<UnityEngine.UI.TextAssignerDRALAVIA>().Text);
+		Assert.Equal(CDralaviaLocaManager.GetInstance().Get(300), GameObject.Find("txt_Subtitle").GetComponent<UnityEngine.UI.TextAssignerDRALAVIA>().Text);
 		ConfirmDialogs(1);
 		Assert.True(RunUntil(() => logic.TutorialStep == EWorldMapTutorialStep.LEARN_CONTINENT_SELECTION));
 		Press("WORLDMAPCONFIRM");
