@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application (Unity engine): paths (see EnginePlayer.DataPath), platform and the quit request.
+// Stand-in for UnityEngine.Application (Unity engine): paths (see EnginePlayer.DataPath), platform, the quit request; OpenURL only logs the address.
 using System;
 using System.IO;
 namespace UnityEngine
@@ -18,6 +18,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() { EnginePlayer.QuitRequested = true; }
-		public static void OpenURL(string url) { }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 }
