@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using Game;
+using Game.Menu;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+// Job 11: the main menu that the boot adds (CDralaviaMenuScreen).
+public class MainMenuTests
+{
+	const string c_MenuPromo = "Canvas:Canvas,CUGuiScreen{ Background:ImageDRALAVIA"
+		+ " Main_Menu{ btn_Game:ButtonDRALAVIA btn_ShopLinks:ButtonDRALAVIA btn_Quit:ButtonDRALAVIA }"
+		+ " Shoplinks_Menu{ Amazon_PS4:ButtonDRALAVIA Mediamarkt_PS4:ButtonDRALAVIA Steam_PC:ButtonDRALAVIA } EndScreen_Menu"
+		+ " Requester{ Request_Box:TextAssignerFetcherDRALAVIA obj_PlatformCtr_Forward:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA"
+		+ " obj_PlatformCtrl_Back:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA btn_Forward:ButtonDRALAVIA btn_Back:ButtonDRALAVIA }"
+		+ " Base_Forward/Back{ info_InputButtonForward:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA info_InputButtonBack:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA"
+		+ " btn_Forward:ButtonDRALAVIA btn_Back:ButtonDRALAVIA } }";
+
+	// the player's start with the objects of the loading screen, input, splash and menu scenes, run until the menu shows
+	public static CDralaviaMenuScreen BootToMenu()
+	{
+		TestGame.Boot(0);
+		SceneObjects.ProvideBootScenes();
+		SceneObjects.Provide("Menu_Promo", c_MenuPromo);
+		EnginePlayer.RunFrames(120);
+		return CDralaviaMenuScreen.Instance;
+	}
+
+	// a button of the input device pressed for one frame and released (the menus react on release)
+	public static void Press(string _Action)
+	{
+		ScriptedInput.SetButton(_Action, true);
+		EnginePlayer.Step();
+		ScriptedInput.SetButton(_Action, false);
+		EnginePlayer.Step();
+	}
+
+	static bool Shown(string _Name) { return SceneObjects.Find(_Name) != null; }
+
+	static string Selected { get { GameObject go = EventSystem.current.currentSelectedGameObject; return go == null ? null : go.name; } }
+
+	[Fact]
+	public void BootShowsTheMainMenuWhoseScreensGoForwardAndBackAndStartTheWorldMap()
+	{
+		CDralaviaMenuScreen menu = BootToMenu();
+		Assert.Equal("FINISHED", TestGame.InitState);
+		Assert.False(CLoadingScreen.currentInstance.Enabled);
+		Assert.True(Shown("Main_Menu") && !Shown("Shoplinks_Menu") && !Shown("Requester"));
+		Assert.True(Shown("info_InputButtonForward") && !Shown("info_InputButtonBack"));
+		Assert.Equal("btn_Game", Selected);
+
+		SceneObjects.Click("Main_Menu", "btn_ShopLinks");
+		Assert.True(Shown("Shoplinks_Menu") && !Shown("Main_Menu"));
+		Assert.True(Shown("info_InputButtonBack") && !Shown("info_InputButtonForward"));
+		Assert.Equal("Amazon_PS4", Selected);
+
+		EnginePlayer.RunFrames(20);
+		Press("UICANCEL");
+		Assert.True(Shown("Main_Menu") && !Shown("Shoplinks_Menu"));
+		Assert.Equal("btn_Game", Selected);
+
+		SceneObjects.Click("Main_Menu", "btn_Game");
+		Assert.True(CLoadingScreen.currentInstance.Enabled);
+		EnginePlayer.RunFrames(80);
+		Assert.Null(CDralaviaMenuScreen.Instance);
+		Assert.NotNull(CLogicManager.Instance.GetLogic<Game.Worldmap.CWorldMapLogic>());
+	}
+
+	[Fact]
+	public void ARequestTakesOverForwardAndBackAndTheBackStackEndsAtTheMainScreen()
+	{
+		CDralaviaMenuScreen menu = BootToMenu();
+		menu.SwitchMenu(CDralaviaMenuScreen.MenuScreens.SHOPLINKS);
+		menu.EnableRequest(new CRequesterParams { AllowForward = false });
+		Assert.True(menu.IsRequestActive());
+		Assert.True(Shown("obj_PlatformCtrl_Back") && !Shown("obj_PlatformCtr_Forward"));
+		Assert.Equal("btn_Back", Selected);
+		Assert.Same(SceneObjects.Find("Requester", "btn_Back"), EventSystem.current.currentSelectedGameObject);
+		EnginePlayer.RunFrames(20);
+
+		SceneObjects.Click("Base_Forward/Back", "btn_Back"); // held back while the request is shown
+		Assert.True(Shown("Shoplinks_Menu"));
+		SceneObjects.Click("Requester", "btn_Back");
+		Assert.True(Shown("Main_Menu") && !Shown("Shoplinks_Menu"));
+		menu.DisableRequest();
+		Assert.False(Shown("Requester"));
+
+		menu.DoBackHandling(); // the main screen is the bottom of the stack
+		Assert.True(Shown("Main_Menu"));
+
+		// the credits are opened above the main screen
+		CLogicStarter.LoadMenu(CDralaviaMenuScreen.MenuScreens.CREDITS, menu);
+		EnginePlayer.RunFrames(120);
+		Assert.NotSame(menu, CDralaviaMenuScreen.Instance);
+		Assert.True(Shown("EndScreen_Menu") && !Shown("Main_Menu"));
+		Assert.Equal("btn_Back", Selected);
+		EnginePlayer.RunFrames(20);
+		SceneObjects.Click("Base_Forward/Back", "btn_Back");
+		Assert.True(Shown("Main_Menu") && !Shown("EndScreen_Menu"));
+	}
+
+	[Fact]
+	public void ShopLinksOpenTheShopsPageAndQuitEndsTheGame()
+	{
+		CDralaviaMenuScreen menu = BootToMenu();
+		SceneObjects.Click("Main_Menu", "btn_ShopLinks");
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			SceneObjects.Click("Shoplinks_Menu", "Steam_PC");
+			SceneObjects.Click("Shoplinks_Menu", "Mediamarkt_PS4"); // no page for this shop
+		}
+		finally { Console.SetOut(console); }
+		Assert.Contains("OpenURL https://store.steampowered.com/app/1374850/", log.ToString());
+		Assert.Equal(2, log.ToString().Split("OpenURL").Length);
+
+		menu.SwitchMenu(CDralaviaMenuScreen.MenuScreens.MAIN);
+		SceneObjects.Click("Main_Menu", "btn_Quit");
+		Assert.True(EnginePlayer.QuitRequested);
+	}
+}
