@@ -36,8 +36,6 @@ public class MainMenuTests
 		EnginePlayer.Step();
 	}
 
-	static bool Shown(string _Name) { return SceneObjects.Find(_Name) != null; }
-
 	static string Selected { get { GameObject go = EventSystem.current.currentSelectedGameObject; return go == null ? null : go.name; } }
 
 	[Fact]
@@ -46,18 +44,18 @@ public class MainMenuTests
 		CDralaviaMenuScreen menu = BootToMenu();
 		Assert.Equal("FINISHED", TestGame.InitState);
 		Assert.False(CLoadingScreen.currentInstance.Enabled);
-		Assert.True(Shown("Main_Menu") && !Shown("Shoplinks_Menu") && !Shown("Requester"));
-		Assert.True(Shown("info_InputButtonForward") && !Shown("info_InputButtonBack"));
+		Assert.True(SceneObjects.Shown("Main_Menu") && !SceneObjects.Shown("Shoplinks_Menu") && !SceneObjects.Shown("Requester"));
+		Assert.True(SceneObjects.Shown("info_InputButtonForward") && !SceneObjects.Shown("info_InputButtonBack"));
 		Assert.Equal("btn_Game", Selected);
 
 		SceneObjects.Click("Main_Menu", "btn_ShopLinks");
-		Assert.True(Shown("Shoplinks_Menu") && !Shown("Main_Menu"));
-		Assert.True(Shown("info_InputButtonBack") && !Shown("info_InputButtonForward"));
+		Assert.True(SceneObjects.Shown("Shoplinks_Menu") && !SceneObjects.Shown("Main_Menu"));
+		Assert.True(SceneObjects.Shown("info_InputButtonBack") && !SceneObjects.Shown("info_InputButtonForward"));
 		Assert.Equal("Amazon_PS4", Selected);
 
 		EnginePlayer.RunFrames(20);
 		Press("UICANCEL");
-		Assert.True(Shown("Main_Menu") && !Shown("Shoplinks_Menu"));
+		Assert.True(SceneObjects.Shown("Main_Menu") && !SceneObjects.Shown("Shoplinks_Menu"));
 		Assert.Equal("btn_Game", Selected);
 
 		SceneObjects.Click("Main_Menu", "btn_Game");
@@ -74,30 +72,30 @@ public class MainMenuTests
 		menu.SwitchMenu(CDralaviaMenuScreen.MenuScreens.SHOPLINKS);
 		menu.EnableRequest(new CRequesterParams { AllowForward = false });
 		Assert.True(menu.IsRequestActive());
-		Assert.True(Shown("obj_PlatformCtrl_Back") && !Shown("obj_PlatformCtr_Forward"));
+		Assert.True(SceneObjects.Shown("obj_PlatformCtrl_Back") && !SceneObjects.Shown("obj_PlatformCtr_Forward"));
 		Assert.Equal("btn_Back", Selected);
 		Assert.Same(SceneObjects.Find("Requester", "btn_Back"), EventSystem.current.currentSelectedGameObject);
 		EnginePlayer.RunFrames(20);
 
 		SceneObjects.Click("Base_Forward/Back", "btn_Back"); // held back while the request is shown
-		Assert.True(Shown("Shoplinks_Menu"));
+		Assert.True(SceneObjects.Shown("Shoplinks_Menu"));
 		SceneObjects.Click("Requester", "btn_Back");
-		Assert.True(Shown("Main_Menu") && !Shown("Shoplinks_Menu"));
+		Assert.True(SceneObjects.Shown("Main_Menu") && !SceneObjects.Shown("Shoplinks_Menu"));
 		menu.DisableRequest();
-		Assert.False(Shown("Requester"));
+		Assert.False(SceneObjects.Shown("Requester"));
 
 		menu.DoBackHandling(); // the main screen is the bottom of the stack
-		Assert.True(Shown("Main_Menu"));
+		Assert.True(SceneObjects.Shown("Main_Menu"));
 
 		// the credits are opened above the main screen
 		CLogicStarter.LoadMenu(CDralaviaMenuScreen.MenuScreens.CREDITS, menu);
 		EnginePlayer.RunFrames(120);
 		Assert.NotSame(menu, CDralaviaMenuScreen.Instance);
-		Assert.True(Shown("EndScreen_Menu") && !Shown("Main_Menu"));
+		Assert.True(SceneObjects.Shown("EndScreen_Menu") && !SceneObjects.Shown("Main_Menu"));
 		Assert.Equal("btn_Back", Selected);
 		EnginePlayer.RunFrames(20);
 		SceneObjects.Click("Base_Forward/Back", "btn_Back");
-		Assert.True(Shown("Main_Menu") && !Shown("EndScreen_Menu"));
+		Assert.True(SceneObjects.Shown("Main_Menu") && !SceneObjects.Shown("EndScreen_Menu"));
 	}
 
 	[Fact]

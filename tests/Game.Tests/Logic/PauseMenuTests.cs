@@ -1,0 +1,124 @@
+using Game;
+using Game.HudPause;
+using Game.Menu;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// Job 12: the pause menu (CHudPause) that every CBaseLogic loads and opens on the pause input.
+public class PauseMenuTests
+{
+	const string c_HudPause = "Canvas:Canvas,CUGuiScreen{ Hud_Pause:CPauseHudMono,Animator{ BG_Black"
+		+ " Main_Menu_Ingame{ btn_Continue:ButtonDRALAVIA btn_Options:ButtonDRALAVIA btn_MainMenu:ButtonDRALAVIA }"
+		+ " Options_Menu{ Grp_OptionBtn{ btn_Sound:ButtonDRALAVIA btn_Language:ButtonDRALAVIA btn_Controls:ButtonDRALAVIA }"
+		+ " Grp_OptionSub{ Options_Sub_Sound{ sld_Music:SliderDRALAVIA sld_Sound:SliderDRALAVIA sdl_Language:SliderDRALAVIA }"
+		+ " Options_Sub_Language{ btn_German:ButtonDRALAVIA btn_English:ButtonDRALAVIA btn_Subtitle:ButtonDRALAVIA,ButtonDralaviaMarkedHelper(m_MainButton=btn_Subtitle) }"
+		+ " Options_Sub_Controls{ btn_Rumble:ButtonDRALAVIA,ButtonDralaviaMarkedHelper(m_MainButton=btn_Rumble) } } }"
+		+ " Base_Forward_Back{ info_InputButtonForward:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA info_InputButtonBack:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA"
+		+ " btn_Forward:ButtonDRALAVIA btn_Back:ButtonDRALAVIA } } }";
+
+	// boot to the main menu, load the game template (a CBaseLogic) from it and open the pause menu
+	static CGameLogicTemplate BootToPause()
+	{
+		CDralaviaMenuScreen menu = MainMenuTests.BootToMenu();
+		SceneObjects.Provide("Hud_Pause", c_HudPause);
+		CLogicStarter.LoadGameTemplate(menu);
+		EnginePlayer.RunFrames(150);
+		CGameLogicTemplate game = CGameLogicTemplate.Instance;
+		Assert.True(game.LoadFinished);
+		Assert.False(CHudPause.Instance.PauseActive);
+		MainMenuTests.Press("PAUSE");
+		Assert.True(CHudPause.Instance.PauseActive);
+		return game;
+	}
+
+	static string Selected { get { GameObject go = EventSystem.current.currentSelectedGameObject; return go == null ? null : go.name; } }
+
+	static void Wait() { EnginePlayer.RunFrames(20); }
+
+	[Fact]
+	public void PauseInputOpensThePauseMenuWhichContinuesAndGoesBackToTheMainMenu()
+	{
+		CGameLogicTemplate game = BootToPause();
+		Assert.True(game.PauseEnabled);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(SceneObjects.Shown("BG_Black") && SceneObjects.Shown("Main_Menu_Ingame") && !SceneObjects.Shown("Options_Menu"));
+		Assert.Equal("btn_Continue", Selected);
+
+		Wait();
+		SceneObjects.Click("Main_Menu_Ingame", "btn_Continue");
+		Assert.False(CHudPause.Instance.PauseActive);
+		Assert.False(game.PauseEnabled);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(SceneObjects.Shown("BG_Black") || SceneObjects.Shown("Main_Menu_Ingame"));
+
+		Wait();
+		MainMenuTests.Press("PAUSE");
+		Wait();
+		SceneObjects.Click("Main_Menu_Ingame", "btn_MainMenu");
+		EnginePlayer.RunFrames(150);
+		Assert.Null(CGameLogicTemplate.Instance);
+		Assert.Null(CHudPause.Instance);
+		Assert.NotNull(CDralaviaMenuScreen.Instance);
+		Assert.True(SceneObjects.Shown("Main_Menu"));
+	}
+
+	[Fact]
+	public void OptionsSetTheSoundVolumesLanguageSubtitlesAndRumbleAndBackReturnsStepByStep()
+	{
+		BootToPause();
+		Wait();
+		SceneObjects.Click("Main_Menu_Ingame", "btn_Options");
+		Assert.True(SceneObjects.Shown("Options_Menu") && SceneObjects.Shown("Grp_OptionBtn") && !SceneObjects.Shown("Options_Sub_Sound") && !SceneObjects.Shown("Main_Menu_Ingame"));
+		Assert.Equal("btn_Sound", Selected);
+		Assert.False(SceneObjects.Find("btn_Language").GetComponent<ButtonDRALAVIA>().interactable); // disabled in this game
+		Assert.False(SceneObjects.Find("btn_Controls").GetComponent<ButtonDRALAVIA>().interactable);
+
+		SceneObjects.Click("Grp_OptionBtn", "btn_Sound");
+		Assert.True(SceneObjects.Shown("Options_Sub_Sound") && !SceneObjects.Shown("Grp_OptionBtn"));
+		Assert.True(SceneObjects.Find("btn_Sound").GetComponent<ButtonDRALAVIA>().Marked);
+		Assert.Equal("sld_Music", Selected);
+		Slider music = SceneObjects.Find("sld_Music").GetComponent<Slider>();
+		Assert.Equal(CSaveDataManager.Instance.BaseSoundSettings.Music, music.value);
+		Wait();
+		music.value = 0.3f;
+		Assert.Equal(0.3f, CSaveDataManager.Instance.BaseSoundSettings.Music);
+		Assert.Equal(0.3f, CAudioManager.Instance.GetCategoryVolume(AudioCategory.Music));
+
+		MainMenuTests.Press("UICANCEL"); // back to the option buttons, then to the pause main screen
+		Assert.True(SceneObjects.Shown("Grp_OptionBtn") && !SceneObjects.Shown("Options_Sub_Sound"));
+		Assert.Equal(0.3f, CSaveDataManager.Instance.GetCurrentSlot().GetSoundSettings().Music); // kept in the save slot
+		Wait();
+		MainMenuTests.Press("UICANCEL");
+		Assert.True(SceneObjects.Shown("Main_Menu_Ingame") && !SceneObjects.Shown("Options_Menu"));
+
+		// language and controls (their buttons are not interactable, but a pointer still reaches them)
+		Wait();
+		SceneObjects.Click("Main_Menu_Ingame", "btn_Options");
+		SceneObjects.Click("Grp_OptionBtn", "btn_Language");
+		Assert.True(SceneObjects.Shown("Options_Sub_Language"));
+		SceneObjects.Click("Options_Sub_Language", "btn_German");
+		Assert.Equal(CLanguageManager.EAVIABLELANGUAGES.GER, CLanguageManager.CurLanguage);
+		SceneObjects.Click("Options_Sub_Language", "btn_English");
+		Assert.Equal(CLanguageManager.EAVIABLELANGUAGES.ENG, CLanguageManager.CurLanguage);
+		bool subtitles = CSaveDataManager.Instance.GetCurrentSlot().GetOverview().IsSubtitleEnabled;
+		SceneObjects.Click("Options_Sub_Language", "btn_Subtitle");
+		Assert.Equal(!subtitles, CSaveDataManager.Instance.GetCurrentSlot().GetOverview().IsSubtitleEnabled);
+		Assert.Equal(!subtitles, SceneObjects.Find("btn_Subtitle").GetComponent<ButtonDRALAVIA>().Marked);
+
+		Wait();
+		MainMenuTests.Press("UICANCEL");
+		SceneObjects.Click("Grp_OptionBtn", "btn_Controls");
+		bool rumble = CSaveDataManager.Instance.GetCurrentSlot().GetOverview().IsRumbleEnabled;
+		SceneObjects.Click("Options_Sub_Controls", "btn_Rumble");
+		Assert.Equal(!rumble, CSaveDataManager.Instance.GetCurrentSlot().GetOverview().IsRumbleEnabled);
+		Assert.Equal(!rumble, SceneObjects.Find("btn_Rumble").GetComponent<ButtonDRALAVIA>().Marked);
+
+		// the unpause input closes all screens at once
+		Wait();
+		MainMenuTests.Press("UIUNPAUSE");
+		Assert.False(CHudPause.Instance.PauseActive);
+		Assert.False(SceneObjects.Shown("Options_Menu") || SceneObjects.Shown("Main_Menu_Ingame"));
+	}
+}
