@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Graphic (Unity engine): a UI element's color and material; nothing is drawn.
+// Stand-in for UnityEngine.UI.Graphic (Unity engine): a UI element's color and material (the default UI material when none is set); nothing is drawn.
 using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
@@ -7,7 +7,8 @@ namespace UnityEngine.UI
 		[SerializeField] protected Color m_Color = Color.white;
 		[SerializeField] protected Material m_Material;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+		static Material s_DefaultMaterial;
+		public virtual Material material { get { return m_Material != null ? m_Material : s_DefaultMaterial ??= new Material((Shader)null) { name = "Default UI Material" }; } set { m_Material = value; } }
 		public RectTransform rectTransform => transform as RectTransform;
 		public Canvas canvas => GetComponentInParent<Canvas>();
 		public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
