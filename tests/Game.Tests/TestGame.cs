@@ -4,6 +4,12 @@ using UnityEngine;
 // Starts and ends the game in the engine stand-in as the player does, for tests that run through the boot.
 public static class TestGame
 {
+	// the save slots of this test run, apart from the player's and other runs'
+	static TestGame()
+	{
+		EnginePlayer.PersistentDataPath = System.IO.Directory.CreateTempSubdirectory("zaltetix-tests").FullName;
+	}
+
 	// ends the previous run as the player's quit does (OnApplicationQuit resets the master manager), then empties the engine
 	public static void Reset()
 	{
