@@ -62,6 +62,7 @@ namespace UnityEngine
 			if (s_Cache.TryGetValue(artKey, out Object art) && art) return art;
 			foreach (string f in Files(key))
 			{
+				if (f.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase) && !systemTypeInstance.IsAssignableFrom(typeof(GameObject)) && !typeof(Component).IsAssignableFrom(systemTypeInstance)) continue;
 				Object o = Match(LoadFile(f), systemTypeInstance);
 				if (o != null) return o;
 			}
