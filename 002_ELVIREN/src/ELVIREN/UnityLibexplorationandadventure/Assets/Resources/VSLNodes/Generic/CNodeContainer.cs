@@ -180,7 +180,8 @@ namespace Dralavia.VSL
 
         public void ParseXML(string xml)
         {
-            XmlDocument = XmlHelper.LoadXml(xml);
+            XmlDocument = new XmlDocument();
+            XmlDocument.Load(xml);
 
             XmlNode docElement = XmlDocument.DocumentElement;
             XmlNode nodesElement = docElement.ChildNodes.GetNamedItem("nodes");
