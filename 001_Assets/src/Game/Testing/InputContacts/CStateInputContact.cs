@@ -61,7 +61,7 @@ public class CStateInputContact : CGenericNodeContactValue<bool> {
     {
         var result = Value || m_IsCompletedOverride;
         if (result && StayCompleted && !m_IsCompletedOverride) {
-            m_IsCompletedOverride = true;
+            SetCompletedOverride(true);
         }
         return result;
     }
