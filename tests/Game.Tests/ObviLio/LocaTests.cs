@@ -8,8 +8,15 @@ namespace Game.Tests.ObviLio
     /// job 4: texts through CDralaviaLocaManager, from texts.xml under Resources and from a binary .dat
     /// </summary>
     [Collection("ObviLio")]
-    public class LocaTests
+    public class LocaTests : System.IDisposable
     {
+        // the texts are loaded once a run, as in the game: later tests read the shipped texts again
+        public void Dispose()
+        {
+            UnityEngine.EnginePlayer.DataPath = null;
+            ((CDralaviaLocaXmlIO)CDralaviaLocaManager.GetInstance().IOManager).ReloadLocaData(CDralaviaFileLoader.GetInstance().LoadXmlFile("Assets/Resources/Data/texts.xml"));
+        }
+
         const string TEXTS = @"<?xml version=""1.0"" encoding=""utf-8""?>
 <texts languages=""eng;ger"">
   <text><id_text>1</id_text><eng>Hello</eng><ger>Hallo#RWelt</ger><comment>greeting</comment></text>
