@@ -14,7 +14,8 @@ public static class TestGame
 	public static void Reset()
 	{
 		Application.Quit();
-		EnginePlayer.Step();
+		try { EnginePlayer.Step(); }
+		catch (System.Exception) { } // what the previous test left running may fail in its last frame
 		EnginePlayer.Reset();
 		EnginePlayer.DataPath = null;
 		ScriptedInput.Clear();
