@@ -1,4 +1,5 @@
 using Game.Splash;
+using Rewired.Components;
 using Rewired.Integration.UnityUI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -36,7 +37,9 @@ public static class BootScenes
 				Child(content.transform.parent.gameObject, "LoadingOverlay");
 				break;
 			case "RewiredInput":
-				new GameObject("EventSystem").AddComponent<EventSystem>().gameObject.AddComponent<RewiredStandaloneInputModule>();
+				GameObject eventSystem = new GameObject("EventSystem");
+				eventSystem.AddComponent<EventSystem>();
+				eventSystem.AddComponent<RewiredStandaloneInputModule>().PlayerMice.Add(new GameObject("PlayerMouse").AddComponent<PlayerMouse>());
 				break;
 			case "SplashIntroScene":
 				new GameObject("SplashIntro").AddComponent<SplashIntroHandler>();
