@@ -55,6 +55,9 @@ public static class BootScenes
 				Child(forwardBack, "info_InputButtonForward").AddComponent<ObjectDRALAVIA>();
 				Child(forwardBack, "info_InputButtonBack").AddComponent<ObjectDRALAVIA>();
 				break;
+			case "Hud_Pause":
+				GuiScreen("Hud_Pause"); // the pause HUD's screen only (its logic then counts as set up, so it can be removed)
+				break;
 		}
 		SceneManager.SetActiveScene(active);
 	}
