@@ -19,7 +19,7 @@ public class SceneSwitchTests
 		Assert.True(loading.Enabled);
 		TextAssignerDRALAVIA tips = loading.FindElement<TextAssignerDRALAVIA>("Tips");
 		Assert.InRange(tips.LocaId, 11, 10 + CStaticDataManager.Instance.GetInt("NumTips"));
-		Assert.StartsWith("Tip:", tips.Text);
+		Assert.Equal(CDralaviaLocaManager.GetInstance().Get(tips.LocaId), tips.Text);
 
 		EnginePlayer.RunFrames(50);
 		Assert.Null(CLogicManager.Instance.GetLogic<CDralaviaMenuScreen>());
