@@ -18,7 +18,10 @@ namespace Game
 
         public static void InvokeDelayed(this Action _action, float _delay)
         {
-            CTimerManager.Instance.AddTimer("InvokeDelayed", _delay, _t => _action.InvokeIfNotNull());
+            if (_delay > 0f)
+                CTimerManager.Instance.AddTimer("InvokeDelayed", _delay, _t => _action.InvokeIfNotNull());
+            else
+                CTimerManager.Instance.AddWaitForUpdates("InvokeDelayed", 1, _t => _action.InvokeIfNotNull());
         }
     }
 }
