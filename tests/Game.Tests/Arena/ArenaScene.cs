@@ -44,7 +44,8 @@ public static class ArenaScene
 		CLogicManager.Instance.AddListener(new ErrorListener());
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
 		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level));
-		Assert(RunUntil(() => Session != null && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
+		CArenaSession previous = Session;
+		Assert(RunUntil(() => Session != previous && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
 		return Session;
 	}
 
