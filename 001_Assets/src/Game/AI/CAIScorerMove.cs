@@ -28,7 +28,7 @@ public class CAIScorerMove : CUtilityAIScorer {
     public SGridPath FindPathToAttackSpot( ConcreteEntityUnit _unit, out bool _willUnitReachSpot, bool _specialRangeBased ) {
         _willUnitReachSpot = false;
 
-        var allLivingUnits = CSimpleSessionAccessProvider.UnitController( this ).GetCombinedLivingUnits();
+        var allLivingUnits = CSimpleSessionAccessProvider.UnitController( this ).GetCombinedLivingUnits( 0 );
         var closestEnemies = ArenaGridHelper.FindNearestEntities( _unit.GridPos, allLivingUnits, m_tileFindClosestEnemyWalkBasedValidator );
         if ( closestEnemies.Count == 0 ) {
             closestEnemies = ArenaGridHelper.FindNearestEntities( _unit.GridPos, allLivingUnits, m_tileFindClosestEnemyNoResistanceValidator );
