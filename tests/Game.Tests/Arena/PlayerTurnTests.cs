@@ -48,5 +48,21 @@ public class PlayerTurnTests
 		Assert.True(ArenaScene.RunUntil(() => !player.IsRunning));
 	}
 
+	[Fact]
+	public void TheSpecialTriggeredFromTheActionSelectionIsUsedOnceAndTheTurnGoesOn()
+	{
+		ArenaScene.Start(1);
+		CPlayerUnitBehaviour player = ArenaScene.PlayerTurn();
+		CBehaviourModeSpecial special = (CBehaviourModeSpecial)player.GetBehaviourMode(EBehaviourMode.Special);
+		Assert.Equal(Game.Data.ESpecialAttackType.COMBAT_MODE, special.GetCurrentSpecialType());
+
+		player.NotifyActionTriggeredByGui();
+		Assert.Equal(EBehaviourMode.Special, player.Mode);
+		Assert.True(ArenaScene.RunUntil(() => player.Mode == EBehaviourMode.Move && !player.IsPaused));
+		Assert.False(special.CanBeUsed);
+		// combat mode watches the tiles in P1's attack range
+		Assert.True(ArenaScene.Session.GridController.HasTileEventListener(new SGridCoord(0, 1), EGridTileEvent.CREATURE_ENTERED_TILE));
+	}
+
 	static void EnginePlayerSteps(int _frames) { UnityEngine.EnginePlayer.RunFrames(_frames); }
 }
