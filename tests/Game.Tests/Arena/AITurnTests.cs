@@ -6,7 +6,7 @@ using Game.Arena;
 using Xunit;
 
 // Level 1 of Region1: P1 (0,0), E1 (0,4) STARTER (damage 3, move range 3), P2 (3,0), E2 (3,4) TANK (move range 2).
-public class AITurnTests
+public class AITurnTests : ArenaTest
 {
 	static ConcreteEntityUnit Unit(string _id) { return (ConcreteEntityUnit)ArenaScene.Session.EntityController.GetEntity(_id); }
 

@@ -22,6 +22,7 @@ public static class ArenaScene
 	public static CPlayerUnitBehaviour Player { get { return CIngameHUD.CurrentInstance?.ActionSelection.DataProvider; } }
 	// the exceptions that the logics threw (CLogicManager catches them) since Start
 	public static readonly List<Exception> Errors = new List<Exception>();
+	static string s_PersistentDataPath;
 
 	sealed class ErrorListener : ILogicExtendedListener
 	{
@@ -35,6 +36,7 @@ public static class ArenaScene
 	// runs frames until the first phase is running (level 0 of Region1: P1's turn, Move mode)
 	public static CArenaSession Start(int _level = 0, string _package = "Region1")
 	{
+		s_PersistentDataPath = EnginePlayer.PersistentDataPath;
 		EnginePlayer.PersistentDataPath = Directory.CreateTempSubdirectory("arena").FullName;
 		TestGame.Boot(0);
 		CEventBus.Instance.ClearAllListeners();
@@ -47,6 +49,16 @@ public static class ArenaScene
 		CArenaSession previous = Session;
 		Assert(RunUntil(() => Session != previous && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
 		return Session;
+	}
+
+	// ends the run (TestGame.Reset) and clears what the game's statics still hold of it (a quit ends the process, a test run goes on)
+	public static void End()
+	{
+		TestGame.Reset();
+		CLoadingScreen.currentInstance = null;
+		CIngameHUD.CurrentInstance = null;
+		CEventBus.Instance.ClearAllListeners();
+		if (s_PersistentDataPath != null) EnginePlayer.PersistentDataPath = s_PersistentDataPath;
 	}
 
 	// runs frames until a player unit's turn has begun (a mode is chosen, after the camera's focus), returns its behaviour

@@ -4,7 +4,7 @@ using Game;
 using Game.Arena;
 using Xunit;
 
-public class ArenaSetUpTests
+public class ArenaSetUpTests : ArenaTest
 {
 	[Fact]
 	public void LoadArenaSceneBuildsTheLevelAndStartsThePlayersTurn()

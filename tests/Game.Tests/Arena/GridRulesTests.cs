@@ -5,7 +5,7 @@ using Game.Arena;
 using Xunit;
 
 // Level 0 of Region1: 4 rows x 6 columns, blocked tile (1,2), P1 (0,0), E1 (0,5), P2 (3,0), E2 (3,5), trap (2,3).
-public class GridRulesTests
+public class GridRulesTests : ArenaTest
 {
 	static SGridCoord C(int _row, int _column) { return new SGridCoord(_row, _column); }
 

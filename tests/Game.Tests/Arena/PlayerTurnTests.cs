@@ -4,7 +4,7 @@ using Game.Arena;
 using Xunit;
 
 // Level 1 of Region1: P1 (0,0) and E1 (0,4) are STARTER creatures (health 10, damage 3, move range 3) on a 4 x 5 grid.
-public class PlayerTurnTests
+public class PlayerTurnTests : ArenaTest
 {
 	static ConcreteEntityUnit Unit(string _id) { return (ConcreteEntityUnit)ArenaScene.Session.EntityController.GetEntity(_id); }
 
