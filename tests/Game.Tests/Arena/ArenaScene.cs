@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Cinemachine;
+using Data.Arena;
+using Game;
+using Game.Arena;
+using Tools;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+// The arena the way the game reaches it: boots, then CLogicStarter.LoadArenaScene; when the engine loads the (unwritten) scenes
+// "Arena" and "Hud_Ingame", creates the objects those scenes would hold. Start() returns once the session's first phase runs.
+public static class ArenaScene
+{
+	public const string SceneName = "Arena";
+	static readonly string[] s_HudParts = { "Hud_Dialog", "Hud_MissionLose", "Hud_MissionWon", "Hud_ActionSelect", "Hud_Turnlist", "Hud_MinisAction", "Hud_Entity2dOverlays", "Hud_SpecialActionSubUI", "Hud_Subtitle" };
+
+	public static CArenaSession Session { get { return CArenaSession.Instance; } }
+	// the player's unit behaviour as the HUD's action selection shows it (set when a player unit's turn starts)
+	public static CPlayerUnitBehaviour Player { get { return CIngameHUD.CurrentInstance?.ActionSelection.DataProvider; } }
+	// the exceptions that the logics threw (CLogicManager catches them) since Start
+	public static readonly List<Exception> Errors = new List<Exception>();
+	static string s_PersistentDataPath;
+
+	sealed class ErrorListener : ILogicExtendedListener
+	{
+		public void OnLogicAction(CLogic _logic, CLogicManager.EAction _action) { }
+		public void OnLogicUpdate(CLogic _logic) { }
+		public void OnLogicPostUpdate(CLogic _logic) { }
+		public bool OnLogicException(Exception _exception) { Errors.Add(_exception); return false; }
+	}
+
+	// boots (saves in a fresh folder), selects save slot 0 as the save menu does, loads level _level of package _package and
+	// runs frames until the first phase is running (level 0 of Region1: P1's turn, Move mode)
+	public static CArenaSession Start(int _level = 0, string _package = "Region1")
+	{
+		s_PersistentDataPath = EnginePlayer.PersistentDataPath;
+		EnginePlayer.PersistentDataPath = Directory.CreateTempSubdirectory("arena").FullName;
+		TestGame.Boot(0);
+		CEventBus.Instance.ClearAllListeners();
+		SceneManager.sceneLoaded += OnSceneLoaded;
+		EnginePlayer.RunFrames(30);
+		Errors.Clear();
+		CLogicManager.Instance.AddListener(new ErrorListener());
+		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
+		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level));
+		CArenaSession previous = Session;
+		Assert(RunUntil(() => Session != previous && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
+		return Session;
+	}
+
+	// ends the run (TestGame.Reset) and clears what the game's statics still hold of it (a quit ends the process, a test run goes on)
+	public static void End()
+	{
+		TestGame.Reset();
+		CLoadingScreen.currentInstance = null;
+		CIngameHUD.CurrentInstance = null;
+		CEventBus.Instance.ClearAllListeners();
+		if (s_PersistentDataPath != null) EnginePlayer.PersistentDataPath = s_PersistentDataPath;
+	}
+
+	// runs frames until a player unit's turn has begun (a mode is chosen, after the camera's focus), returns its behaviour
+	public static CPlayerUnitBehaviour PlayerTurn(int _maxFrames = 600)
+	{
+		Assert(RunUntil(() => Player != null && Player.IsRunning && Player.Mode != EBehaviourMode.None, _maxFrames), "no player turn began");
+		return Player;
+	}
+
+	// runs frames until _done holds (true) or _maxFrames passed (false)
+	public static bool RunUntil(Func<bool> _done, int _maxFrames = 600)
+	{
+		for (int i = 0; i < _maxFrames; i++)
+		{
+			if (_done()) return true;
+			EnginePlayer.Step();
+		}
+		return _done();
+	}
+
+	// the cursor's submit on a grid tile, as CInputCursorMovement dispatches it
+	public static void Submit(SGridCoord _coord)
+	{
+		INGAME_EVENT.CURSOR_GRIDPOS_SUBMIT.Dispatch(_coord);
+	}
+
+	static void Assert(bool _ok, string _message) { if (!_ok) throw new InvalidOperationException(_message); }
+
+	static void OnSceneLoaded(Scene _scene, LoadSceneMode _mode)
+	{
+		Scene active = SceneManager.GetActiveScene();
+		SceneManager.SetActiveScene(_scene);
+		if (_scene.name == SceneName) BuildArena();
+		else if (_scene.name == "Hud_Ingame") BuildHud();
+		else if (_scene.name == "LoadingScreen") BuildLoadingScreen();
+		else if (_scene.name == "RewiredInput") Obj("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().gameObject.AddComponent<Rewired.Integration.UnityUI.RewiredStandaloneInputModule>();
+		SceneManager.SetActiveScene(active.IsValid() ? active : _scene);
+		if (_scene.name == "Hud_Ingame") SceneManager.sceneLoaded -= OnSceneLoaded;
+	}
+
+	static GameObject Obj(string _name, Transform _parent = null, string _tag = null, bool _active = true)
+	{
+		GameObject go = new GameObject(_name);
+		go.SetActive(_active);
+		if (_parent != null) go.transform.SetParent(_parent);
+		if (_tag != null) go.tag = _tag;
+		return go;
+	}
+
+	static T Set<T>(T _component, string _json) where T : Component
+	{
+		JsonUtility.FromJsonOverwrite(_json, _component);
+		return _component;
+	}
+
+	// a private serialized field that refers to an object of the scene (the inspector's link)
+	static void SetField(object _target, string _field, object _value)
+	{
+		_target.GetType().GetField(_field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(_target, _value);
+	}
+
+	static void BuildArena()
+	{
+		GameObject assets = Obj("GlobalAssets", null, null, false);
+		Set(assets.AddComponent<CGlobalAssetsProvider>(), "{\"m_assets\":\"Arena/GlobalAssets\"}");
+		assets.SetActive(true);
+
+		GameObject builderObj = Obj("ArenaBuilder", null, null, false);
+		CMappingLayerToParser parsers = builderObj.AddComponent<CMappingLayerToParser>();
+		Set(builderObj.AddComponent<CArenaBuilder>(), "{\"m_entityMapping\":\"Arena/EntityTypeToConcreteEntity\"}");
+		GameObject grid = Obj("VirtualGrid", builderObj.transform);
+		grid.AddComponent<CVirtualGridRenderer>();
+		CGridLayerParser baseParser = Set(Obj("Base", grid.transform).AddComponent<CGridBaseLayerParser>(), "{\"m_floorTile\":\"Arena/Prefabs/FloorTileVisual\"}");
+		CGridLayerParser trapParser = Obj("Traps", builderObj.transform).AddComponent<CGridTrapLayerParser>();
+		parsers.m_keyList.AddRange(new[] { "Base", "Traps" });
+		parsers.m_valList.AddRange(new[] { baseParser, trapParser });
+		SetField(builderObj.GetComponent<CArenaBuilder>(), "m_layerParsers", parsers);
+		builderObj.SetActive(true);
+
+		foreach (string layer in new[] { "OwnUnitsLayer", "ForeignUnitsLayer", "EntitiesLayer", "MinisLayer" }) Obj(layer, null, layer);
+
+		CPathRenderer path = Obj("MovePathRenderer", null, "MovePathRenderer").AddComponent<CPathRenderer>();
+		path.m_lineRenderer = path.gameObject.AddComponent<LineRenderer>();
+		Obj("EntityPaths").AddComponent<CPathRendererContainer>().m_lineRendererPrefab = path;
+
+		Camera cam = Obj("MainCamera", null, "MainCamera").AddComponent<Camera>();
+		cam.gameObject.AddComponent<CMainCam>();
+
+		GameObject camRig = Obj("CameraRig", null, null, false);
+		Transform camTarget = Obj("CamTarget", camRig.transform).transform;
+		BoxCollider bounds = Obj("CamBounds", camRig.transform).AddComponent<BoxCollider>();
+		bounds.size = new Vector3(40f, 1f, 40f);
+		CinemachineVirtualCamera isoCam = Obj("IsoCam", camRig.transform).AddComponent<CinemachineVirtualCamera>();
+		isoCam.gameObject.AddComponent<CinemachineFramingTransposer>();
+		CCameraInterface camInterface = camRig.AddComponent<CCameraInterface>();
+		camInterface.m_camInput = camRig.AddComponent<CInputCamMovement>();
+		camInterface.m_camInput.m_camTarget = camTarget;
+		camInterface.m_camInput.m_bounds = bounds;
+		camInterface.m_camInput.m_vIsoCam = isoCam;
+		camInterface.m_camAutoFocus = camRig.AddComponent<CCamAutoFocus>();
+		camInterface.m_camAutoFocus.m_camTarget = camTarget;
+		camInterface.m_camAutoFocus.m_bounds = bounds;
+		camInterface.m_camMovableFocus = camRig.AddComponent<CCamMovableFocus>();
+		camInterface.m_camMovableFocus.m_camTarget = camTarget;
+		camInterface.m_camEntityOrbiter = camRig.AddComponent<CCamEntityOrbiter>();
+		camInterface.m_camEntityOrbiter.m_cam = Obj("OrbitCam", camRig.transform).AddComponent<CinemachineVirtualCamera>();
+		camInterface.m_camEntityOrbiter.m_focusTarget = Obj("OrbitTarget", camRig.transform).transform;
+		camInterface.m_camMultiFocus = camRig.AddComponent<CCamMultiFocus>();
+		camInterface.m_camMultiFocus.m_cam = Obj("MultiCam", camRig.transform).AddComponent<CinemachineVirtualCamera>();
+		camInterface.m_camMultiFocus.m_targetGroup = Obj("TargetGroup", camRig.transform).AddComponent<CinemachineTargetGroup>();
+
+		GameObject cursorObj = Obj("CursorInput", camRig.transform);
+		CArenaCursor cursor = Obj("ArenaCursor", cursorObj.transform).AddComponent<CArenaCursor>();
+		cursor.m_renderer = cursor.gameObject.AddComponent<MeshRenderer>();
+		cursor.m_particles = cursor.gameObject.AddComponent<ParticleSystemRenderer>();
+		cursor.m_animationTarget = Obj("CursorVisual", cursor.transform).transform;
+		cursor.m_cursorStates = Resources.Load<CMappingCursorStateToAssetDefinition>("Arena/CursorStateToAssetDefinition");
+		CInputCursorMovement cursorInput = cursorObj.AddComponent<CInputCursorMovement>();
+		cursorInput.m_arenaCursor = cursor;
+		cursorInput.m_bounds = bounds;
+		cursorInput.m_camTarget = camTarget;
+		cursorInput.m_camMovement = camInterface.m_camInput;
+		camRig.SetActive(true);
+
+		GameObject canvas = Obj("RewiredCanvas", null, "RewiredCanvas");
+		canvas.AddComponent<Canvas>();
+		GameObject cursor2d = Obj("Cursor2D", canvas.transform);
+		Set(cursor2d.AddComponent<C2DCursor>(), "{}");
+	}
+
+	// a GUI scene: its root with the CUGuiScreen that registers to the logic of that scene, and the named RectTransforms
+	static GameObject BuildGui(string _scene, string[] _parts)
+	{
+		GameObject root = Obj(_scene, null, null, false);
+		root.AddComponent<RectTransform>();
+		root.AddComponent<Canvas>();
+		Set(root.AddComponent<CUGuiScreen>(), "{\"m_SceneName\":\"" + _scene + "\"}");
+		foreach (string part in _parts) Obj(part, root.transform).AddComponent<RectTransform>();
+		root.SetActive(true);
+		return root;
+	}
+
+	static T Ui<T>(Transform _parent, string _name, bool _active = true) where T : Component
+	{
+		GameObject go = Obj(_name, _parent, null, _active);
+		go.AddComponent<RectTransform>();
+		return typeof(T) == typeof(RectTransform) ? go.GetComponent<T>() : go.AddComponent<T>();
+	}
+
+	static TextAssignerDRALAVIA Label(Transform _parent, string _name)
+	{
+		TextAssignerDRALAVIA label = Ui<TextAssignerDRALAVIA>(_parent, _name);
+		label.m_uiText = label.gameObject.AddComponent<Text>();
+		return label;
+	}
+
+	// the in-game HUD: the parts CIngameHUD finds and the elements its components find in them
+	static void BuildHud()
+	{
+		Transform hud = BuildGui("Hud_Ingame", s_HudParts).transform;
+		Transform Part(string _name) { return hud.Find(_name); }
+
+		Label(Part("Hud_Dialog"), "grp_Info").gameObject.AddComponent<TextAssignerFetcherDRALAVIA>();
+
+		Transform won = Part("Hud_MissionWon");
+		foreach (string name in new[] { "BtnWonContinueLabel", "RequiredTurns", "3StarLimit" }) Ui<TMPro.TextMeshProUGUI>(won, name);
+		Ui<UiList>(won, "minies_selector");
+		Ui<Image>(won, "FlyingMini");
+		for (int i = 1; i <= 3; i++) { Ui<CShotRenderer>(won, "Pack_" + i, false); Ui<Image>(won, "Star" + i); }
+		foreach (Transform result in new[] { won, Part("Hud_MissionLose") }) { Ui<Image>(result, "Background"); Ui<RectTransform>(result, "Banner"); }
+
+		CGamepadSelectionGroup actions = Ui<CGamepadSelectionGroup>(Part("Hud_ActionSelect"), "action_selection_entries");
+		foreach (string mode in new[] { "Move", "Attack", "Special" })
+		{
+			Button button = Ui<Button>(actions.transform, mode);
+			SetField(button.gameObject.AddComponent<CUIActionSelectionEntry>(), "m_button", button);
+		}
+		foreach (string name in new[] { "BtnSkip", "BtnCenter" }) Ui<Button>(Part("Hud_ActionSelect"), name);
+
+		UiList turns = Ui<UiList>(Part("Hud_Turnlist"), "TurnList");
+		CUITurnEntry turn = Ui<CUITurnEntry>(turns.transform, "TurnEntry", false);
+		turn.m_layoutElement = turn.gameObject.AddComponent<LayoutElement>();
+		turn.m_image = turn.gameObject.AddComponent<Image>();
+		turn.m_content = Ui<RectTransform>(turn.transform, "Content");
+		turn.m_portrait = Ui<Image>(turn.transform, "Portrait");
+		Set(turn, "{\"m_minisPhaseSprite\":[\"Arena/Sprites/turn_minis\",\"Arena/Sprites/turn_minis_hl\"]}");
+		turns.m_listEntry = turn;
+
+		GameObject minis = Ui<CGamepadSelectionGroup>(Part("Hud_MinisAction"), "minies_selector").gameObject;
+		minis.AddComponent<UiList>();
+		Ui<TMPro.TextMeshProUGUI>(Part("Hud_MinisAction"), "MiniDescTxt");
+
+		CUIOverlayUnit overlay = Ui<CUIOverlayUnit>(Part("Hud_Entity2dOverlays"), "UiOverlayCreature");
+		overlay.m_nameLbl = Label(overlay.transform, "Name");
+		overlay.m_armorGrp = Ui<RectTransform>(overlay.transform, "Armor").gameObject;
+		overlay.m_armorLbl = Label(overlay.m_armorGrp.transform, "ArmorLabel");
+		overlay.m_hpIndicator = Ui<Image>(overlay.transform, "Hp");
+		overlay.m_modifications = overlay.gameObject.AddComponent<CMappingModificationToComponent>();
+
+		Label(Part("Hud_Subtitle"), "txt_Subtitle");
+	}
+
+	static void BuildLoadingScreen()
+	{
+		GameObject root = BuildGui("LoadingScreen", new[] { "Background", "Tips", "ProgressBar", "ProgressBarBg", "MainContent", "LoadingOverlay" });
+		root.transform.Find("Background").gameObject.AddComponent<ImageDRALAVIA>();
+		root.transform.Find("Tips").gameObject.AddComponent<TextAssignerDRALAVIA>();
+		root.transform.Find("ProgressBar").gameObject.AddComponent<Image>();
+	}
+}
