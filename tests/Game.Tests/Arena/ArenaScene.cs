@@ -22,6 +22,7 @@ public static class ArenaScene
 	public static CPlayerUnitBehaviour Player { get { return CIngameHUD.CurrentInstance?.ActionSelection.DataProvider; } }
 	// the exceptions that the logics threw (CLogicManager catches them) since Start
 	public static readonly List<Exception> Errors = new List<Exception>();
+	static string s_PersistentDataPath;
 
 	sealed class ErrorListener : ILogicExtendedListener
 	{
@@ -36,14 +37,16 @@ public static class ArenaScene
 	public static CArenaSession Start(int _level = 0, string _package = "Region1", int _worldmapLocationId = -1)
 	{
 		Boot();
+		CArenaSession previous = Session;
 		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level), _worldmapLocationId);
-		Assert(RunUntil(() => Session != null && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
+		Assert(RunUntil(() => Session != previous && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
 		return Session;
 	}
 
 	// the boot alone (the scenes' objects built as they load), save slot 0 selected
 	public static void Boot()
 	{
+		s_PersistentDataPath = EnginePlayer.PersistentDataPath;
 		EnginePlayer.PersistentDataPath = Directory.CreateTempSubdirectory("arena").FullName;
 		TestGame.Boot(0);
 		CEventBus.Instance.ClearAllListeners();
@@ -53,6 +56,16 @@ public static class ArenaScene
 		Errors.Clear();
 		CLogicManager.Instance.AddListener(new ErrorListener());
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
+	}
+
+	// ends the run (TestGame.Reset) and clears what the game's statics still hold of it (a quit ends the process, a test run goes on)
+	public static void End()
+	{
+		TestGame.Reset();
+		CLoadingScreen.currentInstance = null;
+		CIngameHUD.CurrentInstance = null;
+		CEventBus.Instance.ClearAllListeners();
+		if (s_PersistentDataPath != null) EnginePlayer.PersistentDataPath = s_PersistentDataPath;
 	}
 
 	// runs frames until a player unit's turn has begun (a mode is chosen, after the camera's focus), returns its behaviour
@@ -228,7 +241,7 @@ public static class ArenaScene
 		foreach (string name in new[] { "BtnWonContinueLabel", "RequiredTurns", "3StarLimit" }) Ui<TMPro.TextMeshProUGUI>(won, name);
 		Ui<UiList>(won, "minies_selector");
 		Ui<Image>(won, "FlyingMini");
-		for (int i = 1; i <= 3; i++) { Set(Ui<CShotRenderer>(won, "Pack_" + i, false), "{\"m_type\":1,\"m_entityShotId\":\"Arena/Prefabs/MiniUnpack\"}"); Ui<Image>(won, "Star" + i); }
+		for (int i = 1; i <= 3; i++) { Set(Ui<CShotRenderer>(won, "Pack_" + i, false), "{\"m_type\":1,\"m_entityShotId\":\"EntityShots/MiniUnpack\"}"); Ui<Image>(won, "Star" + i); }
 		Ui<Button>(won, "BtnWonContinue");
 		Ui<Button>(Part("Hud_MissionLose"), "BtnLostContinue");
 		foreach (Transform result in new[] { won, Part("Hud_MissionLose") }) { Ui<Image>(result, "Background"); Ui<RectTransform>(result, "Banner"); }
