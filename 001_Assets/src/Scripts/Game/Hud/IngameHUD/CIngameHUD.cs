@@ -1,6 +1,8 @@
 using Game.Arena;
 using Game.Hud;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Game
 {
@@ -73,6 +75,13 @@ namespace Game
 			AddGuiComponent( m_SubtitleComponent );
 
 			HideAllComponents();
+		}
+
+		public override void OnUGuiEvent( EventTriggerType _EventType, Selectable _Selectable )
+		{
+			base.OnUGuiEvent( _EventType, _Selectable );
+			if ( _EventType == EventTriggerType.PointerClick || _EventType == EventTriggerType.Submit )
+				INGAME_EVENT.CONTROL_TRIGGERED.Dispatch( _Selectable.name );
 		}
 
 		public void SetSceneActive()
