@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class ArenaEndTests
+public class ArenaEndTests : ArenaTest
 {
 	// a click on a button of the HUD, as the event system hands it to the button's EventTrigger
 	internal static void Click(string _button)

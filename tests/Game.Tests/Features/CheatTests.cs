@@ -3,7 +3,7 @@ using Game.Data;
 using UnityEngine;
 using Xunit;
 
-public class CheatTests
+public class CheatTests : ArenaTest
 {
 	// the CheatManager of the start scene with its cheat definition
 	static CheatManager AddCheats(CHEATS _flags)

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class CreatureShoutTests
+public class CreatureShoutTests : ArenaTest
 {
 	static SCreatureShoutResult Kill(CTypes.EFaction _victim)
 	{

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class CreatureUnlockTests
+public class CreatureUnlockTests : ArenaTest
 {
 	static string Text(string _name) { return GameObject.Find(_name).GetComponent<TextAssignerDRALAVIA>().Text; }
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Layer = Game.CTutorialManager.ETutorialInputLockLayer;
 
-public class TutorialTests
+public class TutorialTests : ArenaTest
 {
 	// the player confirms the open dialog (UI submit pressed and released)
 	internal static void Confirm()
