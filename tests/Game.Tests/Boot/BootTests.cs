@@ -26,7 +26,7 @@ public class BootTests
 	[Fact]
 	public void BootWaitsThroughLoadingScreenInputSplashAndMenuInOrder()
 	{
-		CDralaviaGameInit init = BootScenes.Boot(0);
+		CDralaviaGameInit init = TestGame.Boot(0, SceneObjects.Menu);
 		List<string> states = new List<string> { TestGame.InitState };
 		for (int i = 0; i < 30; i++)
 		{
@@ -61,7 +61,8 @@ public class BootTests
 			cheats.m_activeCheats.m_activeCheats = skipIntro ? CHEATS.SKIP_INTRO : 0;
 			List<string> loaded = new List<string>();
 			SceneManager.sceneLoaded += (_scene, _mode) => loaded.Add(_scene.name);
-			BootScenes.Continue(30);
+			SceneObjects.Provide(SceneObjects.Menu);
+			EnginePlayer.RunFrames(30);
 
 			Assert.Equal("FINISHED", TestGame.InitState);
 			Assert.Equal(!skipIntro, loaded.Contains("SplashIntroScene"));

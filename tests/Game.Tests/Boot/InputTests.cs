@@ -16,7 +16,7 @@ public class InputTests
 	[Fact]
 	public void ScriptedActionsReachThePlayerInputThroughTheEnabledMaps()
 	{
-		BootScenes.Boot(30);
+		TestGame.Boot(30, SceneObjects.Menu);
 		ScriptedInput.SetButton("UISUBMIT", true);
 		ScriptedInput.SetAxis("CAMHORIZONTAL", 1f);
 		InputDevice input = Step();
@@ -44,7 +44,7 @@ public class InputTests
 	[Fact]
 	public void MapCategoriesKeepTheDefaultMapAndLocksHoldTheGameMapUntilAllAreReleased()
 	{
-		BootScenes.Boot(30);
+		TestGame.Boot(30, SceneObjects.Menu);
 		ScriptedInput.SetButton("UISUBMIT", true);
 		ScriptedInput.SetButton("MOUSELEFTBUTTON", true);
 		ScriptedInput.SetAxis("WORLDMAPHORIZONTAL", -1f);
@@ -88,7 +88,7 @@ public class InputTests
 	[Fact]
 	public void CameraTargetMovesAndZoomsByInputWithinItsBoundsUnlessLocked()
 	{
-		BootScenes.Boot(30);
+		TestGame.Boot(30, SceneObjects.Menu);
 		InputHandler.Instance.SetSingleMapEnabeldByCategoryId(InputHandler.CID_CATEGORY_INGAME);
 		GameObject rig = new GameObject("CamRig");
 		BoxCollider bounds = rig.AddComponent<BoxCollider>();

@@ -10,7 +10,7 @@ public class SceneSwitchTests
 	[Fact]
 	public void LoadMenuShowsTheLoadingScreenRemovesTheOldLogicAndAddsTheNewOneAfterTheDelay()
 	{
-		BootScenes.Boot(90);
+		TestGame.Boot(90, SceneObjects.Menu);
 		CDralaviaMenuScreen oldMenu = CDralaviaMenuScreen.Instance;
 		CLoadingScreen loading = CLoadingScreen.currentInstance;
 		Image bar = loading.FindElement<Image>("ProgressBar");
@@ -41,7 +41,7 @@ public class SceneSwitchTests
 	[Fact]
 	public void HandleBackReturnsFromAGameLogicToTheMenuRemovingTheLogicsAboveIt()
 	{
-		BootScenes.Boot(90);
+		TestGame.Boot(90, SceneObjects.Menu);
 		CLogicStarter.HandleBack(null);
 		EnginePlayer.Step();
 		Assert.False(CLoadingScreen.currentInstance.Enabled);
@@ -65,7 +65,7 @@ public class SceneSwitchTests
 	[Fact]
 	public void LoadingProgressOnlyRisesAndTheDelayedLoadRunsOnlyWhileShown()
 	{
-		BootScenes.Boot(90);
+		TestGame.Boot(90, SceneObjects.Menu);
 		CLoadingScreen loading = CLoadingScreen.currentInstance;
 		int loads = 0;
 		loading.ShowDelayedLoading(() => loads++);

@@ -9,31 +9,11 @@ using Xunit;
 // Job 11: the main menu that the boot adds (CDralaviaMenuScreen).
 public class MainMenuTests
 {
-	const string c_MenuPromo = "Canvas:Canvas,CUGuiScreen{ Background:ImageDRALAVIA"
-		+ " Main_Menu{ btn_Game:ButtonDRALAVIA btn_ShopLinks:ButtonDRALAVIA btn_Quit:ButtonDRALAVIA }"
-		+ " Shoplinks_Menu{ Amazon_PS4:ButtonDRALAVIA Mediamarkt_PS4:ButtonDRALAVIA Steam_PC:ButtonDRALAVIA } EndScreen_Menu"
-		+ " Requester{ Request_Box:TextAssignerFetcherDRALAVIA obj_PlatformCtr_Forward:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA"
-		+ " obj_PlatformCtrl_Back:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA btn_Forward:ButtonDRALAVIA btn_Back:ButtonDRALAVIA }"
-		+ " Base_Forward/Back{ info_InputButtonForward:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA info_InputButtonBack:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA"
-		+ " btn_Forward:ButtonDRALAVIA btn_Back:ButtonDRALAVIA } }";
-
 	// the player's start with the objects of the loading screen, input, splash and menu scenes, run until the menu shows
 	public static CDralaviaMenuScreen BootToMenu()
 	{
-		TestGame.Boot(0);
-		SceneObjects.ProvideBootScenes();
-		SceneObjects.Provide("Menu_Promo", c_MenuPromo);
-		EnginePlayer.RunFrames(120);
+		TestGame.Boot(120, SceneObjects.Menu);
 		return CDralaviaMenuScreen.Instance;
-	}
-
-	// a button of the input device pressed for one frame and released (the menus react on release)
-	public static void Press(string _Action)
-	{
-		ScriptedInput.SetButton(_Action, true);
-		EnginePlayer.Step();
-		ScriptedInput.SetButton(_Action, false);
-		EnginePlayer.Step();
 	}
 
 	static string Selected { get { GameObject go = EventSystem.current.currentSelectedGameObject; return go == null ? null : go.name; } }
@@ -54,7 +34,7 @@ public class MainMenuTests
 		Assert.Equal("Amazon_PS4", Selected);
 
 		EnginePlayer.RunFrames(20);
-		Press("UICANCEL");
+		TestGame.Press("UICANCEL");
 		Assert.True(SceneObjects.Shown("Main_Menu") && !SceneObjects.Shown("Shoplinks_Menu"));
 		Assert.Equal("btn_Game", Selected);
 

@@ -9,26 +9,16 @@ using Xunit;
 // Job 12: the pause menu (CHudPause) that every CBaseLogic loads and opens on the pause input.
 public class PauseMenuTests
 {
-	const string c_HudPause = "Canvas:Canvas,CUGuiScreen{ Hud_Pause:CPauseHudMono,Animator{ BG_Black"
-		+ " Main_Menu_Ingame{ btn_Continue:ButtonDRALAVIA btn_Options:ButtonDRALAVIA btn_MainMenu:ButtonDRALAVIA }"
-		+ " Options_Menu{ Grp_OptionBtn{ btn_Sound:ButtonDRALAVIA btn_Language:ButtonDRALAVIA btn_Controls:ButtonDRALAVIA }"
-		+ " Grp_OptionSub{ Options_Sub_Sound{ sld_Music:SliderDRALAVIA sld_Sound:SliderDRALAVIA sdl_Language:SliderDRALAVIA }"
-		+ " Options_Sub_Language{ btn_German:ButtonDRALAVIA btn_English:ButtonDRALAVIA btn_Subtitle:ButtonDRALAVIA,ButtonDralaviaMarkedHelper(m_MainButton=btn_Subtitle) }"
-		+ " Options_Sub_Controls{ btn_Rumble:ButtonDRALAVIA,ButtonDralaviaMarkedHelper(m_MainButton=btn_Rumble) } } }"
-		+ " Base_Forward_Back{ info_InputButtonForward:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA info_InputButtonBack:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA"
-		+ " btn_Forward:ButtonDRALAVIA btn_Back:ButtonDRALAVIA } } }";
-
-	// boot to the main menu, load the game template (a CBaseLogic) from it and open the pause menu
+	// boot to the main menu (the pause HUD's objects built), load the game template (a CBaseLogic) from it and open the pause menu
 	static CGameLogicTemplate BootToPause()
 	{
 		CDralaviaMenuScreen menu = MainMenuTests.BootToMenu();
-		SceneObjects.Provide("Hud_Pause", c_HudPause);
 		CLogicStarter.LoadGameTemplate(menu);
 		EnginePlayer.RunFrames(150);
 		CGameLogicTemplate game = CGameLogicTemplate.Instance;
 		Assert.True(game.LoadFinished);
 		Assert.False(CHudPause.Instance.PauseActive);
-		MainMenuTests.Press("PAUSE");
+		TestGame.Press("PAUSE");
 		Assert.True(CHudPause.Instance.PauseActive);
 		return game;
 	}
@@ -54,7 +44,7 @@ public class PauseMenuTests
 		Assert.False(SceneObjects.Shown("BG_Black") || SceneObjects.Shown("Main_Menu_Ingame"));
 
 		Wait();
-		MainMenuTests.Press("PAUSE");
+		TestGame.Press("PAUSE");
 		Wait();
 		SceneObjects.Click("Main_Menu_Ingame", "btn_MainMenu");
 		EnginePlayer.RunFrames(150);
@@ -86,11 +76,11 @@ public class PauseMenuTests
 		Assert.Equal(0.3f, CSaveDataManager.Instance.BaseSoundSettings.Music);
 		Assert.Equal(0.3f, CAudioManager.Instance.GetCategoryVolume(AudioCategory.Music));
 
-		MainMenuTests.Press("UICANCEL"); // back to the option buttons, then to the pause main screen
+		TestGame.Press("UICANCEL"); // back to the option buttons, then to the pause main screen
 		Assert.True(SceneObjects.Shown("Grp_OptionBtn") && !SceneObjects.Shown("Options_Sub_Sound"));
 		Assert.Equal(0.3f, CSaveDataManager.Instance.GetCurrentSlot().GetSoundSettings().Music); // kept in the save slot
 		Wait();
-		MainMenuTests.Press("UICANCEL");
+		TestGame.Press("UICANCEL");
 		Assert.True(SceneObjects.Shown("Main_Menu_Ingame") && !SceneObjects.Shown("Options_Menu"));
 
 		// language and controls (their buttons are not interactable, but a pointer still reaches them)
@@ -108,7 +98,7 @@ public class PauseMenuTests
 		Assert.Equal(!subtitles, SceneObjects.Find("btn_Subtitle").GetComponent<ButtonDRALAVIA>().Marked);
 
 		Wait();
-		MainMenuTests.Press("UICANCEL");
+		TestGame.Press("UICANCEL");
 		SceneObjects.Click("Grp_OptionBtn", "btn_Controls");
 		bool rumble = CSaveDataManager.Instance.GetCurrentSlot().GetOverview().IsRumbleEnabled;
 		SceneObjects.Click("Options_Sub_Controls", "btn_Rumble");
@@ -117,7 +107,7 @@ public class PauseMenuTests
 
 		// the unpause input closes all screens at once
 		Wait();
-		MainMenuTests.Press("UIUNPAUSE");
+		TestGame.Press("UIUNPAUSE");
 		Assert.False(CHudPause.Instance.PauseActive);
 		Assert.False(SceneObjects.Shown("Options_Menu") || SceneObjects.Shown("Main_Menu_Ingame"));
 	}
