@@ -11,7 +11,8 @@ public class PlayerDataTests
 	[Fact]
 	public void PlayerDataIsKeptInTheSelectedSlot()
 	{
-		DataGame.Boot(30);
+		TestGame.NewSaveFolder();
+		TestGame.Boot(30);
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
 		CZaltetixPlayerDataManager player = CZaltetixPlayerDataManager.Instance;
 		List<(int, int)> moneyChanges = new List<(int, int)>();
@@ -52,7 +53,8 @@ public class PlayerDataTests
 	[Fact]
 	public void ResourceTablesAreGivenCheckedAndConsumed()
 	{
-		DataGame.Boot(30);
+		TestGame.NewSaveFolder();
+		TestGame.Boot(30);
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
 		CPlayerManager manager = CPlayerManager.Instance;
 		XmlDocument xml = XmlHelper.LoadXml("<node><resourceTable><item id=\"MONEY\" amount=\"10-20\" chance=\"1\"/><money amount=\"1000\" chance=\"0\"/></resourceTable></node>");

@@ -9,7 +9,8 @@ public class SaveSlotTests
 	[Fact]
 	public void SlotIsSavedWhenDirtyAndReloadedOnTheNextStart()
 	{
-		string folder = DataGame.Boot(30);
+		string folder = TestGame.NewSaveFolder();
+		TestGame.Boot(30);
 		CSaveDataManager save = CSaveDataManager.Instance;
 		Assert.False(save.GetSlot(1).IsSlotUsed);
 
@@ -22,7 +23,7 @@ public class SaveSlotTests
 		save.SaveCurrentSlotIfDirty();
 		Assert.False(save.GetCurrentSlot().Dirty);
 
-		string log = DataGame.Log(() => DataGame.Boot(30, folder));
+		string log = DataGame.Log(() => TestGame.Boot(30));
 		Assert.DoesNotContain("Mismatch", log);
 		save = CSaveDataManager.Instance;
 		Assert.True(save.GetSlot(1).IsSlotUsed);
@@ -36,7 +37,8 @@ public class SaveSlotTests
 	[Fact]
 	public void OnlyADirtySlotIsWrittenAndResetEmptiesIt()
 	{
-		string folder = DataGame.Boot(30);
+		string folder = TestGame.NewSaveFolder();
+		TestGame.Boot(30);
 		string file = Path.Combine(folder, "Profile1.dat");
 		CSaveDataManager save = CSaveDataManager.Instance;
 		save.SaveMenuInitSaveGame(0);
@@ -55,7 +57,7 @@ public class SaveSlotTests
 		save.SaveMenuResetSaveGame(0);
 		Assert.Equal(0, save.GetCurrentSlot().GetOverview().Money);
 		Assert.False(save.GetCurrentSlot().IsSlotUsed);
-		DataGame.Boot(30, folder);
+		TestGame.Boot(30);
 		Assert.False(CSaveDataManager.Instance.GetSlot(0).IsSlotUsed);
 		Assert.Equal(0, CSaveDataManager.Instance.GetSlot(0).GetOverview().Money);
 	}
@@ -63,7 +65,8 @@ public class SaveSlotTests
 	[Fact]
 	public void BrokenHashOrBrokenFileIsCaughtOnLoad()
 	{
-		string folder = DataGame.Boot(30);
+		string folder = TestGame.NewSaveFolder();
+		TestGame.Boot(30);
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(2);
 		COverviewManager.Instance.Money = 5;
 		CSaveDataManager.Instance.SaveCurrentSlotIfDirty();
@@ -72,13 +75,13 @@ public class SaveSlotTests
 		// data changed outside the game: its hash no longer matches (the slot's data is marked IGNOREHASH: reported, then taken)
 		byte[] bytes = File.ReadAllBytes(file);
 		File.WriteAllBytes(file, Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(bytes).Replace("\"Money\":5", "\"Money\":9")));
-		string log = DataGame.Log(() => DataGame.Boot(30, folder));
+		string log = DataGame.Log(() => TestGame.Boot(30));
 		Assert.Contains("DataBlock Hash Mismatch for File: Profile3 Block: Slot2 Data: SlotOverview", log);
 		Assert.Equal(9, CSaveDataManager.Instance.GetSlot(2).GetOverview().Money);
 
 		// a file without its UTF-8 mark is refused: the slot stays empty
 		File.WriteAllBytes(file, bytes[3..]);
-		log = DataGame.Log(() => DataGame.Boot(30, folder));
+		log = DataGame.Log(() => TestGame.Boot(30));
 		Assert.Contains("Missing UTF8-Bom for File: Profile3", log);
 		Assert.False(CSaveDataManager.Instance.GetSlot(2).IsSlotUsed);
 		Assert.Equal(0, CSaveDataManager.Instance.GetSlot(2).GetOverview().Money);

@@ -8,7 +8,8 @@ public class SoundTests
 {
 	static void Boot()
 	{
-		DataGame.Boot(30);
+		TestGame.NewSaveFolder();
+		TestGame.Boot(30);
 		// the current music and atmos are static: forget the last run's
 		CSoundManager.StopMusic();
 		CSoundManager.StopAllAtmos();
@@ -73,8 +74,8 @@ public class SoundTests
 	[Fact]
 	public void VolumesAreSavedWithTheSlot()
 	{
-		DataGame.Boot(30);
-		string folder = UnityEngine.Application.persistentDataPath;
+		TestGame.NewSaveFolder();
+		TestGame.Boot(30);
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
 		// the options' sliders write the base settings and apply them; closing the menu saves them
 		CSaveDataManager.Instance.BaseSoundSettings.Music = 0.3f;
@@ -82,7 +83,7 @@ public class SoundTests
 		CSaveDataManager.Instance.BaseSoundSettings.ApplyToCore();
 		CSaveDataManager.Instance.NotifySoundMenuClosed();
 
-		DataGame.Boot(30, folder);
+		TestGame.Boot(30);
 		Assert.Equal(1f, CAudioManager.Instance.GetCategoryVolume(AudioCategory.Music));
 		CSaveDataManager.Instance.SetCurrentSlotId(0);
 		Assert.Equal(0.3f, CAudioManager.Instance.GetCategoryVolume(AudioCategory.Music));

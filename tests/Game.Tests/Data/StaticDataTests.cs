@@ -14,7 +14,8 @@ public class StaticDataTests
 	[Fact]
 	public void BootLoadsTheEightDataFiles()
 	{
-		DataGame.Boot(30);
+		TestGame.NewSaveFolder();
+		TestGame.Boot(30);
 		CStaticDataManager data = CStaticDataManager.Instance;
 
 		// Globals.xml: typed values, a string list, the mini reward pool
@@ -45,7 +46,8 @@ public class StaticDataTests
 	[Fact]
 	public void FactionPicksSpecialsDialogsShoutsAndSpeakerVariants()
 	{
-		DataGame.Boot(30);
+		TestGame.NewSaveFolder();
+		TestGame.Boot(30);
 		CStaticDataManager data = CStaticDataManager.Instance;
 
 		// a faction-less entry serves every faction, a faction entry only its own

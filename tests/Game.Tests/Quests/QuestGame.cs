@@ -1,13 +1,11 @@
-using System.IO;
 using Game;
-using UnityEngine;
 
-// Boots the game on save files of its own and selects slot 0 with the quest updates on, as CDemoLogic does once loaded.
+// Boots the game (on new save files unless _sameSaves) and selects slot 0 with the quest updates on, as CDemoLogic does once loaded.
 static class QuestGame
 {
-	public static void Boot(string _saveFolder = null)
+	public static void Boot(bool _sameSaves = false)
 	{
-		EnginePlayer.PersistentDataPath = _saveFolder ?? Directory.CreateTempSubdirectory("quests").FullName;
+		if (!_sameSaves) TestGame.NewSaveFolder();
 		TestGame.Boot(30);
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
 		CQuestManager.Instance.UpdatingEnabled = true;

@@ -27,7 +27,7 @@ public class QuestTests
 		EnginePlayer.RunFrames(1);
 
 		CSaveDataManager.Instance.SaveCurrentSlotIfDirty();
-		QuestGame.Boot(Application.persistentDataPath);
+		QuestGame.Boot(_sameSaves: true);
 		// the condition "more than 150 coins" stays completed from the save, whatever the money is now
 		CPlayerManager.Instance.AdjustResourceAmount(CTypes.EResourceType.MONEY, -100);
 		EnginePlayer.RunFrames(5);
@@ -94,7 +94,7 @@ public class QuestRulesTests
 		CSaveDataManager.Instance.GetCurrentSlot().Dirty = true;
 		CSaveDataManager.Instance.SaveCurrentSlotIfDirty();
 
-		QuestGame.Boot(Application.persistentDataPath);
+		QuestGame.Boot(_sameSaves: true);
 		EnginePlayer.RunFrames(10);
 		Assert.Equal(new[] { 1 }, CQuestManager.Instance.CompletedQuests);
 		Assert.Equal(100, QuestGame.Money);

@@ -5,16 +5,17 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 using static SceneKit;
+using static TestGame;
 
 public class AdventureTests
 {
 	// the scene "AdvTest": a camera rig with its controller and one persistent object (guid "chest") whose state was saved
 	static CAdvPersistBaseBehaviour Load()
 	{
-		Boot(30);
-		IngameHud();
+		TestGame.NewSaveFolder();
+		Boot(30, [.. SceneObjects.Boot, "Hud_Ingame"]);
 		CAdvPersistBaseBehaviour chest = null;
-		OnLoad("AdvTest", () =>
+		SceneObjects.Provide("AdvTest", _scene =>
 		{
 			Obj(null, "Main Camera", typeof(Camera), typeof(CinemachineBrain)).tag = "MainCamera";
 			Obj(null, "CameraController", typeof(CAdvCameraController));

@@ -2,16 +2,31 @@ using Game;
 using UnityEngine;
 using Xunit;
 using static SceneKit;
+using static TestGame;
 
 // Job 31: a CShotRenderer (RawImage) asks the boot's CEntityShotLogic for its shot prefab, which the entity-shot scene's
 // CShotInstances puts on a layer of its own; the shot's camera renders into the texture that the RawImage shows.
 public class EntityShotTests
 {
+	// a RawImage that shows the entity shot prefab _shotId (a Resources path)
+	static CShotRenderer ShotRenderer(string _name, string _shotId)
+	{
+		GameObject go = new GameObject(_name);
+		go.AddComponent<RectTransform>();
+		go.SetActive(false);
+		CShotRenderer r = go.AddComponent<CShotRenderer>();
+		r.m_type = CShotRenderer.EReferenceMode.PrefabResourcePath;
+		r.m_entityShotId = _shotId;
+		go.SetActive(true);
+		return r;
+	}
+
 	[Fact]
 	public void ShotRendersIntoTheRawImage()
 	{
-		Boot(30);
-		CShotRenderer renderer = ShotRenderer(null, "Pack", "EntityShots/MiniUnpack");
+		TestGame.NewSaveFolder();
+		Boot(30, SceneObjects.Boot);
+		CShotRenderer renderer = ShotRenderer("Pack", "EntityShots/MiniUnpack");
 		renderer.rectTransform.sizeDelta = new Vector2(128, 64);
 		CEntityShot shot = renderer.ShotInstance;
 		Assert.IsType<CEntityShotMiniUnpack>(shot);
@@ -27,7 +42,7 @@ public class EntityShotTests
 		CEntityShot called = null;
 		renderer.GetShotInstanceAsync(_s => called = _s);
 		Assert.Same(shot, called);
-		Assert.Equal("Shot1", ShotRenderer(null, "Pack2", "EntityShots/MiniUnpack").ShotInstance.Layer);
+		Assert.Equal("Shot1", ShotRenderer("Pack2", "EntityShots/MiniUnpack").ShotInstance.Layer);
 
 		// hidden: the shot goes and its layer is free again
 		renderer.gameObject.SetActive(false);
@@ -42,7 +57,8 @@ public class EntityShotTests
 	[Fact]
 	public void UnknownShotIdGivesNoShot()
 	{
-		Boot(30);
-		Assert.Null(ShotRenderer(null, "Pack", "EntityShots/Missing").ShotInstance);
+		TestGame.NewSaveFolder();
+		Boot(30, SceneObjects.Boot);
+		Assert.Null(ShotRenderer("Pack", "EntityShots/Missing").ShotInstance);
 	}
 }

@@ -4,6 +4,7 @@ using Game.Video;
 using UnityEngine;
 using Xunit;
 using static SceneKit;
+using static TestGame;
 
 // Job 30: the video, demo, template and test-scene logics load their scene, run and end.
 public class LogicScenesTests
@@ -22,8 +23,8 @@ public class LogicScenesTests
 	[InlineData("testscene")]
 	public void LogicLoadsRunsAndEndsOnBack(string _which)
 	{
-		Boot(30);
-		IngameHud();
+		TestGame.NewSaveFolder();
+		Boot(30, [.. SceneObjects.Boot, "Hud_Ingame"]);
 		bool finished = false;
 		System.Action onFinished = () => finished = true;
 		if (_which == "template") CLogicStarter.LoadGameTemplate(null);
@@ -52,9 +53,10 @@ public class LogicScenesTests
 	[InlineData(CVideoLogicParams.eCUTSCENE.C04_END, false)]
 	public void VideoLogicPlaysTheCutscene(CVideoLogicParams.eCUTSCENE _cutscene, bool _hasClip)
 	{
-		Boot(30);
+		TestGame.NewSaveFolder();
+		Boot(30, SceneObjects.Boot);
 		VideoHandler handler = null;
-		OnLoad("VideoCutscenes", () =>
+		SceneObjects.Provide("VideoCutscenes", _scene =>
 		{
 			GameObject go = Obj(null, "VideoHandler");
 			go.SetActive(false);

@@ -2,7 +2,6 @@ using Cinemachine;
 using Game;
 using UnityEngine;
 using UnityEngine.Playables;
-using UnityEngine.UI;
 using static SceneKit;
 
 // The objects of the scenes "WorldMap" (map, camera rig, continents LAVA and JUNGLE with the locations 1 and 2) and
@@ -12,9 +11,14 @@ static class WorldMapScene
 	// _sameContinent: location 2 lies on LAVA beside location 1 (else on JUNGLE)
 	public static void Register(bool _sameContinent = false)
 	{
-		OnLoad("WorldMap", () => Map(_sameContinent));
-		OnLoad("Hud_Worldmap", Hud);
+		SceneObjects.Provide("WorldMap", _scene => Map(_sameContinent));
+		SceneObjects.Provide("Hud_Worldmap", c_Hud);
 	}
+
+	const string c_Hud = "Canvas:Canvas,CUGuiScreen{ Hud_WorldMap_FactionSelect Hud_WorldMap_ActionSelect{ BtnZoomOut:Button BtnSelectCurrent:Button BtnSubmit:Button }"
+		+ " Hud_Dialog{ grp_Info:TextAssignerFetcherDRALAVIA } Hud_Subtitle{ txt_Subtitle:TextAssignerDRALAVIA }"
+		+ " Requester{ Request_Box:TextAssignerFetcherDRALAVIA obj_PlatformCtr_Forward:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA"
+		+ " obj_PlatformCtrl_Back:ObjectDRALAVIA,TextAssignerFetcherDRALAVIA btn_Forward:ButtonDRALAVIA btn_Back:ButtonDRALAVIA } TutorialOverlay_ContinentSelect }";
 
 	static void Map(bool _sameContinent)
 	{
@@ -69,22 +73,5 @@ static class WorldMapScene
 		l.GOSelected = Obj(go, "Selected");
 		l.UnlockEffect = Obj(go, "UnlockEffect");
 		l.UnlockEffect.SetActive(false);
-	}
-
-	static void Hud()
-	{
-		GameObject root = Gui("Hud_Worldmap");
-		Ui(root, "Hud_WorldMap_FactionSelect");
-		GameObject actions = Ui(root, "Hud_WorldMap_ActionSelect");
-		foreach (string b in new[] { "BtnZoomOut", "BtnSelectCurrent", "BtnSubmit" }) Ui(actions, b, typeof(Button));
-		Ui(Ui(root, "Hud_Dialog"), "grp_Info", typeof(TextAssignerFetcherDRALAVIA));
-		Ui(Ui(root, "Hud_Subtitle"), "txt_Subtitle", typeof(TextAssignerDRALAVIA));
-		GameObject req = Ui(root, "Requester");
-		Ui(req, "Request_Box", typeof(TextAssignerFetcherDRALAVIA));
-		Ui(req, "obj_PlatformCtr_Forward", typeof(ObjectDRALAVIA), typeof(TextAssignerFetcherDRALAVIA));
-		Ui(req, "obj_PlatformCtrl_Back", typeof(ObjectDRALAVIA), typeof(TextAssignerFetcherDRALAVIA));
-		Ui(req, "btn_Forward", typeof(ButtonDRALAVIA));
-		Ui(req, "btn_Back", typeof(ButtonDRALAVIA));
-		Ui(root, "TutorialOverlay_ContinentSelect");
 	}
 }

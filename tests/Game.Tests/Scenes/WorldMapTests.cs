@@ -3,7 +3,7 @@ using Game.Menu;
 using Game.Worldmap;
 using UnityEngine;
 using Xunit;
-using static SceneKit;
+using static TestGame;
 
 public class WorldMapTests
 {
@@ -18,7 +18,8 @@ public class WorldMapTests
 
 	static void Start(EWorldMapPhase _phase, bool _sameContinent, int _lastCompleted, int _starsBefore, int[] _played)
 	{
-		Boot(30);
+		TestGame.NewSaveFolder();
+		Boot(30, SceneObjects.Boot);
 		WorldMapScene.Register(_sameContinent);
 		if (_phase != EWorldMapPhase.INTRO) CZaltetixPlayerDataManager.Instance.PlayerFaction = CTypes.EFaction.LAVA;
 		foreach (int id in _played) CZaltetixPlayerDataManager.Instance.SetLocationProgress(id, 2);
