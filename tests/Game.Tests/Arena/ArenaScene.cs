@@ -37,6 +37,12 @@ public static class ArenaScene
 	public static CArenaSession Start(int _level = 0, string _package = "Region1", int _worldmapLocationId = -1)
 	{
 		Boot();
+		return Load(_level, _package, _worldmapLocationId);
+	}
+
+	// loads the level after Boot (the save slot's deck, faction and minis set as the player left them)
+	public static CArenaSession Load(int _level = 0, string _package = "Region1", int _worldmapLocationId = -1)
+	{
 		CArenaSession previous = Session;
 		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level), _worldmapLocationId);
 		Assert(RunUntil(() => Session != previous && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
@@ -265,6 +271,17 @@ public static class ArenaScene
 
 		GameObject minis = Ui<CGamepadSelectionGroup>(Part("Hud_MinisAction"), "minies_selector").gameObject;
 		minis.AddComponent<UiList>();
+		minis.SetActive(false); // the entries count the session's minis when shown
+		for (int i = 0; i < 6; i++)
+		{
+			CUIMiniSelectionEntry entry = Set(Ui<CUIMiniSelectionEntry>(minis.transform, "Mini" + i), "{\"m_modifierType\":" + i + "}");
+			entry.m_optionalButton = entry.gameObject.AddComponent<Button>();
+			entry.m_typeTxt = Ui<TMPro.TextMeshProUGUI>(entry.transform, "Type");
+			entry.m_amountTxt = Ui<TMPro.TextMeshProUGUI>(entry.transform, "Amount");
+		}
+		minis.SetActive(true);
+		Transform faker = Ui<RectTransform>(Part("Hud_SpecialActionSubUI"), "FakerSelection").transform;
+		foreach (string name in new[] { "BtnConfirmFaker", "BtnCancelFaker", "BtnSwitchFaker" }) Ui<Button>(faker, name);
 		Ui<TMPro.TextMeshProUGUI>(Part("Hud_MinisAction"), "MiniDescTxt");
 
 		CUIOverlayUnit overlay = Ui<CUIOverlayUnit>(Part("Hud_Entity2dOverlays"), "UiOverlayCreature");
@@ -273,6 +290,8 @@ public static class ArenaScene
 		overlay.m_armorLbl = Label(overlay.m_armorGrp.transform, "ArmorLabel");
 		overlay.m_hpIndicator = Ui<Image>(overlay.transform, "Hp");
 		overlay.m_modifications = overlay.gameObject.AddComponent<CMappingModificationToComponent>();
+		overlay.m_modifications.m_keyList.Add(EModificationFlags.SHIELDED);
+		overlay.m_modifications.m_valList.Add(Ui<Image>(overlay.transform, "Shielded", false));
 
 		Label(Part("Hud_Subtitle"), "txt_Subtitle");
 	}
