@@ -158,7 +158,7 @@ public static class ArenaScene
 	static void BuildArena()
 	{
 		BuildBuilder();
-		foreach (string layer in new[] { "OwnUnitsLayer", "ForeignUnitsLayer", "EntitiesLayer", "MinisLayer" }) Obj(layer, null, layer);
+		foreach (string layer in new[] { "OwnUnitsLayer", "ForeignUnitsLayer", "FakerUnitsLayer", "EntitiesLayer", "MinisLayer" }) Obj(layer, null, layer);
 
 		CPathRenderer path = Obj("MovePathRenderer", null, "MovePathRenderer").AddComponent<CPathRenderer>();
 		path.m_lineRenderer = path.gameObject.AddComponent<LineRenderer>();
