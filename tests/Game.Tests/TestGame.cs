@@ -50,10 +50,16 @@ public static class TestGame
 		Reset();
 		SceneObjects.Provide(_scenes);
 		Game.CDralaviaGameInit init = new GameObject("GameInit").AddComponent<Game.CDralaviaGameInit>();
+		Run(_frames);
+		return init;
+	}
+
+	// runs _frames frames; Errors then collects the logic errors from here on
+	public static void Run(int _frames)
+	{
 		EnginePlayer.RunFrames(_frames);
 		Errors.Clear();
 		CLogicManager.Instance?.AddListener(s_ErrorListener);
-		return init;
 	}
 
 	public static string InitState

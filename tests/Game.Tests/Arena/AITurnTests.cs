@@ -40,7 +40,7 @@ public class AITurnTests : ArenaTest
 		List<EAIAction> actions = RecordAIActions();
 		player.EndPhase();
 
-		Assert.True(ArenaScene.RunUntil(() => ArenaScene.Session.PhaseController.CurrentPhase is CPhaseMiniCreatureActions, 1200));
+		Assert.True(TestGame.RunUntil(() => ArenaScene.Session.PhaseController.CurrentPhase is CPhaseMiniCreatureActions, 1200));
 		Assert.Equal(EAIAction.MOVE_TO_BASE_ATTACK_POS, actions[0]);
 		Assert.DoesNotContain(EAIAction.BASE_ATTACK, actions);
 		Assert.Equal(EAIAction.FINISH_TURN, actions[actions.Count - 1]);

@@ -1,36 +1,23 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using Cinemachine;
 using Data.Arena;
 using Game;
 using Game.Arena;
 using Tools;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // The arena the way the game reaches it: boots, then CLogicStarter.LoadArenaScene; when the engine loads the (unwritten) scenes
-// "Arena" and "Hud_Ingame", creates the objects those scenes would hold. Start() returns once the session's first phase runs.
+// "Arena" and "CreatureUnlock", creates the objects those scenes would hold (the others: SceneObjects layouts). Start() returns once the
+// session's first phase runs.
 public static class ArenaScene
 {
 	public const string SceneName = "Arena";
-	static readonly string[] s_HudParts = { "Hud_Dialog", "Hud_MissionLose", "Hud_MissionWon", "Hud_ActionSelect", "Hud_Turnlist", "Hud_MinisAction", "Hud_Entity2dOverlays", "Hud_SpecialActionSubUI", "Hud_Subtitle" };
 
 	public static CArenaSession Session { get { return CArenaSession.Instance; } }
 	// the player's unit behaviour as the HUD's action selection shows it (set when a player unit's turn starts)
 	public static CPlayerUnitBehaviour Player { get { return CIngameHUD.CurrentInstance?.ActionSelection.DataProvider; } }
-	// the exceptions that the logics threw (CLogicManager catches them) since Start
-	public static readonly List<Exception> Errors = new List<Exception>();
 	static string s_PersistentDataPath;
-
-	sealed class ErrorListener : ILogicExtendedListener
-	{
-		public void OnLogicAction(CLogic _logic, CLogicManager.EAction _action) { }
-		public void OnLogicUpdate(CLogic _logic) { }
-		public void OnLogicPostUpdate(CLogic _logic) { }
-		public bool OnLogicException(Exception _exception) { Errors.Add(_exception); return false; }
-	}
 
 	// boots (saves in a fresh folder), selects save slot 0 as the save menu does, loads level _level of package _package and
 	// runs frames until the first phase is running (level 0 of Region1: P1's turn, Move mode)
@@ -45,7 +32,7 @@ public static class ArenaScene
 	{
 		CArenaSession previous = Session;
 		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level), _worldmapLocationId);
-		Assert(RunUntil(() => Session != previous && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
+		Assert(TestGame.RunUntil(() => Session != previous && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
 		return Session;
 	}
 
@@ -53,14 +40,12 @@ public static class ArenaScene
 	public static void Boot()
 	{
 		s_PersistentDataPath = EnginePlayer.PersistentDataPath;
-		EnginePlayer.PersistentDataPath = Directory.CreateTempSubdirectory("arena").FullName;
-		TestGame.Boot(0);
+		TestGame.NewSaveFolder();
+		TestGame.Boot(0, [.. SceneObjects.Boot, "Hud_Ingame"]);
 		CEventBus.Instance.ClearAllListeners();
-		SceneManager.sceneLoaded -= OnSceneLoaded;
-		SceneManager.sceneLoaded += OnSceneLoaded;
-		EnginePlayer.RunFrames(30);
-		Errors.Clear();
-		CLogicManager.Instance.AddListener(new ErrorListener());
+		SceneObjects.Provide(SceneName, _scene => BuildArena());
+		SceneObjects.Provide("CreatureUnlock", _scene => BuildCreatureUnlock());
+		TestGame.Run(30);
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
 	}
 
@@ -77,19 +62,8 @@ public static class ArenaScene
 	// runs frames until a player unit's turn has begun (a mode is chosen, after the camera's focus), returns its behaviour
 	public static CPlayerUnitBehaviour PlayerTurn(int _maxFrames = 600)
 	{
-		Assert(RunUntil(() => Player != null && Player.IsRunning && Player.Mode != EBehaviourMode.None, _maxFrames), "no player turn began");
+		Assert(TestGame.RunUntil(() => Player != null && Player.IsRunning && Player.Mode != EBehaviourMode.None, _maxFrames), "no player turn began");
 		return Player;
-	}
-
-	// runs frames until _done holds (true) or _maxFrames passed (false)
-	public static bool RunUntil(Func<bool> _done, int _maxFrames = 600)
-	{
-		for (int i = 0; i < _maxFrames; i++)
-		{
-			if (_done()) return true;
-			EnginePlayer.Step();
-		}
-		return _done();
 	}
 
 	// the cursor's submit on a grid tile, as CInputCursorMovement dispatches it
@@ -99,20 +73,6 @@ public static class ArenaScene
 	}
 
 	static void Assert(bool _ok, string _message) { if (!_ok) throw new InvalidOperationException(_message); }
-
-	static void OnSceneLoaded(Scene _scene, LoadSceneMode _mode)
-	{
-		Scene active = SceneManager.GetActiveScene();
-		SceneManager.SetActiveScene(_scene);
-		if (_scene.name == SceneName) BuildArena();
-		else if (_scene.name == "Hud_Ingame") BuildHud();
-		else if (_scene.name == "CreatureUnlock") BuildCreatureUnlock();
-		else if (_scene.name == "Hud_Pause") BuildGui("Hud_Pause", new string[0]);
-		else if (_scene.name == "LoadingScreen") BuildLoadingScreen();
-		else if (_scene.name == "EntityShots") { GameObject shots = Obj("ShotInstances", null, null, false); Set(shots.AddComponent<CShotInstances>(), "{\"m_layers\":[\"Shot1\",\"Shot2\",\"Shot3\"]}"); shots.SetActive(true); }
-		else if (_scene.name == "RewiredInput") Obj("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().gameObject.AddComponent<Rewired.Integration.UnityUI.RewiredStandaloneInputModule>();
-		SceneManager.SetActiveScene(active.IsValid() ? active : _scene);
-	}
 
 	static GameObject Obj(string _name, Transform _parent = null, string _tag = null, bool _active = true)
 	{
@@ -235,67 +195,6 @@ public static class ArenaScene
 		return label;
 	}
 
-	// the in-game HUD: the parts CIngameHUD finds and the elements its components find in them
-	static void BuildHud()
-	{
-		Transform hud = BuildGui("Hud_Ingame", s_HudParts).transform;
-		Transform Part(string _name) { return hud.Find(_name); }
-
-		Label(Part("Hud_Dialog"), "grp_Info").gameObject.AddComponent<TextAssignerFetcherDRALAVIA>();
-
-		Transform won = Part("Hud_MissionWon");
-		foreach (string name in new[] { "BtnWonContinueLabel", "RequiredTurns", "3StarLimit" }) Ui<TMPro.TextMeshProUGUI>(won, name);
-		Ui<UiList>(won, "minies_selector");
-		Ui<Image>(won, "FlyingMini");
-		for (int i = 1; i <= 3; i++) { Set(Ui<CShotRenderer>(won, "Pack_" + i, false), "{\"m_type\":1,\"m_entityShotId\":\"EntityShots/MiniUnpack\"}"); Ui<Image>(won, "Star" + i); }
-		Ui<Button>(won, "BtnWonContinue");
-		Ui<Button>(Part("Hud_MissionLose"), "BtnLostContinue");
-		foreach (Transform result in new[] { won, Part("Hud_MissionLose") }) { Ui<Image>(result, "Background"); Ui<RectTransform>(result, "Banner"); }
-
-		CGamepadSelectionGroup actions = Ui<CGamepadSelectionGroup>(Part("Hud_ActionSelect"), "action_selection_entries");
-		foreach (string mode in new[] { "Move", "Attack", "Special" })
-		{
-			Button button = Ui<Button>(actions.transform, mode);
-			SetField(button.gameObject.AddComponent<CUIActionSelectionEntry>(), "m_button", button);
-		}
-		foreach (string name in new[] { "BtnSkip", "BtnCenter" }) Ui<Button>(Part("Hud_ActionSelect"), name);
-
-		UiList turns = Ui<UiList>(Part("Hud_Turnlist"), "TurnList");
-		CUITurnEntry turn = Ui<CUITurnEntry>(turns.transform, "TurnEntry", false);
-		turn.m_layoutElement = turn.gameObject.AddComponent<LayoutElement>();
-		turn.m_image = turn.gameObject.AddComponent<Image>();
-		turn.m_content = Ui<RectTransform>(turn.transform, "Content");
-		turn.m_portrait = Ui<Image>(turn.transform, "Portrait");
-		Set(turn, "{\"m_minisPhaseSprite\":[\"Arena/Sprites/turn_minis\",\"Arena/Sprites/turn_minis_hl\"]}");
-		turns.m_listEntry = turn;
-
-		GameObject minis = Ui<CGamepadSelectionGroup>(Part("Hud_MinisAction"), "minies_selector").gameObject;
-		minis.AddComponent<UiList>();
-		minis.SetActive(false); // the entries count the session's minis when shown
-		for (int i = 0; i < 6; i++)
-		{
-			CUIMiniSelectionEntry entry = Set(Ui<CUIMiniSelectionEntry>(minis.transform, "Mini" + i), "{\"m_modifierType\":" + i + "}");
-			entry.m_optionalButton = entry.gameObject.AddComponent<Button>();
-			entry.m_typeTxt = Ui<TMPro.TextMeshProUGUI>(entry.transform, "Type");
-			entry.m_amountTxt = Ui<TMPro.TextMeshProUGUI>(entry.transform, "Amount");
-		}
-		minis.SetActive(true);
-		Transform faker = Ui<RectTransform>(Part("Hud_SpecialActionSubUI"), "FakerSelection").transform;
-		foreach (string name in new[] { "BtnConfirmFaker", "BtnCancelFaker", "BtnSwitchFaker" }) Ui<Button>(faker, name);
-		Ui<TMPro.TextMeshProUGUI>(Part("Hud_MinisAction"), "MiniDescTxt");
-
-		CUIOverlayUnit overlay = Ui<CUIOverlayUnit>(Part("Hud_Entity2dOverlays"), "UiOverlayCreature");
-		overlay.m_nameLbl = Label(overlay.transform, "Name");
-		overlay.m_armorGrp = Ui<RectTransform>(overlay.transform, "Armor").gameObject;
-		overlay.m_armorLbl = Label(overlay.m_armorGrp.transform, "ArmorLabel");
-		overlay.m_hpIndicator = Ui<Image>(overlay.transform, "Hp");
-		overlay.m_modifications = overlay.gameObject.AddComponent<CMappingModificationToComponent>();
-		overlay.m_modifications.m_keyList.Add(EModificationFlags.SHIELDED);
-		overlay.m_modifications.m_valList.Add(Ui<Image>(overlay.transform, "Shielded", false));
-
-		Label(Part("Hud_Subtitle"), "txt_Subtitle");
-	}
-
 	// the reward arena with the creature's profile card
 	static void BuildCreatureUnlock()
 	{
@@ -317,13 +216,5 @@ public static class ArenaScene
 		card.m_moveVal = Label(card.transform, "Move");
 		card.m_attackVal = Label(card.transform, "Attack");
 		card.m_stars = new[] { Ui<Image>(card.transform, "Star1"), Ui<Image>(card.transform, "Star2"), Ui<Image>(card.transform, "Star3") };
-	}
-
-	static void BuildLoadingScreen()
-	{
-		GameObject root = BuildGui("LoadingScreen", new[] { "Background", "Tips", "ProgressBar", "ProgressBarBg", "MainContent", "LoadingOverlay" });
-		root.transform.Find("Background").gameObject.AddComponent<ImageDRALAVIA>();
-		root.transform.Find("Tips").gameObject.AddComponent<TextAssignerDRALAVIA>();
-		root.transform.Find("ProgressBar").gameObject.AddComponent<Image>();
 	}
 }

@@ -15,13 +15,13 @@ public class PlayerTurnTests : ArenaTest
 		CPlayerUnitBehaviour player = ArenaScene.PlayerTurn();
 
 		ArenaScene.Submit(new SGridCoord(0, 3));
-		Assert.True(ArenaScene.RunUntil(() => player.Mode == EBehaviourMode.Attack && !player.IsPaused));
+		Assert.True(TestGame.RunUntil(() => player.Mode == EBehaviourMode.Attack && !player.IsPaused));
 		Assert.Equal(new SGridCoord(0, 3), Unit("P1").GridPos);
 		Assert.Equal(new[] { "P1" }, ArenaScene.Session.GridController.GetEntityIds(new SGridCoord(0, 3), true));
 		Assert.False(player.GetBehaviourMode(EBehaviourMode.Move).CanBeUsed);
 
 		ArenaScene.Submit(new SGridCoord(0, 4));
-		Assert.True(ArenaScene.RunUntil(() => !player.IsRunning));
+		Assert.True(TestGame.RunUntil(() => !player.IsRunning));
 		Assert.Equal(7, Unit("E1").Hp);
 	}
 
@@ -45,7 +45,7 @@ public class PlayerTurnTests : ArenaTest
 
 		player.EndPhase();
 		Assert.Equal(EBehaviourMode.None, player.Mode);
-		Assert.True(ArenaScene.RunUntil(() => !player.IsRunning));
+		Assert.True(TestGame.RunUntil(() => !player.IsRunning));
 	}
 
 	[Fact]
@@ -58,7 +58,7 @@ public class PlayerTurnTests : ArenaTest
 
 		player.NotifyActionTriggeredByGui();
 		Assert.Equal(EBehaviourMode.Special, player.Mode);
-		Assert.True(ArenaScene.RunUntil(() => player.Mode == EBehaviourMode.Move && !player.IsPaused));
+		Assert.True(TestGame.RunUntil(() => player.Mode == EBehaviourMode.Move && !player.IsPaused));
 		Assert.False(special.CanBeUsed);
 		// combat mode watches the tiles in P1's attack range
 		Assert.True(ArenaScene.Session.GridController.HasTileEventListener(new SGridCoord(0, 1), EGridTileEvent.CREATURE_ENTERED_TILE));

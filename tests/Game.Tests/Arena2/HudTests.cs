@@ -21,20 +21,20 @@ public class HudTests : ArenaTest
 		Assert.True(hud.TurnList.Active);
 		UiList turns = GameObject.Find("TurnList").GetComponent<UiList>();
 		Assert.Equal(6, turns.Entries.Count); // the 4 units, the minis, the trap
-		Assert.True(ArenaScene.RunUntil(() => ((CUITurnEntry)turns.Entries[0]).m_layoutElement.preferredWidth == 200f));
+		Assert.True(TestGame.RunUntil(() => ((CUITurnEntry)turns.Entries[0]).m_layoutElement.preferredWidth == 200f));
 		Assert.Equal(4, Overlays.Length);
 		Assert.Same(player, hud.ActionSelection.DataProvider);
-		Assert.True(ArenaScene.RunUntil(() => hud.ActionSelection.Active));
+		Assert.True(TestGame.RunUntil(() => hud.ActionSelection.Active));
 
 		ArenaEndTests.Click("Attack"); // the action selection switches the mode
 		Assert.Equal(EBehaviourMode.Attack, player.Mode);
 		ArenaEndTests.Click("Move");
 		ArenaScene.Submit(new SGridCoord(0, 3));
-		Assert.True(ArenaScene.RunUntil(() => player.Mode == EBehaviourMode.Attack && !player.IsPaused));
+		Assert.True(TestGame.RunUntil(() => player.Mode == EBehaviourMode.Attack && !player.IsPaused));
 		ArenaScene.Submit(new SGridCoord(0, 4));
-		Assert.True(ArenaScene.RunUntil(() => Object.FindObjectOfType<CDamageIndicator>() != null));
+		Assert.True(TestGame.RunUntil(() => Object.FindObjectOfType<CDamageIndicator>() != null));
 		Assert.Equal("-3", Object.FindObjectOfType<CDamageIndicator>().m_damageVal.text);
-		Assert.True(ArenaScene.RunUntil(() => !player.IsRunning));
+		Assert.True(TestGame.RunUntil(() => !player.IsRunning));
 		CUIOverlayUnit enemyOverlay = Overlays.Single(o => o.m_hpIndicator.fillAmount < 1f);
 		Assert.Equal(0.7f, enemyOverlay.m_hpIndicator.fillAmount, 3);
 		Assert.Null(Object.FindObjectOfType<CDamageIndicator>());
@@ -51,7 +51,7 @@ public class HudTests : ArenaTest
 		hud.DisplaySubtitle(new CHudSubtitleParams { LocaId = 300, fDuration = 1f, OnComplete = () => said = true });
 		TextAssignerDRALAVIA subtitle = GameObject.Find("txt_Subtitle").GetComponent<TextAssignerDRALAVIA>();
 		Assert.Equal(CDralaviaLocaManager.GetInstance().Get(300), subtitle.Text);
-		Assert.True(ArenaScene.RunUntil(() => said));
+		Assert.True(TestGame.RunUntil(() => said));
 		Assert.False(subtitle.gameObject.activeSelf);
 
 		bool done = false;
@@ -76,7 +76,7 @@ public class HudTests : ArenaTest
 		player.EndPhase();
 		player = SpecialAttackTests.PlayerTurnOf("P2");
 		player.NotifyActionTriggeredByGui();
-		Assert.True(ArenaScene.RunUntil(() => Unit("P2").HasModificationFlag(EModificationFlags.SHIELDED)));
+		Assert.True(TestGame.RunUntil(() => Unit("P2").HasModificationFlag(EModificationFlags.SHIELDED)));
 		Assert.Single(Overlays, o => o.transform.Find("Shielded").gameObject.activeSelf);
 	}
 }

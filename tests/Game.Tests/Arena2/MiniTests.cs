@@ -20,7 +20,7 @@ public class MiniTests : ArenaTest
 
 	static void SkipUntil(System.Func<bool> _done)
 	{
-		while (!ArenaScene.RunUntil(_done, 100))
+		while (!TestGame.RunUntil(_done, 100))
 			if (ArenaScene.Player != null && ArenaScene.Player.IsRunning && ArenaScene.Player.Mode != EBehaviourMode.None) ArenaScene.Player.EndPhase();
 	}
 
@@ -48,7 +48,7 @@ public class MiniTests : ArenaTest
 
 		ArenaScene.Submit(Unit("E1").GridPos);
 		CPhaseController phases = ArenaScene.Session.PhaseController;
-		Assert.True(ArenaScene.RunUntil(() => phases.CurrentPhase != phases.ArenaMinisPhase));
+		Assert.True(TestGame.RunUntil(() => phases.CurrentPhase != phases.ArenaMinisPhase));
 		Assert.Equal(7, Unit("E1").Hp);
 		Assert.Equal(9, CZaltetixPlayerDataManager.Instance.GetMiniCount(EMiniModifierType.ATTACK_INSTANT));
 	}
@@ -64,7 +64,7 @@ public class MiniTests : ArenaTest
 		EnginePlayer.RunFrames(10);
 		Assert.False(minis.Paused);
 		ArenaScene.Submit(Unit("P1").GridPos);
-		Assert.True(ArenaScene.RunUntil(() => Unit("P1").HasModificationFlag(EModificationFlags.ATTACK_BOOST)));
+		Assert.True(TestGame.RunUntil(() => Unit("P1").HasModificationFlag(EModificationFlags.ATTACK_BOOST)));
 		Assert.Equal(4, Unit("P1").DamageValue);
 
 		// P1's next attack uses the boost once
@@ -72,9 +72,9 @@ public class MiniTests : ArenaTest
 		ConcreteEntityUnit enemy = Unit("E1");
 		int hp = enemy.Hp;
 		player.ChangeMode(EBehaviourMode.Attack);
-		ArenaScene.RunUntil(() => !player.IsPaused, 30);
+		TestGame.RunUntil(() => !player.IsPaused, 30);
 		ArenaScene.Submit(enemy.GridPos);
-		Assert.True(ArenaScene.RunUntil(() => !player.IsRunning || (player.Mode == EBehaviourMode.Move && !player.IsPaused)));
+		Assert.True(TestGame.RunUntil(() => !player.IsRunning || (player.Mode == EBehaviourMode.Move && !player.IsPaused)));
 		Assert.Equal(hp - 4, enemy.Hp);
 		Assert.False(Unit("P1").HasModificationFlag(EModificationFlags.ATTACK_BOOST));
 		ArenaScene.End();
@@ -83,7 +83,7 @@ public class MiniTests : ArenaTest
 		Start(0);
 		CPhaseController phases = ArenaScene.Session.PhaseController;
 		SkipUntil(() => phases.CurrentPhase == phases.ArenaMinisPhase);
-		Assert.True(ArenaScene.RunUntil(() => phases.CurrentPhase != phases.ArenaMinisPhase));
+		Assert.True(TestGame.RunUntil(() => phases.CurrentPhase != phases.ArenaMinisPhase));
 		Assert.False(CIngameHUD.CurrentInstance.MinisAction.Active);
 	}
 }

@@ -25,7 +25,7 @@ public class SpecialAttackTests : ArenaTest
 	internal static void Special(CPlayerUnitBehaviour _player, SGridCoord _target)
 	{
 		_player.ChangeMode(EBehaviourMode.Special);
-		ArenaScene.RunUntil(() => !_player.IsPaused, 30);
+		TestGame.RunUntil(() => !_player.IsPaused, 30);
 		ArenaScene.Submit(_target);
 	}
 
@@ -36,14 +36,14 @@ public class SpecialAttackTests : ArenaTest
 		{
 			if (Current == _id) return player;
 			player.EndPhase();
-			ArenaScene.RunUntil(() => !player.IsRunning);
+			TestGame.RunUntil(() => !player.IsRunning);
 		}
 	}
 
 	static void MoveTo(CPlayerUnitBehaviour _player, SGridCoord _coord)
 	{
 		ArenaScene.Submit(_coord);
-		Assert.True(ArenaScene.RunUntil(() => _player.Mode == EBehaviourMode.Attack && !_player.IsPaused));
+		Assert.True(TestGame.RunUntil(() => _player.Mode == EBehaviourMode.Attack && !_player.IsPaused));
 	}
 
 	[Fact]
@@ -52,12 +52,12 @@ public class SpecialAttackTests : ArenaTest
 		CPlayerUnitBehaviour player = Start(CTypes.EUnitType.DAMAGER, CTypes.EFaction.LAVA);
 		MoveTo(player, new SGridCoord(0, 3));
 		Special(player, new SGridCoord(0, 4));
-		Assert.True(ArenaScene.RunUntil(() => !player.IsRunning));
+		Assert.True(TestGame.RunUntil(() => !player.IsRunning));
 		Assert.Equal(7, Unit("E1").Hp);
 		Assert.True(Unit("E1").HasModificationFlag(EModificationFlags.BURNING));
 		Assert.Equal(3, Unit("P1").SpecialAttackBehaviour.Cooldown);
 
-		Assert.True(ArenaScene.RunUntil(() => Current == "P2"));
+		Assert.True(TestGame.RunUntil(() => Current == "P2"));
 		Assert.Equal(6, Unit("E1").Hp);
 	}
 
@@ -67,7 +67,7 @@ public class SpecialAttackTests : ArenaTest
 		CPlayerUnitBehaviour player = Start(CTypes.EUnitType.DAMAGER, CTypes.EFaction.ICE);
 		MoveTo(player, new SGridCoord(0, 3));
 		Special(player, new SGridCoord(0, 4));
-		Assert.True(ArenaScene.RunUntil(() => !player.IsRunning));
+		Assert.True(TestGame.RunUntil(() => !player.IsRunning));
 		Assert.True(Unit("E1").HasModificationFlag(EModificationFlags.FROZEN));
 		Assert.False(Unit("E1").CanUnitReceiveModifier(EModificationFlags.BURNING, EModifierSource.SPECIAL_ATTACK));
 
@@ -77,11 +77,11 @@ public class SpecialAttackTests : ArenaTest
 		Assert.Equal(9, Unit("P1").Hp);
 		ConcreteEntityUnit tank = Unit("P2");
 		player.NotifyActionTriggeredByGui();
-		Assert.True(ArenaScene.RunUntil(() => tank.HasModificationFlag(EModificationFlags.SHIELDED) && player.Mode == EBehaviourMode.Move && !player.IsPaused));
+		Assert.True(TestGame.RunUntil(() => tank.HasModificationFlag(EModificationFlags.SHIELDED) && player.Mode == EBehaviourMode.Move && !player.IsPaused));
 		Assert.False(tank.CanUnitReceiveModifier(EModificationFlags.POISONED, EModifierSource.MINI));
 		bool hit = false;
 		tank.ApplyDamage(5, () => hit = true, null);
-		Assert.True(ArenaScene.RunUntil(() => hit));
+		Assert.True(TestGame.RunUntil(() => hit));
 		Assert.Equal(14, tank.Hp);
 		player.EndPhase();
 
@@ -97,13 +97,13 @@ public class SpecialAttackTests : ArenaTest
 	{
 		CPlayerUnitBehaviour player = Start(CTypes.EUnitType.RANGED);
 		player.EndPhase();
-		ArenaScene.RunUntil(() => !player.IsRunning);
+		TestGame.RunUntil(() => !player.IsRunning);
 		player = PlayerTurnOf("P1");
 		ConcreteEntityUnit caster = Unit("P1"), enemy = Unit("E1");
 		int casterHp = caster.Hp, enemyHp = enemy.Hp;
 		Assert.True(casterHp < caster.MaxHp);
 		Special(player, enemy.GridPos);
-		Assert.True(ArenaScene.RunUntil(() => player.Mode == EBehaviourMode.Move && !player.IsPaused));
+		Assert.True(TestGame.RunUntil(() => player.Mode == EBehaviourMode.Move && !player.IsPaused));
 		Assert.Equal(enemyHp - 2, enemy.Hp);
 		Assert.Equal(Math.Min(caster.MaxHp, casterHp + 2), caster.Hp);
 	}
@@ -113,15 +113,15 @@ public class SpecialAttackTests : ArenaTest
 	{
 		CPlayerUnitBehaviour player = Start(CTypes.EUnitType.SCOUT);
 		Special(player, new SGridCoord(1, 0));
-		Assert.True(ArenaScene.RunUntil(() => UnityEngine.GameObject.Find("FakerSelection") != null && UnityEngine.GameObject.Find("FakerSelection").activeInHierarchy));
+		Assert.True(TestGame.RunUntil(() => UnityEngine.GameObject.Find("FakerSelection") != null && UnityEngine.GameObject.Find("FakerSelection").activeInHierarchy));
 		ArenaEndTests.Click("BtnCancelFaker");
-		Assert.True(ArenaScene.RunUntil(() => !player.IsPaused && player.Mode == EBehaviourMode.Special));
+		Assert.True(TestGame.RunUntil(() => !player.IsPaused && player.Mode == EBehaviourMode.Special));
 		Assert.Empty(ArenaScene.Session.GridController.GetEntityIds(new SGridCoord(1, 0), true));
 
 		ArenaScene.Submit(new SGridCoord(1, 0));
-		Assert.True(ArenaScene.RunUntil(() => UnityEngine.GameObject.Find("BtnConfirmFaker") != null));
+		Assert.True(TestGame.RunUntil(() => UnityEngine.GameObject.Find("BtnConfirmFaker") != null));
 		ArenaEndTests.Click("BtnConfirmFaker");
-		Assert.True(ArenaScene.RunUntil(() => player.Mode == EBehaviourMode.Move && !player.IsPaused));
+		Assert.True(TestGame.RunUntil(() => player.Mode == EBehaviourMode.Move && !player.IsPaused));
 		Assert.True(Unit("P1").HasModificationFlag(EModificationFlags.FAKER_ACTIVE));
 		Assert.Single(ArenaScene.Session.GridController.GetEntityIds(new SGridCoord(1, 0), true));
 	}
@@ -131,7 +131,7 @@ public class SpecialAttackTests : ArenaTest
 	{
 		CPlayerUnitBehaviour player = Start(CTypes.EUnitType.STARTER);
 		player.NotifyActionTriggeredByGui();
-		Assert.True(ArenaScene.RunUntil(() => player.Mode == EBehaviourMode.Move && !player.IsPaused));
+		Assert.True(TestGame.RunUntil(() => player.Mode == EBehaviourMode.Move && !player.IsPaused));
 		Assert.True(Unit("P1").SpecialAttackBehaviour.IsBlocked);
 		player.EndPhase();
 		PlayerTurnOf("P2");

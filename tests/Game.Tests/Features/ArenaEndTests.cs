@@ -40,7 +40,7 @@ public class ArenaEndTests : ArenaTest
 
 		Click("BtnWonContinue"); // unpacks the minis
 		Click("BtnWonContinue");
-		Assert.True(ArenaScene.RunUntil(() => CLogicManager.Instance.GetLogic<CWorldMapLogic>() != null));
+		Assert.True(TestGame.RunUntil(() => CLogicManager.Instance.GetLogic<CWorldMapLogic>() != null));
 		Assert.DoesNotContain(arena, CLogicManager.Instance.LogicList);
 		Assert.Null(CIngameHUD.CurrentInstance);
 	}
@@ -56,7 +56,7 @@ public class ArenaEndTests : ArenaTest
 		Assert.True(CIngameHUD.CurrentInstance.MissionFailed.Active);
 		Assert.Equal(0, CZaltetixPlayerDataManager.Instance.GetTotalMiniCount());
 		Click("BtnLostContinue");
-		Assert.True(ArenaScene.RunUntil(() => CLogicManager.Instance.GetLogic<CDralaviaMenuScreen>() != null));
+		Assert.True(TestGame.RunUntil(() => CLogicManager.Instance.GetLogic<CDralaviaMenuScreen>() != null));
 
 		// location 2 ends the player's world map sequence
 		ArenaScene.Start(1, "Region1", 2);

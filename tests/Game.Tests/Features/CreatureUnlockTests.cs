@@ -18,7 +18,7 @@ public class CreatureUnlockTests : ArenaTest
 		cheats.m_activeCheats = new CheatDefinition();
 		CZaltetixPlayerDataManager.Instance.SetCreatureLevel(CTypes.EUnitType.STARTER, CTypes.EUnitLevel.LVL1_UnlockCreature);
 		cheats.InvokeCheatAction(CHEAT_ACTION.SHOW_CREATURE_UNLOCK);
-		Assert.True(ArenaScene.RunUntil(() => CCreatureUnlockLogic.Current != null && CCreatureUnlockLogic.Current.m_bStarted, 900));
+		Assert.True(TestGame.RunUntil(() => CCreatureUnlockLogic.Current != null && CCreatureUnlockLogic.Current.m_bStarted, 900));
 		EnginePlayer.RunFrames(30);
 
 		Assert.Equal(new[] { "CLoadingScreen", "CCreatureUnlockLogic" }, CLogicManager.Instance.LogicList.Select(_l => _l.GetType().Name));
@@ -30,6 +30,6 @@ public class CreatureUnlockTests : ArenaTest
 		Assert.Equal(data.m_health.ToString(), Text("Hp"));
 		Assert.True(GameObject.Find("Star1") != null && GameObject.Find("Star2") == null);
 		Assert.True(GameObject.Find("SpecialLocked") != null && GameObject.Find("SpecialUnlocked") == null);
-		Assert.Empty(ArenaScene.Errors);
+		Assert.Empty(TestGame.Errors);
 	}
 }

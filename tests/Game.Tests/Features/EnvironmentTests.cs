@@ -13,7 +13,7 @@ public class EnvironmentTests : ArenaTest
 		ConcreteEntity trap = session.EntityController.GetEntity("trap_2_3");
 		for (int turn = 0; turn < 4 && !(session.PhaseController.CurrentPhase is CPhaseEnvironmentActions); turn++)
 		{
-			ArenaScene.RunUntil(() => session.PhaseController.CurrentPhase is CPhaseEnvironmentActions || ArenaScene.Player != null && ArenaScene.Player.IsRunning && ArenaScene.Player.Mode != EBehaviourMode.None, 1200);
+			TestGame.RunUntil(() => session.PhaseController.CurrentPhase is CPhaseEnvironmentActions || ArenaScene.Player != null && ArenaScene.Player.IsRunning && ArenaScene.Player.Mode != EBehaviourMode.None, 1200);
 			if (!(session.PhaseController.CurrentPhase is CPhaseEnvironmentActions))
 			{
 				EnginePlayer.RunFrames(5);
@@ -21,7 +21,7 @@ public class EnvironmentTests : ArenaTest
 			}
 		}
 		Assert.IsType<CPhaseEnvironmentActions>(session.PhaseController.CurrentPhase);
-		Assert.True(ArenaScene.RunUntil(() => session.PhaseController.CurrentPhase is CPhaseCreatureActions, 600));
+		Assert.True(TestGame.RunUntil(() => session.PhaseController.CurrentPhase is CPhaseCreatureActions, 600));
 
 		Assert.Contains(trap.GridPos, new[] { new SGridCoord(1, 3), new SGridCoord(1, 4), new SGridCoord(2, 4) });
 		Assert.Same(trap, session.GridController.GetEntityOfType<ConcreteEntityMovingTrap>(trap.GridPos));

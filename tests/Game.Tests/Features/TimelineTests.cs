@@ -17,7 +17,7 @@ public class TimelineTests : ArenaTest
 		Assert.True(tutorial.IsInputLockSet(Layer.LOCK_GUI) && tutorial.IsInputLockSet(Layer.LOCK_ARENA_GRID));
 		Assert.Null(session.EntityController.GetEntity("E2"));
 
-		Assert.True(ArenaScene.RunUntil(() => CIngameHUD.CurrentInstance.IsDialogOpen));
+		Assert.True(TestGame.RunUntil(() => CIngameHUD.CurrentInstance.IsDialogOpen));
 		Assert.Equal(CDralaviaLocaManager.GetInstance().Get(312), GameObject.Find("grp_Info").GetComponent<TextAssignerDRALAVIA>().Text);
 		TutorialTests.Confirm();
 		ArenaScene.PlayerTurn();
