@@ -11,11 +11,6 @@ namespace Tools
         public List<TKey> m_keyList = new List<TKey>();
         public List<TValue> m_valList = new List<TValue>();
 
-        public bool ContainsKey(TKey _key)
-        {
-            return m_keyList.Contains(_key);
-        }
-
         public TValue GetValue(TKey _key)
         {
             int idx = m_keyList.IndexOf(_key);
