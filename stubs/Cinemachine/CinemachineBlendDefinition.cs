@@ -4,7 +4,7 @@ namespace Cinemachine
 	[System.Serializable]
 	public struct CinemachineBlendDefinition
 	{
-		public enum Style { Cut, EaseInOut, EaseIn, EaseOut, HardIn, HardOut, Linear, Custom }
+		public enum Style { Cut, EaseInOut }
 		public Style m_Style;
 		public float m_Time;
 		public CinemachineBlendDefinition(Style style, float time) { m_Style = style; m_Time = time; }

@@ -5,7 +5,7 @@ namespace Cinemachine
 {
 	public sealed class CinemachineCore
 	{
-		public enum Stage { Body, Aim, Noise, Finalize }
+		public enum Stage { Body }
 
 		private static CinemachineCore s_Instance;
 		public static CinemachineCore Instance { get { if (s_Instance == null) s_Instance = new CinemachineCore(); return s_Instance; } }

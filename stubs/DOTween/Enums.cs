@@ -3,5 +3,5 @@ namespace DG.Tweening
 {
 	public enum LoopType { Restart, Yoyo }
 	[System.Flags]
-	public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
+	public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8 }
 }

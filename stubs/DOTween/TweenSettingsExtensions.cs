@@ -14,7 +14,6 @@ namespace DG.Tweening
 			t.loopType = loopType;
 			return t;
 		}
-		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
 		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.isIndependentUpdate = isIndependentUpdate; return t; }
 		public static T SetRelative<T>(this T t) where T : Tween { t.isRelative = true; return t; }
 		public static T SetSpeedBased<T>(this T t) where T : Tween { t.isSpeedBased = true; return t; }

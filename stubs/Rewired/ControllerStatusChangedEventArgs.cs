@@ -6,6 +6,5 @@ namespace Rewired
 		public ControllerType controllerType { get; private set; }
 		public int controllerId { get; private set; }
 		public Controller controller { get; private set; }
-		public ControllerStatusChangedEventArgs(Controller c) { controller = c; controllerType = c.type; controllerId = c.id; }
 	}
 }

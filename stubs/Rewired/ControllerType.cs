@@ -1,5 +1,5 @@
 // Stand-in for Rewired.ControllerType (Rewired).
 namespace Rewired
 {
-	public enum ControllerType { Keyboard, Mouse, Joystick, Custom }
+	public enum ControllerType { Keyboard, Mouse, Joystick }
 }

@@ -13,7 +13,6 @@ namespace SimpleJSON
 		public virtual int Count { get { return 0; } }
 		public virtual IEnumerable<string> Keys { get { yield break; } }
 		public virtual IEnumerable<JSONNode> Children { get { yield break; } }
-		public string Tag;
 
 		public virtual void Add(string aKey, JSONNode aItem) { }
 		public virtual void Add(JSONNode aItem) { Add("", aItem); }

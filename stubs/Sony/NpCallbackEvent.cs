@@ -3,7 +3,5 @@ namespace Sony.NP
 {
 	public class NpCallbackEvent
 	{
-		public FunctionTypes ApiCalled;
-		public ResponseBase Response;
 	}
 }
