@@ -28,7 +28,6 @@ namespace UnityEngine.EventSystems
 			m_Selecting = false;
 		}
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
-		public bool IsPointerOverGameObject() => false;
 
 		protected override void OnEnable() { base.OnEnable(); s_Systems.Add(this); }
 		protected override void OnDisable() { s_Systems.Remove(this); base.OnDisable(); }

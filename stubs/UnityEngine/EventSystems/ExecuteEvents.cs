@@ -5,17 +5,9 @@ namespace UnityEngine.EventSystems
 	public static class ExecuteEvents
 	{
 		public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
-		public static EventFunction<IPointerEnterHandler> pointerEnterHandler => (h, d) => h.OnPointerEnter((PointerEventData)d);
-		public static EventFunction<IPointerExitHandler> pointerExitHandler => (h, d) => h.OnPointerExit((PointerEventData)d);
-		public static EventFunction<IPointerDownHandler> pointerDownHandler => (h, d) => h.OnPointerDown((PointerEventData)d);
-		public static EventFunction<IPointerUpHandler> pointerUpHandler => (h, d) => h.OnPointerUp((PointerEventData)d);
 		public static EventFunction<IPointerClickHandler> pointerClickHandler => (h, d) => h.OnPointerClick((PointerEventData)d);
 		public static EventFunction<ISelectHandler> selectHandler => (h, d) => h.OnSelect(d);
 		public static EventFunction<IDeselectHandler> deselectHandler => (h, d) => h.OnDeselect(d);
-		public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler => (h, d) => h.OnUpdateSelected(d);
-		public static EventFunction<IMoveHandler> moveHandler => (h, d) => h.OnMove((AxisEventData)d);
-		public static EventFunction<ISubmitHandler> submitHandler => (h, d) => h.OnSubmit(d);
-		public static EventFunction<ICancelHandler> cancelHandler => (h, d) => h.OnCancel(d);
 
 		public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
 		{

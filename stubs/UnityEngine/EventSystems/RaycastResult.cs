@@ -3,6 +3,5 @@ namespace UnityEngine.EventSystems
 {
 	public struct RaycastResult
 	{
-		public GameObject gameObject { get; set; }
 	}
 }

@@ -10,7 +10,5 @@ namespace UnityEngine.Events
 		protected void Add(Delegate d) { m_Calls.Add(d); }
 		protected void Remove(Delegate d) { m_Calls.Remove(d); }
 		protected Delegate[] Calls => m_Calls.ToArray();
-		public void RemoveAllListeners() { m_Calls.Clear(); }
-		public int GetPersistentEventCount() => 0;
 	}
 }

@@ -3,13 +3,11 @@ namespace UnityEngine.UI
 {
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+		public enum Type { Simple = 0 }
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] Type m_Type;
 		[SerializeField] float m_FillAmount = 1f;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Type type { get { return m_Type; } set { m_Type = value; } }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-		public float preferredWidth => m_Sprite != null ? m_Sprite.rect.width : 0f;
 	}
 }

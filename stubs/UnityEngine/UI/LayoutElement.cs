@@ -5,6 +5,5 @@ namespace UnityEngine.UI
 	public class LayoutElement : UIBehaviour
 	{
 		public virtual float preferredWidth { get; set; } = -1f;
-		public virtual float preferredHeight { get; set; } = -1f;
 	}
 }

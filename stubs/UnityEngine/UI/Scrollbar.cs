@@ -6,16 +6,12 @@ namespace UnityEngine.UI
 {
 	public class Scrollbar : Selectable
 	{
-		public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
+		public enum Direction { LeftToRight = 0, RightToLeft = 1, TopToBottom = 3 }
 		[Serializable] public class ScrollEvent : UnityEvent<float> { }
 		[SerializeField] float m_Value, m_Size = 0.2f;
 		[SerializeField] int m_NumberOfSteps;
 		[SerializeField] Direction m_Direction;
 		[SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
-		public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
-		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-		public int numberOfSteps { get { return m_NumberOfSteps; } set { m_NumberOfSteps = value; Set(m_Value, true); } }
 		public float value
 		{
 			get { float v = m_Value; if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1); return v; }

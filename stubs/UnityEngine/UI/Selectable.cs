@@ -6,7 +6,7 @@ namespace UnityEngine.UI
 {
 	public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
 	{
-		public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
+		public enum Transition { None = 0, ColorTint = 1, Animation = 3 }
 		protected enum SelectionState { Normal = 0, Highlighted = 1, Pressed = 2, Selected = 3, Disabled = 4 }
 		static readonly List<Selectable> s_Selectables = new List<Selectable>();
 		[SerializeField] Navigation m_Navigation = Navigation.defaultNavigation;
@@ -18,10 +18,8 @@ namespace UnityEngine.UI
 		bool isPointerInside, isPointerDown, hasSelection;
 
 		public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
-		public Transition transition { get { return m_Transition; } set { m_Transition = value; OnSetProperty(); } }
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; OnSetProperty(); } }
 		public AnimationTriggers animationTriggers { get { return m_AnimationTriggers; } set { m_AnimationTriggers = value; OnSetProperty(); } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; OnSetProperty(); } }
 		public Animator animator => GetComponent<Animator>();
 		public bool interactable
 		{
@@ -89,11 +87,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public virtual void Select()
-		{
-			if (EventSystem.current == null || EventSystem.current.alreadySelecting) return;
-			EventSystem.current.SetSelectedGameObject(gameObject);
-		}
 		public virtual void OnSelect(BaseEventData eventData) { hasSelection = true; Evaluate(false); }
 		public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; Evaluate(false); }
 		public virtual void OnPointerDown(PointerEventData eventData)

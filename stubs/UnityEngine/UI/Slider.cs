@@ -6,23 +6,14 @@ namespace UnityEngine.UI
 {
 	public class Slider : Selectable
 	{
-		public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
+		public enum Direction { LeftToRight = 0, RightToLeft = 1, TopToBottom = 3 }
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
 		[SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
 		[SerializeField] bool m_WholeNumbers;
 		[SerializeField] Direction m_Direction;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, true); } }
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, true); } }
 		public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value, true); } }
-		public float normalizedValue
-		{
-			get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-			set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-		}
 		float StepSize => m_WholeNumbers ? 1f : (m_MaxValue - m_MinValue) * 0.1f;
 		protected virtual void Set(float input, bool sendCallback)
 		{

@@ -6,7 +6,5 @@ namespace UnityEngine.UI
 		[SerializeField] protected string m_Text = "";
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public int fontSize { get; set; } = 14;
-		// no font metrics: half the font size a character
-		public float preferredWidth => m_Text.Length * fontSize * 0.5f;
 	}
 }
