@@ -9,9 +9,7 @@ namespace UnityEngine
 		float m_End;
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
-		public void AddClip(AnimationClip c, string name) { m_Clips[name] = c; }
 		public AnimationClip GetClip(string name) => m_Clips.TryGetValue(name, out AnimationClip c) ? c : null;
-		public bool isPlaying => m_Playing != null && Time.time < m_End;
 		public bool Play() => Start(clip);
 		public bool Play(string name) => Start(GetClip(name));
 		bool Start(AnimationClip c)
@@ -20,6 +18,5 @@ namespace UnityEngine
 			m_Playing = c; m_End = Time.time + c.length;
 			return true;
 		}
-		public void Stop() { m_Playing = null; }
 	}
 }

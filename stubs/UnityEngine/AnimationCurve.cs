@@ -9,7 +9,6 @@ namespace UnityEngine
 		public Keyframe[] keys = new Keyframe[0];
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public int length => keys.Length;
-		public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
 		public int AddKey(Keyframe k)
 		{
 			List<Keyframe> l = new List<Keyframe>(keys);
@@ -19,12 +18,6 @@ namespace UnityEngine
 			keys = l.ToArray();
 			return i;
 		}
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
-		{
-			float s = t1 == t0 ? 0f : (v1 - v0) / (t1 - t0);
-			return new AnimationCurve(new Keyframe(t0, v0, 0f, s), new Keyframe(t1, v1, s, 0f));
-		}
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 		public float Evaluate(float t)
 		{
 			if (keys.Length == 0) return 0f;

@@ -44,15 +44,11 @@ namespace UnityEngine
 			m_StateOffset = 0f;
 		}
 		public bool GetBool(string name) => Find(StringToHash(name))?.defaultBool ?? false;
-		public void SetFloat(string name, float v) { Param(StringToHash(name), name, AnimatorControllerParameterType.Float).defaultFloat = v; }
-		public void SetFloat(int id, float v) { Param(id, null, AnimatorControllerParameterType.Float).defaultFloat = v; }
 		public void SetFloat(int id, float v, float dampTime, float deltaTime)
 		{
 			AnimatorControllerParameter p = Param(id, null, AnimatorControllerParameterType.Float);
 			p.defaultFloat = dampTime > 0f ? p.defaultFloat + (v - p.defaultFloat) * (1f - Mathf.Exp(-deltaTime / dampTime)) : v;
 		}
-		public float GetFloat(string name) => Find(StringToHash(name))?.defaultFloat ?? 0f;
-		public float GetFloat(int id) => Find(id)?.defaultFloat ?? 0f;
 		public void SetInteger(string name, int v) { Param(StringToHash(name), name, AnimatorControllerParameterType.Int).defaultInt = v; }
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(StringToHash(stateName), layer, normalizedTime); }

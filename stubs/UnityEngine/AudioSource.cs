@@ -19,11 +19,6 @@ namespace UnityEngine
 		float Length => clip != null ? clip.length : 0f;
 		float Now => Time.unscaledTime;
 		float Elapsed => m_Offset + (m_Paused ? 0f : (Now - m_Start) * Mathf.Abs(pitch));
-		public float time
-		{
-			get { if (!isPlaying && !m_Paused) return 0f; float e = Elapsed; return loop && Length > 0f ? e % Length : Mathf.Min(e, Length); }
-			set { m_Offset = value; m_Start = Now; }
-		}
 		public bool isPlaying
 		{
 			get

@@ -10,10 +10,6 @@ namespace UnityEngine
 		public void EnableRectClipping(Rect rect) { clipRect = rect; hasRectClipping = true; }
 		public void DisableRectClipping() { hasRectClipping = false; }
 		public void SetColor(Color c) { m_Color = c; }
-		public Color GetColor() => m_Color;
 		public void SetAlpha(float a) { m_Color.a = a; }
-		public float GetAlpha() => m_Color.a;
-		public void SetMaterial(Material m, int index) { m_Material = m; }
-		public Material GetMaterial(int index = 0) => m_Material;
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 			get { Transform p = m_Transform.parent; return m_ActiveSelf && !m_Destroyed && (p != null ? p.gameObject.activeInHierarchy : m_Scene != null); }
 		}
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public Scene scene { get { SceneData s = m_Transform.root.gameObject.m_Scene; return new Scene(s == null ? 0 : s.handle); } }
 
 		public void SetActive(bool value)
 		{

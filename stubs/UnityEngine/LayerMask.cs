@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public int m_Mask;
 		internal static readonly List<string> s_Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static int NameToLayer(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return -1;

@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		Vector3[] m_Positions = new Vector3[0];
 		public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, value); } }
-		public void SetPosition(int index, Vector3 p) { m_Positions[index] = p; }
 		public void SetPositions(Vector3[] p) { Array.Copy(p, m_Positions, Math.Min(p.Length, m_Positions.Length)); }
-		public int GetPositions(Vector3[] p) { int n = Math.Min(p.Length, m_Positions.Length); Array.Copy(m_Positions, p, n); return n; }
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 		public Material(Material source) { shader = source.shader; name = source.name; m_Props = new Dictionary<string, object>(source.m_Props); }
 		T Get<T>(string n, T def) => m_Props.TryGetValue(n, out object v) && v is T t ? t : def;
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return Get<Texture>("_MainTex", null); } set { m_Props["_MainTex"] = value; } }
-		public bool HasProperty(string n) => m_Props.ContainsKey(n);
 		public void SetFloat(string n, float v) { m_Props[n] = v; }
 		public float GetFloat(string n) => Get(n, 0f);
 		public void SetInt(string n, int v) { m_Props[n] = (float)v; }

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 namespace UnityEngine
 {
-	public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
+	public enum MeshTopology { Triangles = 0 }
 
 	public sealed class Mesh : Object
 	{
@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Bounds bounds { get; set; }
-		public void Clear() { m_Vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; bounds = new Bounds(); }
 		public void SetIndices(int[] indices, MeshTopology topology, int submesh) { triangles = (int[])indices.Clone(); }
 		public void RecalculateBounds()
 		{

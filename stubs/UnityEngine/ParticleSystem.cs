@@ -6,13 +6,10 @@ namespace UnityEngine
 		public struct MainModule
 		{
 			internal ParticleSystem m_System;
-			public float duration { get { return m_System.m_Duration; } set { m_System.m_Duration = value; } }
-			public bool loop { get { return m_System.m_Loop; } set { m_System.m_Loop = value; } }
 		}
 		public struct EmissionModule
 		{
 			internal ParticleSystem m_System;
-			public bool enabled { get { return m_System.m_EmissionEnabled; } set { m_System.m_EmissionEnabled = value; } }
 			public float rateOverTimeMultiplier { get { return m_System.m_RateOverTime; } set { m_System.m_RateOverTime = value; } }
 			public float rateOverDistanceMultiplier { get { return m_System.m_RateOverDistance; } set { m_System.m_RateOverDistance = value; } }
 		}
@@ -20,7 +17,6 @@ namespace UnityEngine
 		internal bool m_Loop = true, m_EmissionEnabled = true;
 		bool m_Playing, m_Paused;
 		float m_Start, m_Elapsed;
-		public MainModule main => new MainModule { m_System = this };
 		public EmissionModule emission => new EmissionModule { m_System = this };
 		public float time => m_Paused || !m_Playing ? m_Elapsed : m_Elapsed + Time.time - m_Start;
 		public bool isPlaying { get { if (m_Playing && !m_Paused && !m_Loop && time >= m_Duration) { m_Playing = false; m_Elapsed = 0f; } return m_Playing && !m_Paused; } }
@@ -30,7 +26,6 @@ namespace UnityEngine
 			if (!isPlaying) { if (!m_Paused) m_Elapsed = 0f; m_Start = Time.time; m_Playing = true; m_Paused = false; }
 			if (withChildren) foreach (ParticleSystem c in GetComponentsInChildren<ParticleSystem>()) if (c != this) c.Play(false);
 		}
-		public void Pause() { Pause(true); }
 		public void Pause(bool withChildren)
 		{
 			if (isPlaying) { m_Elapsed = time; m_Paused = true; }

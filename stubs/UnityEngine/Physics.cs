@@ -20,9 +20,6 @@ namespace UnityEngine
 			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
 			return hits.Length > 0;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out RaycastHit _, maxDistance, layerMask);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-			=> Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 		public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);

@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		static int s_Level = 5;
 		public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-		public static int GetQualityLevel() => s_Level;
 		public static void SetQualityLevel(int index) { s_Level = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = index; }
 	}
 }

@@ -46,13 +46,6 @@ namespace UnityEngine
 			float h = angle * Mathf.Deg2Rad * 0.5f, s = Mathf.Sin(h);
 			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, Mathf.Cos(h));
 		}
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = normalized;
-			angle = 2f * Mathf.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-			float s = Mathf.Sqrt(1f - q.w * q.w);
-			axis = s < 1e-4f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
-		}
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{
 			from = from.normalized; to = to.normalized;

@@ -31,10 +31,6 @@ namespace UnityEngine
 
 		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-		// anchorMin, anchorMax and pivot are set by prefabs (see Resources)
-		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 		public Rect rect
 		{
 			get

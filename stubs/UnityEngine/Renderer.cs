@@ -8,7 +8,6 @@ namespace UnityEngine
 		bool m_Instanced;
 		Bounds? m_Bounds;
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
 		public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; m_Instanced = false; } }
 		// reading material(s) gives this renderer its own copies, as Unity does

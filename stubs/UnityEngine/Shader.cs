@@ -5,10 +5,5 @@ namespace UnityEngine
 	public sealed class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
-		public static Shader Find(string name)
-		{
-			if (!s_Shaders.TryGetValue(name, out Shader s)) s_Shaders[name] = s = new Shader { name = name };
-			return s;
-		}
 	}
 }

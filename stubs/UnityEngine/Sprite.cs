@@ -8,7 +8,5 @@ namespace UnityEngine
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; } = 100f;
 		public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-			=> new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
 	}
 }

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
 		protected override Bounds LocalBounds => sprite != null ? sprite.bounds : base.LocalBounds;
 	}
 }

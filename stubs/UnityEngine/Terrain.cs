@@ -3,6 +3,5 @@ namespace UnityEngine
 {
 	public sealed class Terrain : Behaviour
 	{
-		public float SampleHeight(Vector3 worldPosition) => 0f;
 	}
 }

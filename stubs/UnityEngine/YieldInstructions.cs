@@ -16,6 +16,5 @@ namespace UnityEngine
 	public class ResourceRequest : AsyncOperation
 	{
 		internal Object m_Asset;
-		public Object asset { get { return m_Asset; } }
 	}
 }
