@@ -12,7 +12,6 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current { get { return s_Systems.Count > 0 ? s_Systems[0] : null; } set { s_Systems.Remove(value); s_Systems.Insert(0, value); } }
 		public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
 		public GameObject currentSelectedGameObject => m_Selected;
-		public bool alreadySelecting => m_Selecting;
 
 		public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
 		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)

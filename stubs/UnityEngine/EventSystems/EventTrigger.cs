@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 namespace UnityEngine.EventSystems
 {
-	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-		IPointerClickHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler, IMoveHandler, ISubmitHandler, ICancelHandler
+	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler,
+		IPointerClickHandler, ISelectHandler, IDeselectHandler
 	{
 		[Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 		[Serializable]
@@ -24,13 +24,8 @@ namespace UnityEngine.EventSystems
 		public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
 		public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
 		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
-		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
 		public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
-		public virtual void OnUpdateSelected(BaseEventData eventData) { Execute(EventTriggerType.UpdateSelected, eventData); }
 		public virtual void OnSelect(BaseEventData eventData) { Execute(EventTriggerType.Select, eventData); }
 		public virtual void OnDeselect(BaseEventData eventData) { Execute(EventTriggerType.Deselect, eventData); }
-		public virtual void OnMove(AxisEventData eventData) { Execute(EventTriggerType.Move, eventData); }
-		public virtual void OnSubmit(BaseEventData eventData) { Execute(EventTriggerType.Submit, eventData); }
-		public virtual void OnCancel(BaseEventData eventData) { Execute(EventTriggerType.Cancel, eventData); }
 	}
 }

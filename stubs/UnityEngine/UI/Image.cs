@@ -5,7 +5,6 @@ namespace UnityEngine.UI
 	{
 		public enum Type { Simple = 0 }
 		[SerializeField] Sprite m_Sprite;
-		[SerializeField] Type m_Type;
 		[SerializeField] float m_FillAmount = 1f;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }

@@ -8,7 +8,7 @@ namespace UnityEngine.UI
 	{
 		public enum Direction { LeftToRight = 0, RightToLeft = 1, TopToBottom = 3 }
 		[Serializable] public class ScrollEvent : UnityEvent<float> { }
-		[SerializeField] float m_Value, m_Size = 0.2f;
+		[SerializeField] float m_Value;
 		[SerializeField] int m_NumberOfSteps;
 		[SerializeField] Direction m_Direction;
 		[SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
-	public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
 	{
 		public enum Transition { None = 0, ColorTint = 1, Animation = 3 }
 		protected enum SelectionState { Normal = 0, Highlighted = 1, Pressed = 2, Selected = 3, Disabled = 4 }
@@ -94,11 +94,6 @@ namespace UnityEngine.UI
 			if (eventData.button != PointerEventData.InputButton.Left) return;
 			if (IsInteractable() && navigation.mode != Navigation.Mode.None && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
 			isPointerDown = true; Evaluate(false);
-		}
-		public virtual void OnPointerUp(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			isPointerDown = false; Evaluate(false);
 		}
 		public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; Evaluate(false); }
 		public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; Evaluate(false); }

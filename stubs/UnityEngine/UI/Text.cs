@@ -5,6 +5,5 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] protected string m_Text = "";
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-		public int fontSize { get; set; } = 14;
 	}
 }

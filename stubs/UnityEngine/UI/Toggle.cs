@@ -4,7 +4,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
-	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+	public class Toggle : Selectable, IPointerClickHandler
 	{
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 		[SerializeField] bool m_IsOn;
@@ -20,6 +20,5 @@ namespace UnityEngine.UI
 		}
 		void InternalToggle() { if (IsActive() && IsInteractable()) isOn = !isOn; }
 		public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) InternalToggle(); }
-		public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
 	}
 }
