@@ -9,15 +9,6 @@ namespace UnityEngine
 		public Keyframe[] keys = new Keyframe[0];
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public int length => keys.Length;
-		public int AddKey(Keyframe k)
-		{
-			List<Keyframe> l = new List<Keyframe>(keys);
-			int i = l.FindIndex(x => x.time > k.time);
-			if (i < 0) i = l.Count;
-			l.Insert(i, k);
-			keys = l.ToArray();
-			return i;
-		}
 		public float Evaluate(float t)
 		{
 			if (keys.Length == 0) return 0f;

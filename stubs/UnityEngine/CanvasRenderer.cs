@@ -4,7 +4,6 @@ namespace UnityEngine
 	public sealed class CanvasRenderer : Component
 	{
 		Color m_Color = Color.white;
-		Material m_Material;
 		public bool hasRectClipping { get; private set; }
 		public Rect clipRect { get; private set; }
 		public void EnableRectClipping(Rect rect) { clipRect = rect; hasRectClipping = true; }

@@ -6,11 +6,6 @@ namespace UnityEngine
 	public struct Matrix4x4
 	{
 		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
-		public float this[int row, int col]
-		{
-			get { return this[row + col * 4]; }
-			set { this[row + col * 4] = value; }
-		}
 		public float this[int i]
 		{
 			get
@@ -37,7 +32,6 @@ namespace UnityEngine
 			}
 		}
 		public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
-		public static Matrix4x4 zero => new Matrix4x4();
 		public static Matrix4x4 TRS(Vector3 p, Quaternion q, Vector3 s)
 		{
 			Matrix4x4 m = identity;

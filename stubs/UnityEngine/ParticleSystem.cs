@@ -3,10 +3,6 @@ namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
 	{
-		public struct MainModule
-		{
-			internal ParticleSystem m_System;
-		}
 		public struct EmissionModule
 		{
 			internal ParticleSystem m_System;
@@ -14,7 +10,7 @@ namespace UnityEngine
 			public float rateOverDistanceMultiplier { get { return m_System.m_RateOverDistance; } set { m_System.m_RateOverDistance = value; } }
 		}
 		internal float m_Duration = 5f, m_RateOverTime = 10f, m_RateOverDistance;
-		internal bool m_Loop = true, m_EmissionEnabled = true;
+		internal bool m_Loop = true;
 		bool m_Playing, m_Paused;
 		float m_Start, m_Elapsed;
 		public EmissionModule emission => new EmissionModule { m_System = this };
@@ -25,11 +21,6 @@ namespace UnityEngine
 		{
 			if (!isPlaying) { if (!m_Paused) m_Elapsed = 0f; m_Start = Time.time; m_Playing = true; m_Paused = false; }
 			if (withChildren) foreach (ParticleSystem c in GetComponentsInChildren<ParticleSystem>()) if (c != this) c.Play(false);
-		}
-		public void Pause(bool withChildren)
-		{
-			if (isPlaying) { m_Elapsed = time; m_Paused = true; }
-			if (withChildren) foreach (ParticleSystem c in GetComponentsInChildren<ParticleSystem>()) if (c != this) c.Pause(false);
 		}
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren)

@@ -5,10 +5,8 @@ namespace UnityEngine
 	{
 		static int s_Seed = System.Environment.TickCount;
 		static System.Random s_Rng = new System.Random(s_Seed);
-		public static void InitState(int seed) { s_Seed = seed; s_Rng = new System.Random(seed); }
 		public static float value => (float)s_Rng.NextDouble();
 		public static float Range(float min, float max) => min + (max - min) * value;
 		public static int Range(int min, int max) => max <= min ? min : s_Rng.Next(min, max);
-		public static Vector3 onUnitSphere { get { float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), s = Mathf.Sqrt(1f - z * z); return new Vector3(s * Mathf.Cos(a), s * Mathf.Sin(a), z); } }
 	}
 }

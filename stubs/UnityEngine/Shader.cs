@@ -4,6 +4,5 @@ namespace UnityEngine
 {
 	public sealed class Shader : Object
 	{
-		static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
 	}
 }

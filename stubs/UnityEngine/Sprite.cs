@@ -3,9 +3,7 @@ namespace UnityEngine
 {
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; } = 100f;
 		public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
 	}

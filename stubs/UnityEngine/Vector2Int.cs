@@ -8,7 +8,6 @@ namespace UnityEngine
 		public int x, y;
 		public Vector2Int(int x, int y) { this.x = x; this.y = y; }
 		public static Vector2Int one => new Vector2Int(1, 1);
-		public int sqrMagnitude => x * x + y * y;
 		public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
 		public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
 		public bool Equals(Vector2Int o) => this == o;

@@ -41,8 +41,6 @@ namespace UnityEngine
 			float den = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
 			return den < 1e-15f ? 0f : (float)Math.Acos(Mathf.Clamp(Dot(a, b) / den, -1f, 1f)) * Mathf.Rad2Deg;
 		}
-		public static Vector3 SmoothDamp(Vector3 cur, Vector3 target, ref Vector3 vel, float smoothTime, float maxSpeed = float.PositiveInfinity)
-			=> SmoothDamp(cur, target, ref vel, smoothTime, maxSpeed, Time.deltaTime);
 		public static Vector3 SmoothDamp(Vector3 cur, Vector3 target, ref Vector3 vel, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			float vx = vel.x, vy = vel.y, vz = vel.z;

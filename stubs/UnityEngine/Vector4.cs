@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float sqrMagnitude => x * x + y * y + z * z + w * w;
 		public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
 		public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-		public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
 		public static bool operator ==(Vector4 a, Vector4 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
 		public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
 		public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
