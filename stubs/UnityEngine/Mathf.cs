@@ -32,20 +32,6 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float SmoothDamp(float cur, float target, ref float vel, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = cur - target, orig = target, maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = cur - change;
-			float temp = (vel + omega * change) * deltaTime;
-			vel = (vel - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-			if (orig - cur > 0f == output > orig) { output = orig; vel = (output - orig) / deltaTime; }
-			return output;
-		}
 		// rounded to zero prints without a sign, as Unity's Mono did
 		internal static string Fmt(string f, params float[] v) => "(" + string.Join(", ", v.Select(c => { string t = c.ToString(f, CultureInfo.InvariantCulture); return t.TrimStart('-').Trim('0', '.') == "" ? t.TrimStart('-') : t; })) + ")";
 	}

@@ -3,7 +3,6 @@ namespace UnityEngine.UI
 {
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple = 0 }
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] float m_FillAmount = 1f;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
