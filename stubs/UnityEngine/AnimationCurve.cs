@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.AnimationCurve (Unity engine): keys evaluated with Hermite tangents as Unity does, clamped outside.
 using System;
-using System.Collections.Generic;
 namespace UnityEngine
 {
 	[Serializable]

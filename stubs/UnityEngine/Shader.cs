@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Shader (Unity engine): a named shader.
-using System.Collections.Generic;
 namespace UnityEngine
 {
 	public sealed class Shader : Object
