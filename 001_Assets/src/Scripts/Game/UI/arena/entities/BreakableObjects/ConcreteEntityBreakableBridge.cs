@@ -143,7 +143,7 @@ public class ConcreteEntityBreakableBridge : ConcreteEntity, ISimpleSessionAcces
 				}
 			}
 
-            SetProperty(EEntityProperty.TryPreventAIBeside, !IsDestroyed);
+            SetProperty(EEntityProperty.TryPreventAIBeside, !nextData.Destroyed);
         }
     }
 
