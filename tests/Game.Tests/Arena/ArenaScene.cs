@@ -34,21 +34,34 @@ public static class ArenaScene
 
 	// boots (saves in a fresh folder), selects save slot 0 as the save menu does, loads level _level of package _package and
 	// runs frames until the first phase is running (level 0 of Region1: P1's turn, Move mode)
-	public static CArenaSession Start(int _level = 0, string _package = "Region1")
+	public static CArenaSession Start(int _level = 0, string _package = "Region1", int _worldmapLocationId = -1)
+	{
+		Boot();
+		return Load(_level, _package, _worldmapLocationId);
+	}
+
+	// loads the level after Boot (the save slot's deck, faction and minis set as the player left them)
+	public static CArenaSession Load(int _level = 0, string _package = "Region1", int _worldmapLocationId = -1)
+	{
+		CArenaSession previous = Session;
+		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level), _worldmapLocationId);
+		Assert(RunUntil(() => Session != previous && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
+		return Session;
+	}
+
+	// the boot alone (the scenes' objects built as they load), save slot 0 selected
+	public static void Boot()
 	{
 		s_PersistentDataPath = EnginePlayer.PersistentDataPath;
 		EnginePlayer.PersistentDataPath = Directory.CreateTempSubdirectory("arena").FullName;
 		TestGame.Boot(0);
 		CEventBus.Instance.ClearAllListeners();
+		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		EnginePlayer.RunFrames(30);
 		Errors.Clear();
 		CLogicManager.Instance.AddListener(new ErrorListener());
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
-		CLogicStarter.LoadArenaScene(null, SceneName, new SArenaId(_package, _level));
-		CArenaSession previous = Session;
-		Assert(RunUntil(() => Session != previous && Session.PhaseController.CurrentPhase != null, 600), "arena session did not start its first phase");
-		return Session;
 	}
 
 	// ends the run (TestGame.Reset) and clears what the game's statics still hold of it (a quit ends the process, a test run goes on)
@@ -93,10 +106,12 @@ public static class ArenaScene
 		SceneManager.SetActiveScene(_scene);
 		if (_scene.name == SceneName) BuildArena();
 		else if (_scene.name == "Hud_Ingame") BuildHud();
+		else if (_scene.name == "CreatureUnlock") BuildCreatureUnlock();
+		else if (_scene.name == "Hud_Pause") BuildGui("Hud_Pause", new string[0]);
 		else if (_scene.name == "LoadingScreen") BuildLoadingScreen();
+		else if (_scene.name == "EntityShots") { GameObject shots = Obj("ShotInstances", null, null, false); Set(shots.AddComponent<CShotInstances>(), "{\"m_layers\":[\"Shot1\",\"Shot2\",\"Shot3\"]}"); shots.SetActive(true); }
 		else if (_scene.name == "RewiredInput") Obj("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().gameObject.AddComponent<Rewired.Integration.UnityUI.RewiredStandaloneInputModule>();
 		SceneManager.SetActiveScene(active.IsValid() ? active : _scene);
-		if (_scene.name == "Hud_Ingame") SceneManager.sceneLoaded -= OnSceneLoaded;
 	}
 
 	static GameObject Obj(string _name, Transform _parent = null, string _tag = null, bool _active = true)
@@ -120,7 +135,8 @@ public static class ArenaScene
 		_target.GetType().GetField(_field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(_target, _value);
 	}
 
-	static void BuildArena()
+	// the arena's asset provider and builder with its layer parsers (scenes Arena and CreatureUnlock)
+	static void BuildBuilder()
 	{
 		GameObject assets = Obj("GlobalAssets", null, null, false);
 		Set(assets.AddComponent<CGlobalAssetsProvider>(), "{\"m_assets\":\"Arena/GlobalAssets\"}");
@@ -137,8 +153,12 @@ public static class ArenaScene
 		parsers.m_valList.AddRange(new[] { baseParser, trapParser });
 		SetField(builderObj.GetComponent<CArenaBuilder>(), "m_layerParsers", parsers);
 		builderObj.SetActive(true);
+	}
 
-		foreach (string layer in new[] { "OwnUnitsLayer", "ForeignUnitsLayer", "EntitiesLayer", "MinisLayer" }) Obj(layer, null, layer);
+	static void BuildArena()
+	{
+		BuildBuilder();
+		foreach (string layer in new[] { "OwnUnitsLayer", "ForeignUnitsLayer", "FakerUnitsLayer", "EntitiesLayer", "MinisLayer" }) Obj(layer, null, layer);
 
 		CPathRenderer path = Obj("MovePathRenderer", null, "MovePathRenderer").AddComponent<CPathRenderer>();
 		path.m_lineRenderer = path.gameObject.AddComponent<LineRenderer>();
@@ -227,7 +247,9 @@ public static class ArenaScene
 		foreach (string name in new[] { "BtnWonContinueLabel", "RequiredTurns", "3StarLimit" }) Ui<TMPro.TextMeshProUGUI>(won, name);
 		Ui<UiList>(won, "minies_selector");
 		Ui<Image>(won, "FlyingMini");
-		for (int i = 1; i <= 3; i++) { Ui<CShotRenderer>(won, "Pack_" + i, false); Ui<Image>(won, "Star" + i); }
+		for (int i = 1; i <= 3; i++) { Set(Ui<CShotRenderer>(won, "Pack_" + i, false), "{\"m_type\":1,\"m_entityShotId\":\"EntityShots/MiniUnpack\"}"); Ui<Image>(won, "Star" + i); }
+		Ui<Button>(won, "BtnWonContinue");
+		Ui<Button>(Part("Hud_MissionLose"), "BtnLostContinue");
 		foreach (Transform result in new[] { won, Part("Hud_MissionLose") }) { Ui<Image>(result, "Background"); Ui<RectTransform>(result, "Banner"); }
 
 		CGamepadSelectionGroup actions = Ui<CGamepadSelectionGroup>(Part("Hud_ActionSelect"), "action_selection_entries");
@@ -249,6 +271,17 @@ public static class ArenaScene
 
 		GameObject minis = Ui<CGamepadSelectionGroup>(Part("Hud_MinisAction"), "minies_selector").gameObject;
 		minis.AddComponent<UiList>();
+		minis.SetActive(false); // the entries count the session's minis when shown
+		for (int i = 0; i < 6; i++)
+		{
+			CUIMiniSelectionEntry entry = Set(Ui<CUIMiniSelectionEntry>(minis.transform, "Mini" + i), "{\"m_modifierType\":" + i + "}");
+			entry.m_optionalButton = entry.gameObject.AddComponent<Button>();
+			entry.m_typeTxt = Ui<TMPro.TextMeshProUGUI>(entry.transform, "Type");
+			entry.m_amountTxt = Ui<TMPro.TextMeshProUGUI>(entry.transform, "Amount");
+		}
+		minis.SetActive(true);
+		Transform faker = Ui<RectTransform>(Part("Hud_SpecialActionSubUI"), "FakerSelection").transform;
+		foreach (string name in new[] { "BtnConfirmFaker", "BtnCancelFaker", "BtnSwitchFaker" }) Ui<Button>(faker, name);
 		Ui<TMPro.TextMeshProUGUI>(Part("Hud_MinisAction"), "MiniDescTxt");
 
 		CUIOverlayUnit overlay = Ui<CUIOverlayUnit>(Part("Hud_Entity2dOverlays"), "UiOverlayCreature");
@@ -257,8 +290,33 @@ public static class ArenaScene
 		overlay.m_armorLbl = Label(overlay.m_armorGrp.transform, "ArmorLabel");
 		overlay.m_hpIndicator = Ui<Image>(overlay.transform, "Hp");
 		overlay.m_modifications = overlay.gameObject.AddComponent<CMappingModificationToComponent>();
+		overlay.m_modifications.m_keyList.Add(EModificationFlags.SHIELDED);
+		overlay.m_modifications.m_valList.Add(Ui<Image>(overlay.transform, "Shielded", false));
 
 		Label(Part("Hud_Subtitle"), "txt_Subtitle");
+	}
+
+	// the reward arena with the creature's profile card
+	static void BuildCreatureUnlock()
+	{
+		BuildBuilder();
+		Obj("OwnUnitsLayer", null, "OwnUnitsLayer");
+		Transform root = BuildGui("CreatureUnlock", new[] { "Background", "ProfileCard" }).transform;
+		Label(root, "txt_CreatureTitle");
+		root.Find("Background").gameObject.AddComponent<CThemedImage>();
+		CProfileCard card = root.Find("ProfileCard").gameObject.AddComponent<CProfileCard>();
+		card.m_image = Ui<CThemedImage>(card.transform, "Image");
+		card.m_specialLocked = Obj("SpecialLocked", card.transform);
+		card.m_specialUnlocked = Obj("SpecialUnlocked", card.transform);
+		card.m_passiveLocked = Obj("PassiveLocked", card.transform);
+		card.m_passiveUnlocked = Obj("PassiveUnlocked", card.transform);
+		card.m_armorCheck = Obj("ArmorCheck", card.transform);
+		card.m_specialTxt = Label(card.transform, "SpecialTxt");
+		card.m_passiveTxt = Label(card.transform, "PassiveTxt");
+		card.m_hpVal = Label(card.transform, "Hp");
+		card.m_moveVal = Label(card.transform, "Move");
+		card.m_attackVal = Label(card.transform, "Attack");
+		card.m_stars = new[] { Ui<Image>(card.transform, "Star1"), Ui<Image>(card.transform, "Star2"), Ui<Image>(card.transform, "Star3") };
 	}
 
 	static void BuildLoadingScreen()
