@@ -55,7 +55,8 @@ public class PlayerDataTests
 		DataGame.Boot(30);
 		CSaveDataManager.Instance.SaveMenuInitSaveGame(0);
 		CPlayerManager manager = CPlayerManager.Instance;
-		XmlDocument xml = XmlHelper.LoadXml("<node><resourceTable><item id=\"MONEY\" amount=\"10-20\" chance=\"1\"/><money amount=\"1000\" chance=\"0\"/></resourceTable></node>");
+		XmlDocument xml = new XmlDocument();
+		xml.LoadXml("<node><resourceTable><item id=\"MONEY\" amount=\"10-20\" chance=\"1\"/><money amount=\"1000\" chance=\"0\"/></resourceTable></node>");
 		CResourceTable reward = new CResourceTable(xml.DocumentElement.ChildNodes.GetNamedItem("resourceTable"));
 		Assert.Equal((10, 20), (reward.GetRow(0).amountRange.min, reward.GetRow(0).amountRange.maxInclusive));
 

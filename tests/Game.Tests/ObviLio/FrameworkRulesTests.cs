@@ -49,7 +49,8 @@ namespace Game.Tests.ObviLio
         [Fact]
         public void AttributesParseWithDefaultsWhenMissingOrMalformed()
         {
-            XmlDocument doc = XmlHelper.LoadXml(QUEST);
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(QUEST);
             XmlElement start = (XmlElement)doc.GetElementsByTagName("node")[0];
             XmlElement broken = (XmlElement)doc.GetElementsByTagName("node")[1];
 

@@ -62,7 +62,8 @@ namespace Game.Tests.ObviLio
             int id = loca.Create("Fresh", "new text");
             Assert.Equal(4, id);
 
-            XmlDocument saved = XmlHelper.LoadXml(File.ReadAllText(Path.Combine(UnityEngine.Application.dataPath, "Data/Resources/Data/texts.xml")));
+            XmlDocument saved = new XmlDocument();
+            saved.LoadXml(File.ReadAllText(Path.Combine(UnityEngine.Application.dataPath, "Data/Resources/Data/texts.xml")));
             XmlNodeList texts = saved.GetElementsByTagName("text");
             Assert.Equal(new[] { "1", "2", "3", "4" }, texts.ConvertAll(_T => _T.ChildNodes[0].InnerText));
             Assert.Equal("Fresh", texts[3].ChildNodes.GetNamedItem("eng").InnerText);

@@ -9,10 +9,10 @@ namespace Dralavia.Xml
     /// </summary>
     public static class XmlHelper
     {
-        public static XmlDocument LoadXml(string _Xml)
+        public static XmlDocument LoadXml(string _Path)
         {
             XmlDocument document = new XmlDocument();
-            document.LoadXml(_Xml);
+            document.Load(_Path);
             return document;
         }
 

@@ -180,8 +180,7 @@ namespace Dralavia.VSL
 
         public void ParseXML(string xml)
         {
-            XmlDocument = new XmlDocument();
-            XmlDocument.Load(xml);
+            XmlDocument = XmlHelper.LoadXml(xml);
 
             XmlNode docElement = XmlDocument.DocumentElement;
             XmlNode nodesElement = docElement.ChildNodes.GetNamedItem("nodes");
