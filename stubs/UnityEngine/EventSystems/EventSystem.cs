@@ -12,7 +12,6 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current { get { return s_Systems.Count > 0 ? s_Systems[0] : null; } set { s_Systems.Remove(value); s_Systems.Insert(0, value); } }
 		public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
 		public GameObject currentSelectedGameObject => m_Selected;
-		public bool alreadySelecting => m_Selecting;
 
 		public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
 		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
@@ -28,7 +27,6 @@ namespace UnityEngine.EventSystems
 			m_Selecting = false;
 		}
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
-		public bool IsPointerOverGameObject() => false;
 
 		protected override void OnEnable() { base.OnEnable(); s_Systems.Add(this); }
 		protected override void OnDisable() { s_Systems.Remove(this); base.OnDisable(); }
