@@ -23,7 +23,7 @@ public class EnvironmentEntityTests : ArenaTest
 		Assert.False(Walkable(0, 3) || Walkable(1, 3) || Walkable(3, 3));
 
 		ArenaScene.Submit(new SGridCoord(0, 2));
-		Assert.True(ArenaScene.RunUntil(() => player.Mode == EBehaviourMode.Attack && !player.IsPaused, 1200));
+		Assert.True(TestGame.RunUntil(() => player.Mode == EBehaviourMode.Attack && !player.IsPaused, 1200));
 		Assert.Equal(new SGridCoord(0, 2), Entity("P1").GridPos);
 		Assert.Equal(1, Entity("BB").CurrentState<BreakableBridgeEntity>().m_destructionState);
 		Assert.True(Entity("G1").CurrentState<GateEntity>().m_open);
@@ -43,7 +43,7 @@ public class EnvironmentEntityTests : ArenaTest
 		for (int crossing = 1; crossing <= 2; crossing++)
 		{
 			Session.GridController.DispatchTileEvent(bridge.GridPos, EGridTileEvent.CREATURE_LEFT_TILE, () => done++, SGridTileEventParams.CreateWithUnit((ConcreteEntityUnit)Entity("P1")));
-			Assert.True(ArenaScene.RunUntil(() => done == crossing, 120));
+			Assert.True(TestGame.RunUntil(() => done == crossing, 120));
 			Assert.Equal(2 - crossing, bridge.CurrentState<BreakableBridgeEntity>().m_destructionState);
 		}
 		Assert.False(bridge.gameObject.activeSelf);
@@ -70,13 +70,13 @@ public class EnvironmentEntityTests : ArenaTest
 		Assets.LevelManager.LevelEvents.ConcreteLevelEvent sameState = stateChange.InstanciateConcreteEvent();
 		sameState.Execute();
 		Assert.True(sameState.IsCompleted);
-		Assert.True(ArenaScene.RunUntil(() => flowReturned == 1, 120));
+		Assert.True(TestGame.RunUntil(() => flowReturned == 1, 120));
 		Assert.Equal(0, changed);
 
 		stateChange.m_changedEntity = open;
 		Assets.LevelManager.LevelEvents.ConcreteLevelEvent opening = stateChange.InstanciateConcreteEvent();
 		opening.Execute();
-		Assert.True(ArenaScene.RunUntil(() => opening.IsCompleted, 120));
+		Assert.True(TestGame.RunUntil(() => opening.IsCompleted, 120));
 		Assert.True(Walkable(0, 3) && Walkable(1, 3));
 		Assert.Equal(1, changed);
 
@@ -84,7 +84,7 @@ public class EnvironmentEntityTests : ArenaTest
 		GateEntity shut = (GateEntity)open.Clone();
 		shut.m_open = false;
 		gate.OnEntityStateChange(shut, () => closedDone = true);
-		Assert.True(ArenaScene.RunUntil(() => closedDone, 120));
+		Assert.True(TestGame.RunUntil(() => closedDone, 120));
 		Assert.Equal(1, closed);
 		Assert.Equal(2, changed);
 		Assert.False(Walkable(0, 3) || Walkable(1, 3));
@@ -101,7 +101,7 @@ public class EnvironmentEntityTests : ArenaTest
 
 		player.ChangeMode(EBehaviourMode.Attack);
 		ArenaScene.Submit(new SGridCoord(1, 0));
-		Assert.True(ArenaScene.RunUntil(() => !wall.gameObject.activeSelf, 600));
+		Assert.True(TestGame.RunUntil(() => !wall.gameObject.activeSelf, 600));
 		Assert.True(wall.CurrentState<WallEntity>().Destroyed);
 		Assert.False(wall.HasProperty(EEntityProperty.DestructableByPlayer));
 		Assert.True(Walkable(1, 0));
