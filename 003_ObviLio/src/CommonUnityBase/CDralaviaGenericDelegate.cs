@@ -33,9 +33,4 @@ public class CDralaviaGenericDelegate<T> where T : Delegate
             _Left.m_Delegate = (T)Delegate.Remove(_Left.m_Delegate, _Right);
         return _Left;
     }
-
-    public static implicit operator CDralaviaGenericDelegate<T>(T _Delegate)
-    {
-        return new CDralaviaGenericDelegate<T>() + _Delegate;
-    }
 }

@@ -29,7 +29,7 @@ public class LogicScenesTests
 		System.Action onFinished = () => finished = true;
 		if (_which == "template") CLogicStarter.LoadGameTemplate(null);
 		else if (_which == "demo") CLogicStarter.LoadDemoGame(null);
-		else StartBehindLoadingScreen(() => CLogicManager.Instance.AddLogic<CTestSceneLogic>(new CTestSceneLogicParams { sceneName = "TestScene", OnGameFinished = onFinished }));
+		else StartBehindLoadingScreen(() => CLogicManager.Instance.AddLogic<CTestSceneLogic>(new CTestSceneLogicParams { sceneName = "TestScene", OnGameFinished = new CDralaviaGenericDelegate<System.Action>() + onFinished }));
 		string type = _which == "template" ? "Game.CGameLogicTemplate" : _which == "demo" ? "Game.CDemoLogic" : "Game.CTestSceneLogic";
 		CBaseLogic logic = null;
 		Assert.True(RunUntil(() => (logic = (CBaseLogic)CLogicManager.Instance.GetLogic(type)) != null && logic.LoadFinished));
@@ -38,7 +38,7 @@ public class LogicScenesTests
 		Assert.False(CLoadingScreen.currentInstance.Enabled);
 		Assert.Contains(Game.Input.InputHandler.CID_CATEGORY_INGAME, Game.Input.InputHandler.Instance.GetEnabledMaps());
 		if (_which == "demo") Assert.True(CQuestManager.Instance.UpdatingEnabled);
-		if (_which != "testscene") Set(Get(logic, "m_Params"), "OnGameFinished", (CDralaviaGenericDelegate<System.Action>)onFinished);
+		if (_which != "testscene") Set(Get(logic, "m_Params"), "OnGameFinished", new CDralaviaGenericDelegate<System.Action>() + onFinished);
 
 		logic.ProcessBack();
 		Assert.True(RunUntil(() => CLogicManager.Instance.GetLogic<CDralaviaMenuScreen>() != null));
