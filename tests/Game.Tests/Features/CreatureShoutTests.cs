@@ -13,19 +13,24 @@ public class CreatureShoutTests : ArenaTest
 	}
 
 	[Fact]
-	public void KillShoutInTheArenaShowsItsSubtitleForAWhile()
+	public void KillShoutInTheArenaPlaysItsSpeechAndShowsItsSubtitleForTheSpeechLength()
 	{
 		ArenaScene.Start();
 		ArenaScene.PlayerTurn();
+		// the shipped speech of shout 400 for a STARTER of the default faction (STONE: variant b); art is blank, so the test gives it a length
+		CAudioManager.Instance.FetchAudio(Game.Sound.CSoundManager.SpeachLocaConvert("sph_400_starter_b")).AudioSource.clip = AudioClip.Create("speech", 2000, 1, 1000, false);
 
 		SCreatureShoutResult shout = Kill(CTypes.EFaction.ICE);
-		Assert.True(shout.WasPlayed);
+		for (int i = 0; i < 2 && shout.LocaId != 400; i++) shout = Kill(CTypes.EFaction.ICE); // the three shouts come in random order
+		Assert.Equal((true, 400), (shout.WasPlayed, shout.LocaId));
+		Assert.True(Game.Sound.CSoundManager.IsSpeachPlaying("sph_400_starter_b"));
 		TextAssignerDRALAVIA subtitle = GameObject.Find("txt_Subtitle").GetComponent<TextAssignerDRALAVIA>();
 		Assert.Equal(CDralaviaLocaManager.GetInstance().Get(shout.LocaId), subtitle.Text);
-		EnginePlayer.RunFrames(170);
+		EnginePlayer.RunFrames(110);
 		Assert.True(subtitle.gameObject.activeSelf);
 		EnginePlayer.RunFrames(20);
 		Assert.False(subtitle.gameObject.activeSelf);
+		Assert.False(Game.Sound.CSoundManager.IsSpeachPlaying("sph_400_starter_b"));
 	}
 
 	[Fact]

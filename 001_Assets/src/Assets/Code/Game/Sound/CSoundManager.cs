@@ -168,7 +168,7 @@ namespace Game.Sound
 
 		public static CCategorizedAudio PlaySpeach(string _sound, bool _looped = false)
 		{
-			return null;
+			return PlaySfx(SpeachLocaConvert(_sound), _looped);
 		}
 
 		public static CCategorizedAudio PlaySpeach(int _locaId, CTypes.EUnitType _speaker)
