@@ -37,6 +37,7 @@ public static class TestGame
 		try { EnginePlayer.Step(); }
 		catch (Exception) { } // what the previous test left running may fail in its last frame
 		EnginePlayer.Reset();
+		Game.CLoadingScreen.currentInstance = null; // a static of the game's that the quit would have ended with the process
 		EnginePlayer.DataPath = null;
 		ScriptedInput.Clear();
 		FieldInfo state = typeof(Game.CDralaviaGameInit).GetField("m_CurInitState", BindingFlags.NonPublic | BindingFlags.Static);

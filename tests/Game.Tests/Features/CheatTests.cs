@@ -14,7 +14,7 @@ public class CheatTests : ArenaTest
 	}
 
 	[Fact]
-	public void CheatFlagsOverrideAndActionsFillMinisAndSetLevel()
+	public void CheatFlagsOverrideAndActionsFillMinisSetLevelAndDeleteTheSave()
 	{
 		ArenaScene.Boot();
 		CheatManager cheats = AddCheats(CHEATS.OVERRIDE_PLAYER_FACTION);
@@ -30,6 +30,10 @@ public class CheatTests : ArenaTest
 		for (int i = 0; i < 6; i++)
 			Assert.Equal(10, CZaltetixPlayerDataManager.Instance.GetMiniCount((EMiniModifierType)i));
 		Assert.Equal((int)CTypes.EUnitLevel.LVL1_UnlockCreature, CZaltetixPlayerDataManager.Instance.GetCreatureLevel(CTypes.EUnitType.STARTER));
+
+		cheats.InvokeCheatAction(CHEAT_ACTION.DELETE_SAVEGAME);
+		CSaveDataManager.Instance.SetCurrentSlotId(0); // read back from the saved profile
+		Assert.False(CSaveDataManager.Instance.GetSlot(0).IsSlotUsed);
 	}
 
 	[Fact]

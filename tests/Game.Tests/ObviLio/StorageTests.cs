@@ -98,6 +98,19 @@ namespace Game.Tests.ObviLio
             Assert.Equal(0u, money.getValue());
         }
 
+        [Fact]
+        public void HeapEnumeratorGivesEachElementOnceFromTheFirstAndAgainAfterReset()
+        {
+            CDralaviaHeapEnumerator<int> heap = new CDralaviaHeapEnumerator<int>(new[] { 7, 3, 5, 0 }, 3);
+            System.Collections.Generic.List<int> seen = new System.Collections.Generic.List<int>();
+            while (heap.MoveNext())
+                seen.Add(heap.Current);
+            heap.Reset();
+            Assert.True(heap.MoveNext());
+            seen.Add(heap.Current);
+            Assert.Equal(new[] { 7, 3, 5, 7 }, seen);
+        }
+
         static int IndexOf(byte[] _Data, byte[] _Pattern)
         {
             for (int i = 0; i + _Pattern.Length <= _Data.Length; i++)

@@ -93,6 +93,24 @@ public class VslGraphTests
 		Assert.Throws<System.Exception>(() => Parse(VslXml.Graph("", VslXml.Node(1, "Function", "functionName='Missing'", "i|Exec|Exec"))));
 	}
 
+	// the wait node listens while a dialog (here the main menu, named on its Additional Logics contact) is open and goes on when it ends
+	[Fact]
+	public void WaitForAllDialogsClosedGoesOnOnceTheLastDialogEnds()
+	{
+		Game.Menu.CDralaviaMenuScreen menu = MainMenuTests.BootToMenu();
+		CCylanoNodeContainer graph = Parse(VslXml.Graph("1.Exec>2.Exec; 2.On All Dialogs Closed>3.Set",
+			VslXml.Node(1, "Start", "", "o|Exec|Exec"),
+			VslXml.Node(2, "Wait for All Dialogs Closed", "", "i|Exec|Exec; i|String|Additional Logics|Game.Menu.CDralaviaMenuScreen|m_InputAdditionalLogics; o|Exec|On All Dialogs Closed"),
+			VslXml.Node(3, "Flip Flop", "", "i|Exec|Set; i|Exec|Reset; o|Exec|On Set; o|Exec|On Reset; o|Bool|Value")));
+		graph.OnVSLStarted(true);
+		Run(graph, 5);
+		Assert.Equal("False", Text(graph, 3, "{Value}"));
+
+		CLogicManager.Instance.RemoveLogic(menu);
+		Run(graph, 5);
+		Assert.Equal("True", Text(graph, 3, "{Value}"));
+	}
+
 	[Fact]
 	public void RandomAndWeightedNodesDrawFromTheirRangeAndWeights()
 	{

@@ -37,7 +37,7 @@ public class LogicScenesTests
 		Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName(logic.Scene).isLoaded);
 		Assert.False(CLoadingScreen.currentInstance.Enabled);
 		Assert.Contains(Game.Input.InputHandler.CID_CATEGORY_INGAME, Game.Input.InputHandler.Instance.GetEnabledMaps());
-		if (_which == "demo") Assert.True(CQuestManager.Instance.UpdatingEnabled);
+		if (_which == "demo") Assert.Equal((true, 1), (CQuestManager.Instance.UpdatingEnabled, Assert.Single(CQuestManager.Instance.ActiveQuestsList).uid)); // the main chain's first quest
 		if (_which != "testscene") Set(Get(logic, "m_Params"), "OnGameFinished", new CDralaviaGenericDelegate<System.Action>() + onFinished);
 
 		logic.ProcessBack();
@@ -47,7 +47,7 @@ public class LogicScenesTests
 		Assert.Empty(Errors);
 	}
 
-	// the video scene's handler plays the logic's cutscene from the streaming assets and ends with it; a cutscene without a clip ends at once
+	// the video scene's handler plays the logic's cutscene from the streaming assets and ends with it, back to the menu; a cutscene without a clip ends at once
 	[Theory]
 	[InlineData(CVideoLogicParams.eCUTSCENE.C01_TRA_01, true)]
 	[InlineData(CVideoLogicParams.eCUTSCENE.C04_END, false)]
@@ -78,8 +78,8 @@ public class LogicScenesTests
 		Assert.True(RunUntil(() => (bool)Get(handler, "m_EndHandled"), 10));
 		Assert.False(player.isPlaying);
 
-		CLogicManager.Instance.RemoveLogic(logic);
-		EnginePlayer.RunFrames(2);
+		// its end goes back (CLogicStarter.HandleBack): no back screen set, so the main menu
+		Assert.True(RunUntil(() => CLogicManager.Instance.GetLogic<CDralaviaMenuScreen>() != null));
 		Assert.Null(CLogicManager.Instance.GetLogic<CVideoLogic>());
 		Assert.Null(CVideoLogic.Instance);
 		Assert.Empty(Errors);

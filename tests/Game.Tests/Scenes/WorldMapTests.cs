@@ -98,6 +98,24 @@ public class WorldMapTests
 		Assert.Empty(Errors);
 	}
 
+	// the cheats load the world map anew: the location before the current one newly won presents the current one; the current one newly won plays the outro
+	[Fact]
+	public void CheatsPresentTheNextLocationAndPlayTheOutro()
+	{
+		CWorldMapLogic first = Load(EWorldMapPhase.INGAME, true, -1, 0, 1);
+		CheatManager cheats = new GameObject("CheatManager").AddComponent<CheatManager>();
+		cheats.m_activeCheats = new CheatDefinition();
+		cheats.InvokeCheatAction(CHEAT_ACTION.WORLDMAP_TEST_NEXT_LOCATION);
+		CWorldMapLogic logic = null;
+		Assert.True(RunUntil(() => (logic = CLogicManager.Instance.GetLogic<CWorldMapLogic>()) != first && logic != null && logic.LoadFinished));
+		Assert.Equal((EWorldMapPhase.PRESENT_NEXT_LOCATION, 1, 2), (logic.Phase, Vis.LastCompletedLocation.LocationId, Vis.CurrentLocation.LocationId));
+
+		cheats.InvokeCheatAction(CHEAT_ACTION.WORLDMAP_TEST_OUTRO);
+		Assert.True(RunUntil(() => CLogicManager.Instance.GetLogic<CDralaviaMenuScreen>() != null));
+		Assert.Null(CLogicManager.Instance.GetLogic<CWorldMapLogic>());
+		Assert.Empty(Errors);
+	}
+
 	// zoomed out the stick moves between continents, confirm zooms in; a locked location does not start; jump back to the current one
 	[Fact]
 	public void IngameNavigationAndLockedLocations()

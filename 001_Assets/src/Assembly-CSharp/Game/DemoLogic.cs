@@ -87,6 +87,7 @@ namespace Game
 		{
 			CQuestManager.Instance.UpdatingEnabled = true;
 			CQuestManager.Instance.SetQuestUpdatesEnabled(true);
+			CQuestManager.Instance.ValidateQuestChains();
 		}
 
 		protected override void OnLoadDone()

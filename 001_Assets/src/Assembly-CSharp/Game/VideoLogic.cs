@@ -121,7 +121,7 @@ namespace Game
 
 		public void NotifyVideoEnd()
         {
-			
+			CLogicStarter.HandleBack(this);
         }
 	}
 }

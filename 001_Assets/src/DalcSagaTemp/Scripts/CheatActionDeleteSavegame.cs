@@ -6,6 +6,7 @@ namespace Game
 
 		public override void Invoke()
 		{
+			CSaveDataManager.Instance.SaveMenuResetSaveGame(m_saveSlot);
 		}
 	}
 }

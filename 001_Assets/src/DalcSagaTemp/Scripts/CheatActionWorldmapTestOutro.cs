@@ -6,6 +6,12 @@ namespace Game
     {
         public override void Invoke()
         {
+            // the current location newly completed: the world map goes on with its outro
+            CLogicStarter.LoadWorldMapScene(new CWorldMapLogicParams()
+            {
+                InitialPhase = EWorldMapPhase.INGAME,
+                LastCompletedLocationId = UnityEngine.Object.FindObjectOfType<CVisWorldMapController>().CurrentLocation.LocationId
+            }, CLogicManager.Instance.GetLogic<CWorldMapLogic>());
         }
     }
 }

@@ -9,7 +9,7 @@ public class CDralaviaHeapEnumerator<T> :  IDisposable, IEnumerator<T>
 {
 	private	T [] m_Data;
 	private	int m_Count;
-	private int	m_CurrentIndex;
+	private int	m_CurrentIndex = -1;
 
 
 	//constructor
@@ -57,7 +57,7 @@ public class CDralaviaHeapEnumerator<T> :  IDisposable, IEnumerator<T>
 
 	public void Reset()
 	{
-		m_CurrentIndex = 0;
+		m_CurrentIndex = -1;
 	}
 
 	#endregion

@@ -15,8 +15,7 @@ public class CLogicManager : CDralaviaManagerBase
         ADD,
         START,
         END,
-        ENDALL,
-        FINISHED
+        ENDALL
     }
 
     // Internal stuff

@@ -124,7 +124,7 @@ namespace Game
 
         public void OnLogicAction(CLogic _Logic, CLogicManager.EAction _Action)
         {
-            if (_Action == CLogicManager.EAction.FINISHED &&
+            if (_Action == CLogicManager.EAction.END &&
                 !IsAnyPopupLogicOpen())
             {
                 TriggerAllDialogsClosed();
