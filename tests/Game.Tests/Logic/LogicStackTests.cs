@@ -93,22 +93,21 @@ public class LogicStackTests
 		Assert.Equal(2, c.m_Updates);
 	}
 
+	// a CBaseLogic (the demo's) adds its HUD logics through its bulk loader and goes on (OnBulkLoaderFinished) once all of them started
 	[Fact]
-	public void BulkLoaderReportsWhenAllItsLogicsStarted()
+	public void BaseLogicGoesOnOnceAllItsBulkLoadedLogicsStarted()
 	{
-		CLogicManager lm = Boot();
-		CLogicsBulkLoader loader = new CLogicsBulkLoader();
-		int calls = 0;
-		loader.delegateAllLogicsStarted += () => calls++;
-		loader.Add(typeof(RecLogic), Params("A", "SceneA"));
-		loader.Add(typeof(RecLogic2), Params("B"));
-		loader.BeginLoading();
-		EnginePlayer.Step();
-		Assert.Equal(0, calls); // B started, A waits for its scene
-		EnginePlayer.Step();
-		Assert.Equal(1, calls);
-		EnginePlayer.Step();
-		Assert.Equal(1, calls);
+		TestGame.Boot(30, [.. SceneObjects.Boot, "Hud_Ingame"]);
+		CLogicManager lm = CLogicManager.Instance;
+		Game.CDemoLogic demo = lm.AddLogic<Game.CDemoLogic>(new Game.CDemoLogicParams());
+		Assert.True(TestGame.RunUntil(() => lm.GetLogic<Game.CIngameHUD>() != null)); // added on the demo's start
+		Assert.False(lm.GetLogic<Game.CIngameHUD>().m_bStarted); // its scene loading
+		Assert.False(demo.BulkLoaderFinished);
+		Assert.False(CQuestManager.Instance.UpdatingEnabled);
+
+		Assert.True(TestGame.RunUntil(() => demo.BulkLoaderFinished));
+		Assert.True(lm.GetLogic<Game.CIngameHUD>().m_bStarted && lm.GetLogic<Game.HudPause.CHudPause>().m_bStarted);
+		Assert.True(CQuestManager.Instance.UpdatingEnabled);
 	}
 
 	[Fact]

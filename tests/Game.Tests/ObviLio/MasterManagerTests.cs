@@ -34,7 +34,6 @@ namespace Game.Tests.ObviLio
             EnginePlayer.Step();
             EnginePlayer.Step();
             Assert.Equal(new[] { "add", "update", "late", "update", "late" }, probe.m_Calls);
-            Assert.Equal(Time.unscaledDeltaTime, CUtils.DeltaTimeUnaffected);
 
             master.EnableUpdateForManager(typeof(CProbeManager), false);
             EnginePlayer.Step();

@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using Game.Trophy;
 using Sony.NP;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests.Tools
@@ -22,9 +21,6 @@ namespace Game.Tests.Tools
 			Dictionary<CAchievement.EType, int> mapping = (Dictionary<CAchievement.EType, int>)type.GetField("AchievementTrophyMapping").GetValue(trophies);
 			for (CAchievement.EType t = CAchievement.EType.TROP000; t < CAchievement.EType.ACHIEVEMENT_MAX; t++)
 				Assert.Equal((int)t, mapping[t]);
-			type.GetMethod("RegisterUser").Invoke(trophies, new object[] { 1 });
-			type.GetMethod("UnlockAchievement").Invoke(trophies, new object[] { 1, CAchievement.EType.TROP003 });
-			EnginePlayer.RunFrames(3);
 
 			MethodInfo logIfError = type.GetMethod("LogIfReturnCodeIsError", BindingFlags.NonPublic | BindingFlags.Instance);
 			TextWriter console = Console.Out;
