@@ -51,6 +51,13 @@ public class MiniTests : ArenaTest
 		Assert.True(TestGame.RunUntil(() => phases.CurrentPhase != phases.ArenaMinisPhase));
 		Assert.Equal(7, Unit("E1").Hp);
 		Assert.Equal(9, CZaltetixPlayerDataManager.Instance.GetMiniCount(EMiniModifierType.ATTACK_INSTANT));
+
+		// the next round's minis phase places the mini clicked in it
+		minis = MiniPhase();
+		SelectMini(EMiniModifierType.MOVE_BOOST);
+		Assert.Equal(EMiniModifierType.MOVE_BOOST, minis.SelectedMini);
+		ArenaScene.Submit(Unit("P1").GridPos);
+		Assert.True(TestGame.RunUntil(() => Unit("P1").HasModificationFlag(EModificationFlags.MOVE_BOOST)));
 	}
 
 	[Fact]

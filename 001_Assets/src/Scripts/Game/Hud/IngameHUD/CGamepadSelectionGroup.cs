@@ -6,7 +6,7 @@ namespace Game
 {
 	/// <summary>
 	/// A row of selectable entries (the direct children) of which one is marked as selected through its CSelectionIndicator;
-	/// the whole group can be made non-interactable.
+	/// a disabled group marks none.
 	/// </summary>
 	public class CGamepadSelectionGroup : MonoBehaviour
 	{
@@ -51,12 +51,6 @@ namespace Game
 		public void EnableGroup( bool _enable )
 		{
 			m_groupEnabled = _enable;
-			var canvasGroup = GetComponent<CanvasGroup>();
-			if ( canvasGroup == null )
-			{
-				canvasGroup = gameObject.AddComponent<CanvasGroup>();
-			}
-			canvasGroup.interactable = _enable;
 			UpdateIndicators();
 		}
 
