@@ -33,6 +33,13 @@ namespace Rewired
 		public bool GetButtonDown(int actionId) { string n = Readable(actionId); return n != null && ScriptedInput.GetButtonDown(n); }
 		public bool GetButtonUp(int actionId) { string n = Readable(actionId); return n != null && ScriptedInput.GetButtonUp(n); }
 		public float GetAxis(int actionId) { string n = Readable(actionId); return n != null ? ScriptedInput.GetAxis(n) : 0f; }
+		public bool GetButtonDown(string actionName) { return GetButtonDown(Id(actionName)); }
+		public float GetAxis(string actionName) { return GetAxis(Id(actionName)); }
+		static int Id(string actionName)
+		{
+			foreach (KeyValuePair<int, ReInput.ActionInfo> a in ReInput.s_Actions) if (string.Equals(a.Value.name, actionName, System.StringComparison.OrdinalIgnoreCase)) return a.Key;
+			return -1;
+		}
 
 		public bool GetButtonRepeating(int actionId)
 		{

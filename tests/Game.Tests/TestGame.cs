@@ -67,12 +67,15 @@ public static class TestGame
 		get { return typeof(Game.CDralaviaGameInit).GetField("m_CurInitState", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null).ToString(); }
 	}
 
-	// a Rewired action (RewiredConsts.ActionConst name) pressed for one frame and released (the menus react on release)
-	public static void Press(string _action)
+	// a Rewired action (RewiredConsts.ActionConst name) pressed for one frame (an axis to _value) and released (the UI input module
+	// sends submit and moves on the press, the menus' own input code reacts on the release)
+	public static void Press(string _action, float _value = 1f)
 	{
 		ScriptedInput.SetButton(_action, true);
+		ScriptedInput.SetAxis(_action, _value);
 		EnginePlayer.Step();
 		ScriptedInput.SetButton(_action, false);
+		ScriptedInput.SetAxis(_action, 0f);
 		EnginePlayer.Step();
 	}
 

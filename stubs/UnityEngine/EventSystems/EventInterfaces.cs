@@ -8,4 +8,6 @@ namespace UnityEngine.EventSystems
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+	public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
+	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 }

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 namespace UnityEngine.EventSystems
 {
 	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler,
-		IPointerClickHandler, ISelectHandler, IDeselectHandler
+		IPointerClickHandler, ISelectHandler, IDeselectHandler, ISubmitHandler
 	{
 		[Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 		[Serializable]
@@ -27,5 +27,6 @@ namespace UnityEngine.EventSystems
 		public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
 		public virtual void OnSelect(BaseEventData eventData) { Execute(EventTriggerType.Select, eventData); }
 		public virtual void OnDeselect(BaseEventData eventData) { Execute(EventTriggerType.Deselect, eventData); }
+		public virtual void OnSubmit(BaseEventData eventData) { Execute(EventTriggerType.Submit, eventData); }
 	}
 }

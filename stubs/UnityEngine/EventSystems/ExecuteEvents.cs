@@ -8,6 +8,8 @@ namespace UnityEngine.EventSystems
 		public static EventFunction<IPointerClickHandler> pointerClickHandler => (h, d) => h.OnPointerClick((PointerEventData)d);
 		public static EventFunction<ISelectHandler> selectHandler => (h, d) => h.OnSelect(d);
 		public static EventFunction<IDeselectHandler> deselectHandler => (h, d) => h.OnDeselect(d);
+		public static EventFunction<IMoveHandler> moveHandler => (h, d) => h.OnMove((AxisEventData)d);
+		public static EventFunction<ISubmitHandler> submitHandler => (h, d) => h.OnSubmit(d);
 
 		public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
 		{

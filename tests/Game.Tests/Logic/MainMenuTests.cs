@@ -28,7 +28,10 @@ public class MainMenuTests
 		Assert.True(SceneObjects.Shown("info_InputButtonForward") && !SceneObjects.Shown("info_InputButtonBack"));
 		Assert.Equal("btn_Game", Selected);
 
-		SceneObjects.Click("Main_Menu", "btn_ShopLinks");
+		SceneObjects.Stack("Main_Menu"); // by keyboard: down to the button below, submit
+		TestGame.Press("UIVERTICAL", -1f);
+		Assert.Equal("btn_ShopLinks", Selected);
+		TestGame.Press("UISUBMIT");
 		Assert.True(SceneObjects.Shown("Shoplinks_Menu") && !SceneObjects.Shown("Main_Menu"));
 		Assert.True(SceneObjects.Shown("info_InputButtonBack") && !SceneObjects.Shown("info_InputButtonForward"));
 		Assert.Equal("Amazon_PS4", Selected);
@@ -36,9 +39,11 @@ public class MainMenuTests
 		EnginePlayer.RunFrames(20);
 		TestGame.Press("UICANCEL");
 		Assert.True(SceneObjects.Shown("Main_Menu") && !SceneObjects.Shown("Shoplinks_Menu"));
-		Assert.Equal("btn_Game", Selected);
+		Assert.Equal("btn_ShopLinks", Selected); // the button it was left by
 
-		SceneObjects.Click("Main_Menu", "btn_Game");
+		TestGame.Press("UIVERTICAL", 1f);
+		Assert.Equal("btn_Game", Selected);
+		TestGame.Press("UISUBMIT");
 		Assert.True(CLoadingScreen.currentInstance.Enabled);
 		EnginePlayer.RunFrames(80);
 		Assert.Null(CDralaviaMenuScreen.Instance);

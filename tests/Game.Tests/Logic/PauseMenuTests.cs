@@ -37,7 +37,7 @@ public class PauseMenuTests
 		Assert.Equal("btn_Continue", Selected);
 
 		Wait();
-		SceneObjects.Click("Main_Menu_Ingame", "btn_Continue");
+		TestGame.Press("UISUBMIT");
 		Assert.False(CHudPause.Instance.PauseActive);
 		Assert.False(game.PauseEnabled);
 		Assert.Equal(1f, Time.timeScale);
@@ -59,7 +59,9 @@ public class PauseMenuTests
 	{
 		BootToPause();
 		Wait();
-		SceneObjects.Click("Main_Menu_Ingame", "btn_Options");
+		SceneObjects.Stack("Main_Menu_Ingame"); // by keyboard: down to the button below, submit
+		TestGame.Press("UIVERTICAL", -1f);
+		TestGame.Press("UISUBMIT");
 		Assert.True(SceneObjects.Shown("Options_Menu") && SceneObjects.Shown("Grp_OptionBtn") && !SceneObjects.Shown("Options_Sub_Sound") && !SceneObjects.Shown("Main_Menu_Ingame"));
 		Assert.Equal("btn_Sound", Selected);
 		Assert.False(SceneObjects.Find("btn_Language").GetComponent<ButtonDRALAVIA>().interactable); // disabled in this game

@@ -51,6 +51,7 @@ public class WorldMapTests
 		Press("WORLDMAPCONFIRM");
 		Assert.True(RunUntil(() => Hud.IsRequestActive()));
 		EnginePlayer.RunFrames(20);
+		Press("UIHORIZONTAL"); // from the selected back button to the forward button
 		Press("UISUBMIT");
 		Assert.Equal(CTypes.EFaction.LAVA, CZaltetixPlayerDataManager.Instance.PlayerFaction);
 		ConfirmDialogs(2);
