@@ -53,7 +53,6 @@ public static class ArenaScene
 	public static void End()
 	{
 		TestGame.Reset();
-		CLoadingScreen.currentInstance = null;
 		CIngameHUD.CurrentInstance = null;
 		CEventBus.Instance.ClearAllListeners();
 		if (s_PersistentDataPath != null) EnginePlayer.PersistentDataPath = s_PersistentDataPath;
