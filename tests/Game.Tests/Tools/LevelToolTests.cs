@@ -34,6 +34,7 @@ namespace Game.Tests.Tools
 			DynamicLevelDataPro level = new DynamicLevelDataPro(new LevelData(json, 0, "Test"));
 			Assert.Equal("1,2 0,2 0,1 0,0 1,0 2,0 3,0 3,1 3,2", Way(level.GetShortestWayFromTo(1, 2, 3, 2)));
 			Assert.Equal("3,2 3,1 3,0 2,0 1,0 0,0 0,1 0,2 1,2", Way(level.GetShortestWayFromTo(3, 2, 1, 2)));
+			Assert.Equal("", Way(level.GetShortestWayFromTo(1, 1, 3, 2))); // from a wall: no way
 			Assert.Equal("2,0", Way(level.GetShortestWayFromTo(2, 0, 2, 0)));
 			Assert.Equal(new Vector2(1f, 0f), level.GetPosByPosId("S"));
 			Assert.Equal(Vector2.zero, level.GetPosByPosId("Nowhere"));

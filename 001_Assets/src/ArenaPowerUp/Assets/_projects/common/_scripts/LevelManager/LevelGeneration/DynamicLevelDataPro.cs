@@ -117,11 +117,20 @@ public class DynamicLevelDataPro
         m_wayWorkQueue.Clear();
         setNeighBoorBS(target);
 
-        for (LevelTilePro prevTile = m_wayStartTile; prevTile != target; prevTile = prevTile.m_prevTile)
+        LevelTilePro prevTile = m_wayStartTile;
+        for (; prevTile != null && prevTile != target; prevTile = prevTile.m_prevTile)
         {
             m_wayToTarget.Add(prevTile);
         }
-        m_wayToTarget.Add(target);
+
+        if (prevTile == target)
+        {
+            m_wayToTarget.Add(target);
+        }
+        else
+        {
+            m_wayToTarget.Clear(); // start not reachable from the target (or off the grid): no way
+        }
 
         List<LevelTilePro> ret = m_wayToTarget;
 
