@@ -78,4 +78,21 @@ public class GridRulesTests : ArenaTest
 		Assert.False(grid.HasAnyEntity(C(2, 2), "P1"));
 		Assert.False(grid.IsTileWalkable(2, 2));
 	}
+
+	[Fact]
+	public void TeleportTellsTheTileItLeftAndThenTheTileItEntered()
+	{
+		CArenaSession session = ArenaScene.Start();
+		CGridController grid = session.GridController;
+		List<string> calls = new List<string>();
+		foreach (SGridCoord tile in new[] { C(0, 0), C(2, 2) })
+			foreach (EGridTileEvent tileEvent in new[] { EGridTileEvent.CREATURE_LEFT_TILE, EGridTileEvent.CREATURE_ENTERED_TILE })
+				grid.RegisterTileEvent(tile, new GridTileEventListener { Event = tileEvent, OnTrigger = (_continue, _params) => { calls.Add(_params.m_event + " " + tile.Row + "," + tile.Column); _continue(); } });
+
+		bool done = false;
+		session.ActionController.RequestTeleportToTargetAction((ConcreteEntityUnit)session.EntityController.GetEntity("P1"), C(2, 2)).Process(() => done = true);
+		Assert.True(TestGame.RunUntil(() => done));
+		Assert.Equal(new[] { "CREATURE_LEFT_TILE 0,0", "CREATURE_ENTERED_TILE 2,2" }, calls);
+		Assert.Equal(new[] { "P1" }, grid.GetEntityIds(C(2, 2), true));
+	}
 }

@@ -11,8 +11,9 @@ namespace Game.Arena {
 		}
 
 		protected override void OnExecute() {
+			var previousPos = m_entity.GridPos;
 			m_entity.TeleportToTile(m_target);
-			CArenaSession.Instance.GridController.DispatchTileEvent(m_entity.GridPos, EGridTileEvent.CREATURE_LEFT_TILE, () => {
+			CArenaSession.Instance.GridController.DispatchTileEvent(previousPos, EGridTileEvent.CREATURE_LEFT_TILE, () => {
 
 								CArenaSession.Instance.GridController.DispatchTileEvent(m_target, EGridTileEvent.CREATURE_ENTERED_TILE, CallComplete, SGridTileEventParams.CreateWithUnit(m_entity));
 
