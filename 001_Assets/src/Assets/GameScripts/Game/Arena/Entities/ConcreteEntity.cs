@@ -169,6 +169,7 @@ public abstract class ConcreteEntity : MonoBehaviour
 
 		CArenaSession.Instance.GridController.UnregisterEntity(m_staticData.m_entityId, GridPos);
 		GridPos = _newPos;
+		m_gridScope = SGridSpots.Invalid;
 		CArenaSession.Instance.GridController.RegisterEntity(m_staticData.m_entityId, GridPos);
 	}
 
@@ -293,12 +294,15 @@ public abstract class ConcreteEntity : MonoBehaviour
 		var topCoord = GridPos;
 
 		//only works for even dimensions like 4x4 or 6x6. 3x3 wouldn't work
-		for (var iVert = 0; iVert < dim.y; ++iVert)
+		for (var iVert = 0; iVert <= dim.y; ++iVert)
 		{
 			//we never use an exclusively vertical dimension. 
 			//for example 1x3 would not be needed, just 3x1 instead
-			topCoord = topCoord.GetNeighbourByDirection(dir);
-			gridScope.Add(topCoord);
+			if (iVert > 0)
+			{
+				topCoord = topCoord.GetNeighbourByDirection(dir);
+				gridScope.Add(topCoord);
+			}
 
 			var downCoord = topCoord;
 			for (var iHor = 0; iHor < dim.x; ++iHor)
