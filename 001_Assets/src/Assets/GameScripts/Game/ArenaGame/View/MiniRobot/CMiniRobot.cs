@@ -79,7 +79,7 @@ namespace Assets.GameScripts.Game.ArenaGame.View.MiniRobot
 
         private Transform GetMiniRoot()
         {
-            var root = GameObject.FindGameObjectWithTag("RobotMiniRoot");
+            var root = Array.Find(GetComponentsInChildren<Transform>(), _t => _t.CompareTag("RobotMiniRoot"));
             if (root)
             {
                 return root.transform;
