@@ -22,12 +22,13 @@ public class CPathRendererContainer : MonoBehaviour, ISimpleSessionAccess
         var targetIsMultiTile = _target.GridScope.Spots.Count > 1; 
         if (targetIsMultiTile)
         {
-            if (posSource.Row <= _target.GridPos.Row)
+            var targetSpansRows = _target.GridScope.GetTopMost().Row != _target.GridScope.GetBottomMost().Row;
+            if (targetSpansRows && posSource.Row <= _target.GridPos.Row)
             {
                 posTarget = _target.GridScope.GetTopMost();
                 targetSnapPoint = ETileGridSnapPoint.BottomCenter;
             }
-            else if (posSource.Row >= _target.GridPos.Row)
+            else if (targetSpansRows && posSource.Row >= _target.GridPos.Row)
             {
 
                 posTarget = _target.GridScope.GetBottomMost();
