@@ -170,7 +170,8 @@ namespace Game
         {
             CAdvCameraController.CurrentInstance.WhenCameraStoppedMoving(() =>
             {
-                m_LoadingScreen.Progress = 1.0f;
+                if(m_LoadingScreen != null)
+                    m_LoadingScreen.Progress = 1.0f;
                 m_ticksUntilHidingLoadingScreen = 1;
             });
         }
