@@ -14,7 +14,6 @@ namespace Game.Arena
 
         private List<CUnitModification> m_modifications = new List<CUnitModification>();
         private SModificationInput m_inputCache = new SModificationInput();
-        int m_curModProcessIdx = 0;
         bool m_isProcessing;
 
         #endregion
@@ -23,7 +22,7 @@ namespace Game.Arena
 
         public void ProcessGameAction(ERequestedGameAction _action, System.Action<ERequestedGameActionResults> _continueCallBack, SGameActionPayload _payload = default(SGameActionPayload))
         {
-            m_curModProcessIdx = 0;
+            bool isNested = m_isProcessing;
             SModificationInput input;
 
             if (m_isProcessing || _action == ERequestedGameAction.UNIT_DIED)
@@ -41,22 +40,23 @@ namespace Game.Arena
             input.OnFinalProcessingCompleted = _continueCallBack;
             input.Payload = _payload;
             m_isProcessing = true;
-            InternalProcessGameAction(input);
+            InternalProcessGameAction(input, 0, isNested);
         }
 
-        void InternalProcessGameAction(SModificationInput _input)
+        void InternalProcessGameAction(SModificationInput _input, int _idx, bool _isNested)
         {
-            var curMod = m_modifications.GetValueOrNull(m_curModProcessIdx++);
+            var curMod = m_modifications.GetValueOrNull(_idx);
 
             if (curMod == null)
             {
-                m_isProcessing = false; 
+                if (!_isNested)
+                    m_isProcessing = false; 
                 _input.OnProcessingCompleted = null;
                 _input.OnFinalProcessingCompleted.InvokeIfNotNull(_input.Results);
             }
             else
             {
-                System.Action onCompleteCallBack = () => InternalProcessGameAction(_input);
+                System.Action onCompleteCallBack = () => InternalProcessGameAction(_input, _idx + 1, _isNested);
                 _input.OnProcessingCompleted = onCompleteCallBack;
                 curMod.ProcessGameAction(_input);
             }
