@@ -20,7 +20,9 @@ namespace Game.Hud
 
             if (m_Material != null)
             {
-                m_Material.color = new Color32(0, 0, 0, (byte)(fClamped * m_MaxAlpha * 255));
+                Color color = m_Material.color;
+                color.a = fClamped * m_MaxAlpha;
+                m_Material.color = color;
             }
         }
     }
