@@ -429,7 +429,7 @@ public class CResourceTable
 
 			if (mergeRow != null)
 			{
-				mergeRow.amount += refRow.amount;
+				mergeRow.amountRange = new IntRange (mergeRow.amountRange.min + refRow.amountRange.min, mergeRow.amountRange.maxInclusive + refRow.amountRange.maxInclusive);
 			}
 			else
 			{
