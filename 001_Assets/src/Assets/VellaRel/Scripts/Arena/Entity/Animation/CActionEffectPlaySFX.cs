@@ -21,6 +21,7 @@ namespace Game.Arena
 		public float m_playIntervalMax = -1.0f;
 
 		private CTimerManager.STimer m_timer;
+		private string m_playedSoundId;
 
 
 
@@ -50,6 +51,8 @@ namespace Game.Arena
 			{	
 				soundId = m_audioId;
 			}
+
+			m_playedSoundId = soundId;
 
 			if (soundId.NotNullOrEmpty())
 			{
@@ -99,7 +102,7 @@ namespace Game.Arena
 			}
 
 			if (m_loop)
-				CSoundManager.StopSfx(m_audioId);
+				CSoundManager.StopSfx(m_playedSoundId);
 
 			if (m_onRemoveAudioId.NotNullOrEmpty())
 				CSoundManager.PlaySfx(m_onRemoveAudioId);
