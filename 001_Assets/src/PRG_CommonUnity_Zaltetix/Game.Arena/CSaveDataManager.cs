@@ -150,6 +150,11 @@ namespace Game
                 case CLanguageManager.EAVIABLELANGUAGES.FRE: CLanguageManager.Instance.SetGameLanguageBySystemLanguage(SystemLanguage.French); break;
                 case CLanguageManager.EAVIABLELANGUAGES.ITA: CLanguageManager.Instance.SetGameLanguageBySystemLanguage(SystemLanguage.Italian); break;
                 case CLanguageManager.EAVIABLELANGUAGES.SPA: CLanguageManager.Instance.SetGameLanguageBySystemLanguage(SystemLanguage.Spanish); break;
+                case CLanguageManager.EAVIABLELANGUAGES.NLD: CLanguageManager.Instance.SetGameLanguageBySystemLanguage(SystemLanguage.Dutch); break;
+                case CLanguageManager.EAVIABLELANGUAGES.SWE: CLanguageManager.Instance.SetGameLanguageBySystemLanguage(SystemLanguage.Swedish); break;
+                case CLanguageManager.EAVIABLELANGUAGES.DAN: CLanguageManager.Instance.SetGameLanguageBySystemLanguage(SystemLanguage.Danish); break;
+                case CLanguageManager.EAVIABLELANGUAGES.FIN: CLanguageManager.Instance.SetGameLanguageBySystemLanguage(SystemLanguage.Finnish); break;
+                case CLanguageManager.EAVIABLELANGUAGES.NNO: CLanguageManager.Instance.SetGameLanguageBySystemLanguage(SystemLanguage.Norwegian); break;
                 default: CLanguageManager.Instance.SetGameLanguageBySystemLanguage(SystemLanguage.English); break;
             }
         }

@@ -106,6 +106,41 @@ namespace Game.HudPause
                 Game.Sound.CSoundManager.PlayButtonConfirm();
             }
 
+            else if (_EventIdentifier == "btn_Dutch")
+            {
+                CLanguageManager.Instance.SetGameLanguageBySystemLanguage(UnityEngine.SystemLanguage.Dutch);
+                CSaveDataManager.Instance.GetCurrentSlot().GetOverview().SetLanguage(CLanguageManager.CurLanguage);
+                Game.Sound.CSoundManager.PlayButtonConfirm();
+            }
+
+            else if (_EventIdentifier == "btn_Swedish")
+            {
+                CLanguageManager.Instance.SetGameLanguageBySystemLanguage(UnityEngine.SystemLanguage.Swedish);
+                CSaveDataManager.Instance.GetCurrentSlot().GetOverview().SetLanguage(CLanguageManager.CurLanguage);
+                Game.Sound.CSoundManager.PlayButtonConfirm();
+            }
+
+            else if (_EventIdentifier == "btn_Danish")
+            {
+                CLanguageManager.Instance.SetGameLanguageBySystemLanguage(UnityEngine.SystemLanguage.Danish);
+                CSaveDataManager.Instance.GetCurrentSlot().GetOverview().SetLanguage(CLanguageManager.CurLanguage);
+                Game.Sound.CSoundManager.PlayButtonConfirm();
+            }
+
+            else if (_EventIdentifier == "btn_Finnish")
+            {
+                CLanguageManager.Instance.SetGameLanguageBySystemLanguage(UnityEngine.SystemLanguage.Finnish);
+                CSaveDataManager.Instance.GetCurrentSlot().GetOverview().SetLanguage(CLanguageManager.CurLanguage);
+                Game.Sound.CSoundManager.PlayButtonConfirm();
+            }
+
+            else if (_EventIdentifier == "btn_Norwegian")
+            {
+                CLanguageManager.Instance.SetGameLanguageBySystemLanguage(UnityEngine.SystemLanguage.Norwegian);
+                CSaveDataManager.Instance.GetCurrentSlot().GetOverview().SetLanguage(CLanguageManager.CurLanguage);
+                Game.Sound.CSoundManager.PlayButtonConfirm();
+            }
+
             if (_Button != null && _Button == m_SubtitleMarkedHelper.MainButton)
             {
 
