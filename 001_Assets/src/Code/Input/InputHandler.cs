@@ -88,7 +88,7 @@ namespace Game.Input
 
 		private void Awake()
 		{
-			if(s_instance != null)
+			if(s_instance != null && s_instance != this)
 			{
 				return;
 			}
@@ -330,6 +330,7 @@ namespace Game.Input
 
 		protected virtual void OnDestroy()
 		{
+			if(s_instance != this) return;
 			s_instance = null;
 
 			if(m_OnSceneLoadRegistered)
