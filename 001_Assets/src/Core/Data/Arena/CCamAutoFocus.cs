@@ -43,6 +43,8 @@ public class CCamAutoFocus : MonoBehaviour
     internal void FocusPositionInstant(Vector3 _position)
     {
         m_camTarget.position = _position;
+        m_targetPos = _position;
+        m_lerpStep = 1f;
     }
 
     internal void FocusPosition(Vector3 _position, Action _onComplete, float _speedFactor = 1f)
