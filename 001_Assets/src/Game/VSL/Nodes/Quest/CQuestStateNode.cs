@@ -286,9 +286,20 @@ public class CQuestStateNode : CVSLNode
 		return states;
 	}
 
+	private int CountImages(string prefix)
+	{
+		int imageCount = 0;
+		foreach (CNodeContact contact in InputContacts)
+		{
+			CImageContact imageContact = contact as CImageContact;
+			if (imageContact != null && imageContact.Name.StartsWith(prefix)) imageCount++;
+		}
+		return imageCount;
+	}
+
 	public Sprite[] GetImages()
 	{
-		Sprite[] sprites = new Sprite[GetImageCount()];
+		Sprite[] sprites = new Sprite[CountImages("Image")];
 		int spriteIndex = 0;
 		foreach (CNodeContact contact in InputContacts)
 		{
@@ -304,7 +315,7 @@ public class CQuestStateNode : CVSLNode
 
 	public Sprite[] GetTipImages()
 	{
-		Sprite[] sprites = new Sprite[GetImageCount()];
+		Sprite[] sprites = new Sprite[CountImages("TipImage")];
 		int spriteIndex = 0;
 		foreach (CNodeContact contact in InputContacts)
 		{
