@@ -131,14 +131,15 @@ namespace Assets.LevelManager.LevelEvents
             {
                 RepeatEvent repeatData = m_currentEvent.DataPro as RepeatEvent;
 
-                if(m_positionPointer == -1)
+                if(repeatData.m_repeatIdx == -1)
                 {
                     int id = m_playList.Count;
+                    m_positionPointer = -1;
 
                     for (int i = 0; i < id; i++)
                     {
                         ConcreteLevelEvent evt = m_playList[i];
-                        if (repeatData.m_anchor == evt.DataPro.m_anchor)
+                        if (!string.IsNullOrEmpty(repeatData.m_repeatTargetAnchor) && repeatData.m_repeatTargetAnchor == evt.DataPro.m_anchor)
                         {
                             m_positionPointer = i;
                             break;
