@@ -50,6 +50,20 @@ public class TutorialTests : ArenaTest
 		Assert.False(done);
 	}
 
+	// a dialog event without dialog id ends at once and leaves neither the pause nor the dialog state behind
+	[Fact]
+	public void DialogWithoutIdEndsAtOnceAndLeavesTheArenaRunning()
+	{
+		ArenaScene.Start();
+		ArenaScene.PlayerTurn();
+		CTutorialManager tutorial = CTutorialManager.Instance;
+		bool done = false;
+		tutorial.ShowTutorialDialog("", () => done = true);
+		Assert.True(done);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(CTutorialManager.ETutorialState.NONE, tutorial.TutorialState);
+	}
+
 	[Fact]
 	public void InputLocksAndTheirExceptionsHighlightTheAllowedControl()
 	{

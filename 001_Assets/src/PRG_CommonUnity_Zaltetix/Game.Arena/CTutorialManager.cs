@@ -169,6 +169,8 @@ namespace Game
             if (_dialogId.NullOrEmpty())
             {
                 "no dialog id set".LogError();
+                TutorialState = ETutorialState.NONE;
+                if (_pauseGame) UnityEngine.Time.timeScale = _prevTimeScale;
                 _onComplete.InvokeIfNotNull();
                 return;
             }
@@ -179,6 +181,8 @@ namespace Game
             if (_sequence == null || _sequence.Count == 0)
             {
                 "no loca sequence found for {0}".ReplaceTag(_dialogId).LogError();
+                TutorialState = ETutorialState.NONE;
+                if (_pauseGame) UnityEngine.Time.timeScale = _prevTimeScale;
                 _onComplete.InvokeIfNotNull();
                 return;
             }
