@@ -27,7 +27,8 @@ namespace Game.Arena
 		public SGridCoord GetPositionCoord(string _position)
 		{
 			var pos = SGridCoord.Invalid;
-			m_positions.TryGetValue(_position, out pos);
+			if (!m_positions.TryGetValue(_position, out pos))
+				pos = SGridCoord.Invalid;
 			return pos;
 		}
 	}
