@@ -42,6 +42,7 @@ public abstract class ConcreteEntityPathMover : ConcreteEntity
     public void RotateTowards(SGridCoord _coord, Action _callBack)
     {
         Vector3 worldPos = _coord.ToWorldPos();
+        worldPos.y = transform.position.y;
         Quaternion rot = Quaternion.LookRotation(worldPos - transform.position, Vector3.up);
 
         // dest rotation == current rotation -> skip
@@ -67,9 +68,9 @@ public abstract class ConcreteEntityPathMover : ConcreteEntity
             return;
         }
         Vector3 worldPos = _coord.ToWorldPos();
-        Quaternion rot = Quaternion.LookRotation(worldPos - transform.position, Vector3.up);
-
         worldPos.y = transform.position.y;
+
+        Quaternion rot = Quaternion.LookRotation(worldPos - transform.position, Vector3.up);
 
         transform.rotation = rot;
     }
@@ -132,7 +133,10 @@ public abstract class ConcreteEntityPathMover : ConcreteEntity
         }
         AdjustGridPosition(ArenaGridHelper.GetTileByWorldPos(transform.position));
         m_movementPaused = true;
-        m_moveTweener.Pause();
+        if (m_moveTweener != null)
+        {
+            m_moveTweener.Pause();
+        }
 
         SetAnimBool("Walk", false);
     }
