@@ -106,4 +106,25 @@ public class EnvironmentEntityTests : ArenaTest
 		Assert.False(wall.HasProperty(EEntityProperty.DestructableByPlayer));
 		Assert.True(Walkable(1, 0));
 	}
+
+	[Fact]
+	public void ABrokenWallRestoredByTheTimelineCompletesItsStateChange()
+	{
+		ArenaScene.Start(3);
+		ArenaScene.PlayerTurn();
+		ConcreteEntity wall = Entity("W1");
+		WallEntity intact = (WallEntity)wall.m_staticData.Clone();
+		WallEntity broken = (WallEntity)intact.Clone();
+		broken.m_destructionState = 0;
+		bool brokenDone = false;
+		wall.OnEntityStateChange(broken, () => brokenDone = true);
+		Assert.True(TestGame.RunUntil(() => brokenDone, 120));
+
+		// the timeline's state change event puts the wall back: the event completes and the wall can be attacked again
+		ArenaEvents.EntityStateChangeEvent stateChange = new ArenaEvents.EntityStateChangeEvent { m_entityId = "W1", m_changedEntity = intact, m_useDashCam = false };
+		Assets.LevelManager.LevelEvents.ConcreteLevelEvent restore = stateChange.InstanciateConcreteEvent();
+		restore.Execute();
+		Assert.True(TestGame.RunUntil(() => restore.IsCompleted, 120));
+		Assert.True(wall.HasProperty(EEntityProperty.DestructableByPlayer));
+	}
 }

@@ -141,6 +141,10 @@ public class ConcreteEntityBreakableBridge : ConcreteEntity, ISimpleSessionAcces
 						OnStateChangeCompleted(_onStateChanged);
 					}
 				}
+				else
+				{
+					OnStateChangeCompleted(_onStateChanged);
+				}
 			}
 
             SetProperty(EEntityProperty.TryPreventAIBeside, !nextData.Destroyed);

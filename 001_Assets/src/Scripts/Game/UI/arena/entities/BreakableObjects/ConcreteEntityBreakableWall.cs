@@ -115,6 +115,10 @@ public class ConcreteEntityBreakableWall : ConcreteEntity, ISimpleSessionAccess
 						OnStateChangeCompleted(_onStateChanged);
 					}
 				}
+				else
+				{
+					OnStateChangeCompleted(_onStateChanged);
+				}
 			}
 		}
 	}
