@@ -51,6 +51,7 @@ public class CVirtualGridRenderer : CEventBusComponent
             this.CurrentBehaviourMode.GridStates.OnChanged -= new Action(this.OnGridDataUpdate);
             this.CurrentBehaviourMode = null;
         }
+        base.OnDestroy();
     }
 
     private void OnGridDataUpdate()
