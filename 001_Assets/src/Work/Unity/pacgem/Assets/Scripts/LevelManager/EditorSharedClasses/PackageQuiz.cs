@@ -26,7 +26,7 @@ namespace Assets.LevelManager.EditorSharedClasses
                 for (int j = 0; j < answeres.Count; j++)
                 {
                     this.m_serializedAnsweres += answeres[j];
-                    if (j < answeres.Count - 1 && !string.Equals(answeres[j + 1].Trim(), string.Empty))
+                    if (j < answeres.Count - 1 && answeres.Skip(j + 1).Any(a => !string.Equals(a.Trim(), string.Empty)))
                     {
                         this.m_serializedAnsweres += "|";
                     }
