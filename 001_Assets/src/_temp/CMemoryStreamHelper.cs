@@ -246,7 +246,8 @@ namespace Game.Save {
 				}
 
 				BlockRange currSubBlock = new BlockRange();
-				currSubBlock.range = blockRange;
+				currSubBlock.range.start = blockRange.start;
+				currSubBlock.range.end = blockRange.end;
 				currSubBlock.name = name;
 				blocks.Add( currSubBlock );
 			}
