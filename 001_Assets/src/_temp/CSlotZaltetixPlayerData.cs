@@ -48,6 +48,7 @@ namespace Game.Save.Data {
 			m_CreatureDeck.Reset();
 
 			m_defaultMiniPoolUnlocked = false;
+			m_bGameWon = false;
         }
 
 		// ==================================

@@ -47,6 +47,7 @@ public class SaveSlotTests
 		Assert.False(File.Exists(file));
 
 		COverviewManager.Instance.Money = 10;
+		CZaltetixPlayerDataManager.Instance.MarkGameWon();
 		save.SaveCurrentSlotIfDirty();
 		Assert.True(File.Exists(file));
 
@@ -56,6 +57,7 @@ public class SaveSlotTests
 
 		save.SaveMenuResetSaveGame(0);
 		Assert.Equal(0, save.GetCurrentSlot().GetOverview().Money);
+		Assert.False(save.GetCurrentSlot().GetPlayerData().IsGameWon);
 		Assert.False(save.GetCurrentSlot().IsSlotUsed);
 		TestGame.Boot(30);
 		Assert.False(CSaveDataManager.Instance.GetSlot(0).IsSlotUsed);
