@@ -54,7 +54,7 @@ namespace Dralavia.VSL
         {
             base.Serialize(myNode, serializedContacts);
 
-            Dralavia.Xml.XmlHelper.AddAttribute(myNode, "variableName", m_VariableName.ToString());
+            Dralavia.Xml.XmlHelper.AddAttribute(myNode, "variableName", m_VariableName ?? string.Empty);
             Dralavia.Xml.XmlHelper.AddAttribute(myNode, "updateOnStartup", m_UpdateOnStartup.ToString());
         }
         public override void DeSerialize(XmlNode myNode)
@@ -106,7 +106,7 @@ namespace Dralavia.VSL
             base.Serialize(myNode, serializedContacts);
 
             Dralavia.Xml.XmlHelper.AddAttribute(myNode, "serializeToSaveGame", m_SerializeToSaveGame.ToString());
-            Dralavia.Xml.XmlHelper.AddAttribute(myNode, "variableName", m_VariableName.ToString());
+            Dralavia.Xml.XmlHelper.AddAttribute(myNode, "variableName", m_VariableName ?? string.Empty);
         }
         public override void DeSerialize(XmlNode myNode)
         {
