@@ -210,12 +210,11 @@ public class CTimerManager : CDralaviaManagerBase
                 m_Current = DateTime.UtcNow;
                 m_Destination = _value;
 
-                if (_value < m_Current)
+                if (_value <= m_Current)
                 {
                     m_Destination = m_Current;
+                    m_Current = m_Current.AddTicks(-1);
                 }
-
-                m_Destination = _value;
             }
 
             public override bool InternalUpdate()
