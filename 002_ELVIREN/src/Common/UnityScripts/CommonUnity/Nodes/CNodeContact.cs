@@ -74,7 +74,8 @@ public class CNodeContact
 		{
 			m_CorrespondingNodeField = correspondingNodeField;
 			//Link the contact to the field of node.
-			Parent.GetType().GetField(m_CorrespondingNodeField, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Parent, this);
+			FieldInfo field = Parent.GetType().GetField(m_CorrespondingNodeField, BindingFlags.NonPublic | BindingFlags.Instance);
+			if (field != null) { field.SetValue(Parent, this); }
 		}
 
 		Name = myName;
