@@ -161,4 +161,22 @@ public class VslGraphTests
 		Assert.Equal("kept b", Text(loaded, 2, "{var.Kept} {var.Lost}"));
 		Assert.Equal(2.5f, loaded.GetNode<CQuestStoredSumNode>().Sum);
 	}
+
+	// data that names what the graph no longer has is skipped on load and the rest runs: a contact's node field,
+	// links to a node id that is not in the graph or whose node failed to load, a link of an unknown factory
+	[Fact]
+	public void StaleContactsAndLinksAreSkippedOnLoad()
+	{
+		TestGame.Boot(30);
+		CCylanoNodeContainer graph = Parse(VslXml.Graph("1.Exec>2.Set; 1.Exec>3.Exec; 1.Exec>9.Exec; 1.Exec>4.Exec",
+			VslXml.Node(1, "Start", "", "o|Exec|Exec"),
+			VslXml.Node(2, "Flip Flop", "", "i|Exec|Set; i|Exec|Reset; o|Exec|On Set; o|Exec|On Reset; o|Bool|Value"),
+			"<node type='Nowhere.CGoneNode' id='3' name='Gone'><input factoryType='Exec Contact' name='Exec'/></node>",
+			VslXml.Node(4, "Math Int", "mathType='0'", "i|Exec|Exec; i|Int|Input1|7|m_Gone; i|Int|Input2|2; o|Int|Result"))
+			.Replace("</links>", "<link factoryType='OldLink' fromNodeID='1' outputName='Exec' toNodeID='2' inputName='Reset'/></links>"));
+		graph.OnVSLStarted(true);
+		Run(graph, 2);
+		Assert.Equal(2, graph.Links.Count);
+		Assert.Equal("True 9", Text(graph, 2, "{Value} ") + Text(graph, 4, "{Result}"));
+	}
 }

@@ -186,7 +186,14 @@ public class CNodeContainer
 		string factoryType;
 		if (XmlHelper.ParseString(xmlNode, "factoryType", out factoryType))
 		{
-			link = CreateLinkFromFactoryName<CNodeLink>(factoryType);
+			try
+			{
+				link = CreateLinkFromFactoryName<CNodeLink>(factoryType);
+			}
+			catch (Exception e)
+			{
+				CDralaviaDebug.LogError("Link specified a factoryType '" + factoryType + "', which is not registered with the factory!" + "\nException:" + e.ToString());
+			}
 		}
 
 		if (link == null)
@@ -210,6 +217,7 @@ public class CNodeContainer
 
 		var startNode = GetNode(startNodeID);
 		var endNode = GetNode(endNodeID);
+		if (startNode == null || endNode == null) { return null; }
 
 		var startContact = startNode.GetOutput(startContactName);
 		var endContact = endNode.GetInput(endContactName);
@@ -221,7 +229,7 @@ public class CNodeContainer
 
 	public bool AddLink(CNodeLink link)
 	{
-		if (m_Links.Contains(link)) { return false; }
+		if (link == null || m_Links.Contains(link)) { return false; }
 
 		if (!IsValidLink(link)) { return false; }
 
@@ -233,6 +241,7 @@ public class CNodeContainer
 
 	public virtual void AddNode(CNode node)
 	{
+		if (node == null) { return; }
 		m_Nodes.Add(node);
 	}
 
