@@ -16,6 +16,11 @@ public class CGuiLogicBase : CLogicUGui
     {
         SceneManager.sceneLoaded += OnGuiSceneLoaded;
         base.OnLoad();
+        if (SceneHandle.isLoaded)
+        {
+            SceneManager.sceneLoaded -= OnGuiSceneLoaded;
+            OnSceneLoaded();
+        }
     }
 
     private void OnGuiSceneLoaded(Scene _Scene, LoadSceneMode _Mode)
