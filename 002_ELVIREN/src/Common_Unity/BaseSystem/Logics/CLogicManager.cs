@@ -331,7 +331,7 @@ public class CLogicManager : CDralaviaManagerBase
     {
         foreach (CLogicCommand cmd in m_LogicCommands)
         {
-            if (cmd.Command == CLogicCommand.ECommand.ADD || cmd.Command == CLogicCommand.ECommand.ADD_EXCLUSIVE)
+            if (cmd.Command == CLogicCommand.ECommand.REMOVE || cmd.Command == CLogicCommand.ECommand.REMOVE_SINGLE)
             {
                 if (cmd.Logic.GetType() == typeof(T) || cmd.Logic.GetType().IsSubclassOf(typeof(T)))
                 {
