@@ -101,6 +101,7 @@ public class CDralaviaEventDispatcher
     /// <param name="aEventData">Data which should be dispatched.</param>
     public void DispatchDralaviaEvent(object aSource, int aEventId, object aEventData)
     {
+        bool bWasLocked = m_bLockedForModification;
         m_bLockedForModification = true;
 
         // Dispatch to all listeners.
@@ -109,7 +110,11 @@ public class CDralaviaEventDispatcher
             listener.OnDralaviaEvent(aSource, aEventId, aEventData);
         }
 
-        m_bLockedForModification = false;
+        m_bLockedForModification = bWasLocked;
+
+        // A nested dispatch leaves pending changes to the outermost dispatch.
+        if (bWasLocked)
+            return;
 
         // Add listeners added while dispatching.
         if (m_AddedListeners != null)
