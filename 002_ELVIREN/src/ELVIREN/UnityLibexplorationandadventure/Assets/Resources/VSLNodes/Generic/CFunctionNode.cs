@@ -22,6 +22,7 @@ namespace Dralavia.VSL
         private List<KeyValuePair<CTypedNodeContact, CTypedNodeContact>> m_LinkedInputContactPairs = new List<KeyValuePair<CTypedNodeContact, CTypedNodeContact>>();
         private List<KeyValuePair<CTypedNodeContact, CTypedNodeContact>> m_LinkedOutputContactPairs = new List<KeyValuePair<CTypedNodeContact, CTypedNodeContact>>();
         private List<CTypedNodeContact> m_ExecutedInputContacts = new List<CTypedNodeContact>();
+        private Dictionary<CExecContact, Action> m_InputExecHandlers = new Dictionary<CExecContact, Action>();
 
         public override void OnNodeRefreshed()
         {
@@ -127,8 +128,11 @@ namespace Dralavia.VSL
                         if (exec.Name != "Exec")
                             OnUpdate();
                     };
-                    exec.OnExec -= onExec;
+                    Action previousOnExec;
+                    if (m_InputExecHandlers.TryGetValue(exec, out previousOnExec))
+                        exec.OnExec -= previousOnExec;
                     exec.OnExec += onExec;
+                    m_InputExecHandlers[exec] = onExec;
                 }
                 m_LinkedInputContactPairs.Add(new KeyValuePair<CTypedNodeContact, CTypedNodeContact>(myInputContact, cc));
             }
