@@ -1097,7 +1097,7 @@ public static class CUnityUtils
             return -1f;
 
         float _fVelocity = Vector3.Magnitude(_StartVelocity);
-        return _StartPos.y + ((Mathf.Sin(_fAngle * Mathf.Deg2Rad) * 0.5f) * ((_fVelocity * _fVelocity) / (_fGravity + _windAcc.y)));
+        return _StartPos.y + ((Mathf.Pow(Mathf.Sin(_fAngle * Mathf.Deg2Rad), 2) * 0.5f) * ((_fVelocity * _fVelocity) / (_fGravity + _windAcc.y)));
     }//GetTrajectoryYMax()
 
     /// <summary>
@@ -1210,7 +1210,7 @@ public static class CUnityUtils
             }
             
         }
-        if (power == 0)
+        if (power == 0 || power > powerMax)
         {
             angle = 0;
             return false;
@@ -1258,19 +1258,19 @@ public static class CUnityUtils
             return -1;
         }//if()
 
-        float p = (_StartVelocity.y * _fSpeedFactor) / (_fGravity * 0.5f);
-        float q = (_StartPos.y - _yPos) / (_fGravity * 0.5f);
+        float p = _StartVelocity.y / (_fGravity + _windAcc.y);
+        float q = (_yPos - _StartPos.y) / ((_fGravity + _windAcc.y) * 0.5f);
 
         float xPos1 = p + Mathf.Sqrt((p * p) - q);
         float xPos2 = p - Mathf.Sqrt((p * p) - q);
 
         if (xPos1 > 0)
         {
-            return GetTrajectoryPosition(_StartPos, _StartVelocity, xPos1, _fGravity, _fSpeedFactor, _windAcc).y;
+            return GetTrajectoryPosition(_StartPos, _StartVelocity, xPos1, _fGravity, 1f, _windAcc).x;
         }//if()      
         else if (xPos2 > 0)
         {
-            return GetTrajectoryPosition(_StartPos, _StartVelocity, xPos2, _fGravity, _fSpeedFactor, _windAcc).y;
+            return GetTrajectoryPosition(_StartPos, _StartVelocity, xPos2, _fGravity, 1f, _windAcc).x;
         }//else
 
         return 0.0f;
