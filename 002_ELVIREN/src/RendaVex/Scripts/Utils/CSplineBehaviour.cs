@@ -427,6 +427,14 @@ public class CSplineBehaviour : MonoBehaviour
     CDralaviaDebug.Assert(_NumSegments >= 1);
 
     Vector3[] points = new Vector3[_NumSegments + 3];
+    bool hasNormals = m_SplineNormals != null && m_SplineNormals.Length != 0;
+    Vector3[] normals = m_SplineNormals;
+    if (hasNormals)
+    {
+      normals = new Vector3[points.Length];
+      normals[0] = m_SplineNormals[0];
+      normals[normals.Length-1] = m_SplineNormals[m_SplineNormals.Length-1];
+    }
 		points[0] = m_Spline.Points[0];
     points[points.Length-1] = m_Spline.Points[m_Spline.Points.Length-1];
 
@@ -435,9 +443,17 @@ public class CSplineBehaviour : MonoBehaviour
 		{
 			float t = subDivLength * i;
 			points[i+1] = m_Spline.Interpolate(t);
+			if(hasNormals)
+			{
+				int segment;
+				float segmentPos;
+				m_Spline.Interpolate(t, out segment, out segmentPos);
+				normals[i+1] = Vector3.Lerp(m_SplineNormals[segment + 1], m_SplineNormals[segment + 2], segmentPos);
+			}
 		}
 
     m_Spline.Points = points;
+    m_SplineNormals = normals;
   }
 
   /// <summary>
