@@ -179,4 +179,18 @@ public class VslGraphTests
 		Assert.Equal(2, graph.Links.Count);
 		Assert.Equal("True 9", Text(graph, 2, "{Value} ") + Text(graph, 4, "{Result}"));
 	}
+
+	// an int division by zero (second or an extra input) gives 0 instead of stopping the graph's update
+	[Fact]
+	public void IntMathDividedByZeroGivesZero()
+	{
+		TestGame.Boot(30);
+		CCylanoNodeContainer graph = Parse(VslXml.Graph("1.Exec>2.Exec; 2.Exec>3.Exec",
+			VslXml.Node(1, "Start", "", "o|Exec|Exec"),
+			VslXml.Node(2, "Math Int", "mathType='3'", "i|Exec|Exec; i|Int|Input1|7; i|Int|Input2|0; o|Exec|Exec; o|Int|Result"),
+			VslXml.Node(3, "Math Int", "mathType='3'", "i|Exec|Exec; i|Int|Input1|7; i|Int|Input2|2; i|Int|Input3|0; o|Int|Result")));
+		graph.OnVSLStarted(true);
+		Run(graph, 2);
+		Assert.Equal("0 0", Text(graph, 2, "{Result} ") + Text(graph, 3, "{Result}"));
+	}
 }

@@ -213,7 +213,7 @@ namespace Dralavia.VSL
                     }
                     break;
                 case CMathNode.EMathType.DIVIDE:
-                    val = firstInput.Value / secondInput.Value;
+                    val = (secondInput.Value != 0) ? firstInput.Value / secondInput.Value : 0;
 
                     foreach (CNodeContact contact in this.InputContacts)
                     {
@@ -221,7 +221,7 @@ namespace Dralavia.VSL
                         if (other != null && other != firstInput && other != secondInput)
                         {
                             // it's added already, no need to check second time
-                            val /= other.Value;
+                            val = (other.Value != 0) ? val / other.Value : 0;
                         }
                     }
                     break;
