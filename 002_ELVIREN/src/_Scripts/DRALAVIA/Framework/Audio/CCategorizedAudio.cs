@@ -373,6 +373,9 @@ public class CCategorizedAudio : MonoBehaviour
     
     public bool Pause()
     {
+        if( m_bIsPaused && !IsPlaying() )
+            return true;
+        
         if( !IsPlaying() )
         {
             m_bIsPaused = false;
@@ -424,7 +427,7 @@ public class CCategorizedAudio : MonoBehaviour
 
     private void CheckForAction()
     {
-        bool bIsPlaying = IsPlaying();
+        bool bIsPlaying = IsPlaying() || IsPaused();
         if ((m_Action != null) && (m_bWasPlaying == true) && (bIsPlaying == false))
         { 
             m_Action(m_ActionParams);
