@@ -400,14 +400,23 @@ public class CLogicUGui : CLogic, IUGuiCallbackReceiver
 
     public List<T> FindElements<T>() where T : UIBehaviour
     {
+        List<T> lResult = null;
         foreach (var rGuiScreen in this.GuiScreens)
         {
             if (rGuiScreen != null)
             {
-                return CUnityUtils.FindScripts<T>(rGuiScreen.gameObject, null);
+                var lFound = CUnityUtils.FindScripts<T>(rGuiScreen.gameObject, null);
+                if (lResult == null)
+                {
+                    lResult = lFound;
+                }
+                else if (lFound != null)
+                {
+                    lResult.AddRange(lFound);
+                }
             }
         }
-        return null;
+        return lResult;
     }
 
     //
