@@ -350,7 +350,10 @@ public class CUGuiFadeHelper : MonoBehaviour
         this.m_CurrentAlpha = rAlpha0 * rAlpha1 * rAlpha2 * rAlpha3;
 
         // lerp
-        this.m_CurrentAlpha = Mathf.Lerp(rOldAlpha, this.m_CurrentAlpha, this.Speed);
+        if (!this.m_ImmediateMode)
+        {
+            this.m_CurrentAlpha = Mathf.Lerp(rOldAlpha, this.m_CurrentAlpha, this.Speed);
+        }
 
         // snap
         if (this.m_CurrentAlpha >= 0.95f)
