@@ -76,6 +76,19 @@ namespace Game.Tests.ObviLio
         }
 
         [Fact]
+        public void ReadingIntoALargerBufferKeepsTheBlockIntact()
+        {
+            CDataStorage storage = NewStorage();
+            storage.WriteDataBlock(0, new byte[] { 1, 2, 3 });
+            storage.ReadDataBlock(0, new byte[64]); // a reused buffer, larger than the data
+            MemoryStream stream = new MemoryStream();
+            Assert.True(storage.Save(stream, false, null));
+            CDataStorage reloaded = new CDataStorage(16, 4, 64);
+            Assert.Equal(new[] { true, true, true, true }, reloaded.Load(new MemoryStream(stream.ToArray())));
+            Assert.Equal(new byte[] { 1, 2, 3 }, reloaded.ReadDataBlock(0, null));
+        }
+
+        [Fact]
         public void UnchangedBlocksAreNotWrittenAgain()
         {
             CDataStorage storage = NewStorage();

@@ -452,6 +452,10 @@ public class CDataStorage
         {
             CDataHeader HeaderCur = this.GetDataHeaderForId(_BlockId);
             CDataBlock CurrentBlock = this.GetStartBlockForHeader(HeaderCur);
+            if (CurrentBlock == null)
+            {
+                return;
+            }
             if (HeaderCur.DataSize != _Data.Length)
             {
                 HeaderCur.IsDirty = (true);
@@ -477,6 +481,10 @@ public class CDataStorage
             {
                 CDataBlock Block_3 = CurrentBlock_0;
                 int CurrentBlockIdx_0 = ((Block_3.m_NextBlockIdx < 0) ? this.GetEmptyBlockIdx() : Block_3.m_NextBlockIdx);
+                if (CurrentBlockIdx_0 < 0)
+                {
+                    break;
+                }
 
                 Block_3.m_NextBlockIdx = (CurrentBlockIdx_0);
                 CurrentBlock_0 = this.m_Blocks[CurrentBlockIdx_0];
@@ -575,6 +583,10 @@ public class CDataStorage
             {
                 _Data = new byte[_Header.DataSize];
             }
+            if (CurrentBlock == null)
+            {
+                return _Data;
+            }
             int IdxData = CurrentBlock.CopyToArray(_Data, 0, m_BlockDataSize);
             while (IdxData < _Header.DataSize)
             {
@@ -666,6 +678,7 @@ public class CDataStorage
             if (CurrentIdxBlock < 0)
             {
                 LogError("No more free blocks available");
+                return null;
             }
             CurrentBlock = (m_Blocks[CurrentIdxBlock]);
             _DataHeader.m_StartBlockIdx = (CurrentIdxBlock);
@@ -923,9 +936,8 @@ public class CDataStorage
 
         internal int CopyToArray(byte[] _Data, int _Offset, int _BlockDataSize)
         {
-            int toCopy = System.Math.Min(_Data.Length - _Offset, _BlockDataSize);
-            UsedSize = (toCopy);
-            if (toCopy == 0)
+            int toCopy = System.Math.Min(_Data.Length - _Offset, System.Math.Min(UsedSize, _BlockDataSize));
+            if (toCopy <= 0)
             {
                 return _Offset;
             }
