@@ -226,7 +226,7 @@ public class CDralaviaLocaXmlIO : CSingleton<CDralaviaLocaXmlIO>, IDralaviaLocaI
         string[] texts;
         if (_Texts.TryGetValue(id, out texts))
         {
-            if (_LanguageId < texts.Length && texts[_LanguageId] != null)
+            if (_LanguageId >= 0 && _LanguageId < texts.Length && !string.IsNullOrEmpty(texts[_LanguageId]))
             {
                 return texts[_LanguageId];
             }
@@ -235,7 +235,7 @@ public class CDralaviaLocaXmlIO : CSingleton<CDralaviaLocaXmlIO>, IDralaviaLocaI
                 return texts[_DefaultLanguageId];
             }
             
-            return "###" + Language + "(" + id + ")";
+            return "###" + (_LanguageId >= 0 ? Language : "") + "(" + id + ")";
         }
         else
         {
@@ -275,6 +275,9 @@ public class CDralaviaLocaXmlIO : CSingleton<CDralaviaLocaXmlIO>, IDralaviaLocaI
 
     public Dictionary<int, Dictionary<string, string>> Dump()
     {
+        if (_Texts == null)
+            Init();
+
         Dictionary<int, Dictionary<string, string>> result = new Dictionary<int,Dictionary<string,string>>();
 
         foreach(int id in this._Texts.Keys)
@@ -373,6 +376,21 @@ public class CDralaviaLocaXmlIO : CSingleton<CDralaviaLocaXmlIO>, IDralaviaLocaI
         if (_Texts == null)
             Init();
 
+        // Update the _Texts member variable
+        string[] _addedTexts = new string[Languages.Count];
+        for(int i = 0; i < Languages.Count; ++i)
+        {
+            if(_LanguageId == i)
+            {
+                _addedTexts[i] = localizedText;
+            }
+            else
+            {
+                _addedTexts[i] = "";
+            }
+        }
+        _Texts.Add(id, _addedTexts);
+
         // First create the 'text' node
         XmlNode n = _Document.CreateElement("text");
 
@@ -388,7 +406,7 @@ public class CDralaviaLocaXmlIO : CSingleton<CDralaviaLocaXmlIO>, IDralaviaLocaI
         foreach(string s in Languages)
         {
             XmlNode _translation = _Document.CreateElement(s);
-            if(Languages[_LanguageId] == s)
+            if(_LanguageId >= 0 && Languages[_LanguageId] == s)
             {
                 _translation.InnerText = localizedText;
             }
@@ -405,21 +423,6 @@ public class CDralaviaLocaXmlIO : CSingleton<CDralaviaLocaXmlIO>, IDralaviaLocaI
         // Sort the document and save
         _Document.DocumentElement.ChildNodes.Sort(XmlElement.SortByFirstChildInnerText);
         _Document.Save(XmlPath);
-
-        // Update the _Texts member variable
-        string[] _addedTexts = new string[Languages.Count];
-        for(int i = 0; i < Languages.Count; ++i)
-        {
-            if(_LanguageId == i)
-            {
-                _addedTexts[i] = localizedText;
-            }
-            else
-            {
-                _addedTexts[i] = "";
-            }
-        }
-        _Texts.Add(id, _addedTexts);
 
         // Return the id
         return id;
