@@ -95,7 +95,7 @@ public class CDralaviaFileLoader : CSingleton<CDralaviaFileLoader>
         if (_path != null)
         {
             string[] _splittedPath = _path.Split('/');
-            int _index = 0;
+            int _index = -1;
 
             for (int i = 0; i < _splittedPath.Length; i++)
             {
