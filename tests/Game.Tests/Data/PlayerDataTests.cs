@@ -5,7 +5,7 @@ using Game;
 using Game.Data;
 using Xunit;
 
-// job 7: CPlayerManager, CZaltetixPlayerDataManager and COverviewManager keep the player's data in the selected slot
+// CPlayerManager, CZaltetixPlayerDataManager and COverviewManager keep the player's data in the selected slot
 public class PlayerDataTests
 {
 	[Fact]

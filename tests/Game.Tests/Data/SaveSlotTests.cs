@@ -3,7 +3,7 @@ using System.Text;
 using Game;
 using Xunit;
 
-// job 6: CSaveDataManager keeps four slots in Profile1..4.dat, blocks with hashes
+// CSaveDataManager keeps four slots in Profile1..4.dat, blocks with hashes
 public class SaveSlotTests
 {
 	[Fact]

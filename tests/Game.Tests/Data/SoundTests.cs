@@ -3,7 +3,7 @@ using Game.Sound;
 using UnityEngine;
 using Xunit;
 
-// job 8: CAudioManager (boot) plays the sound prefabs named by Game.Sound.CSoundManager
+// CAudioManager (boot) plays the sound prefabs named by Game.Sound.CSoundManager
 public class SoundTests
 {
 	static void Boot()

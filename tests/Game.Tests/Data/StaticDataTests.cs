@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using Shouts = Game.Data.CCreatureShoutsConfig;
 
-// job 5: CStaticDataManager.OnAddManager reads the 8 XML files under Data/Resources/Data
+// CStaticDataManager.OnAddManager reads the 8 XML files under Data/Resources/Data
 public class StaticDataTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 2: the logic stack of CLogicManager, as the boot registers it.
+// The logic stack of CLogicManager, as the boot registers it.
 public class LogicStackTests
 {
 	public class RecLogic : CLogic

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// Job 11: the main menu that the boot adds (CDralaviaMenuScreen).
+// The main menu that the boot adds (CDralaviaMenuScreen).
 public class MainMenuTests
 {
 	// the player's start with the objects of the loading screen, input, splash and menu scenes, run until the menu shows

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 12: the pause menu (CHudPause) that every CBaseLogic loads and opens on the pause input.
+// The pause menu (CHudPause) that every CBaseLogic loads and opens on the pause input.
 public class PauseMenuTests
 {
 	// boot to the main menu (the pause HUD's objects built), load the game template (a CBaseLogic) from it and open the pause menu

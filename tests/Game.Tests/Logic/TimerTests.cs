@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 3: CTimerManager, as the boot registers it (updated once a frame by the master manager).
+// CTimerManager, as the boot registers it (updated once a frame by the master manager).
 public class TimerTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 32: the uGUI framework (CLogicUGui, CUGuiScreen, CGuiLogicBase) and the game's widgets.
+// The uGUI framework (CLogicUGui, CUGuiScreen, CGuiLogicBase) and the game's widgets.
 public class WidgetTests
 {
 	public class WidgetLogic : CGuiLogicBase

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests.ObviLio
 {
     /// <summary>
-    /// job 4: texts through CDralaviaLocaManager, from texts.xml under Resources and from a binary .dat
+    /// Texts through CDralaviaLocaManager, from texts.xml under Resources and from a binary .dat
     /// </summary>
     [Collection("ObviLio")]
     public class LocaTests : System.IDisposable

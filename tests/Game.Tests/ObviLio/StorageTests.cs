@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests.ObviLio
 {
     /// <summary>
-    /// job 37: archived values in storage blocks, saved through the desktop provider, reloaded, corruption found
+    /// Archived values in storage blocks, saved through the desktop provider, reloaded, corruption found
     /// </summary>
     [Collection("ObviLio")]
     public class StorageTests

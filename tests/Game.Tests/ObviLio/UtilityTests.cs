@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests.ObviLio
 {
     /// <summary>
-    /// job 39 (the ObviLio part): number parsing in both cultures, log filtering by type and level
+    /// Number parsing in both cultures, log filtering by type and level
     /// </summary>
     [Collection("ObviLio")]
     public class UtilityTests

@@ -4,7 +4,7 @@ using Xunit;
 using static SceneKit;
 using static TestGame;
 
-// Job 31: a CShotRenderer (RawImage) asks the boot's CEntityShotLogic for its shot prefab, which the entity-shot scene's
+// A CShotRenderer (RawImage) asks the boot's CEntityShotLogic for its shot prefab, which the entity-shot scene's
 // CShotInstances puts on a layer of its own; the shot's camera renders into the texture that the RawImage shows.
 public class EntityShotTests
 {

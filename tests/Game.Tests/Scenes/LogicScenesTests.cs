@@ -6,7 +6,7 @@ using Xunit;
 using static SceneKit;
 using static TestGame;
 
-// Job 30: the video, demo, template and test-scene logics load their scene, run and end.
+// The video, demo, template and test-scene logics load their scene, run and end.
 public class LogicScenesTests
 {
 	// what a CLogicStarter.Load* does (the video and test-scene logics have none): the loading screen, then the logic

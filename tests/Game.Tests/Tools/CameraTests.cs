@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests.Tools
 {
-	// job 33: the arena camera rig (CCameraInterface and its focus/orbit parts), CPolarCam on CPolarSystem, CAdvCameraController
+	// The arena camera rig (CCameraInterface and its focus/orbit parts), CPolarCam on CPolarSystem, CAdvCameraController
 	public class CameraTests
 	{
 		[Fact]

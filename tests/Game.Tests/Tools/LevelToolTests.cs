@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests.Tools
 {
-	// job 38: DynamicLevelDataPro (grid and shortest way from a level's JSON) and PrefabPool<T>
+	// DynamicLevelDataPro (grid and shortest way from a level's JSON) and PrefabPool<T>
 	public class LevelToolTests
 	{
 		static string Way(List<LevelTilePro> _way) { return string.Join(" ", _way.Select(t => t.m_column + "," + t.m_row)); }

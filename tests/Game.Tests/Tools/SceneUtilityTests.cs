@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests.Tools
 {
-	// job 36: CSceneManager with the scene's CSceneControl (performance index -> effect quality), CTransformSyncer, CMeshCombiner
+	// CSceneManager with the scene's CSceneControl (performance index -> effect quality), CTransformSyncer, CMeshCombiner
 	public class SceneUtilityTests
 	{
 		// the combiner's group holder: the game declares IMeshCombinerParams for its scenes' parts but ships none

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests.Tools
 {
-	// job 34: Dralavia.Spline (spline object, walker, triggers, ground snap) and the Catmull-Rom spline behaviour
+	// Dralavia.Spline (spline object, walker, triggers, ground snap) and the Catmull-Rom spline behaviour
 	public class SplineTests
 	{
 		static CSplineObject MakeSpline(string _name, params Vector3[] _points)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests.Tools
 {
-	// job 35: TextureRenderInfoComponent renders its object once into a texture, framed by the preview camera, cached by name
+	// TextureRenderInfoComponent renders its object once into a texture, framed by the preview camera, cached by name
 	public class TexturePreviewTests
 	{
 		static TextureRenderInfoComponent MakeCrystal(string _name)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests.Tools
 {
-	// job 40: CPS4TrophyManager (internal) as a manager on the Sony stand-in, a machine without the PSN service
+	// CPS4TrophyManager (internal) as a manager on the Sony stand-in, a machine without the PSN service
 	public class TrophyTests
 	{
 		[Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests.Tools
 {
-	// job 39 (CUnityUtils): hierarchy searches, world bounds, vector streams, angles, sorting and shuffling
+	// CUnityUtils: hierarchy searches, world bounds, vector streams, angles, sorting and shuffling
 	public class UnityUtilsTests
 	{
 		[Fact]
