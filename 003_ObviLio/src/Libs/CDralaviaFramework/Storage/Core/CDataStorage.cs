@@ -471,25 +471,23 @@ public class CDataStorage
                 }
                 HeaderCur.m_Version = _Version;
             }
-            CDataBlock CurrentBlock_0 = CurrentBlock;
-            int IdxData = CurrentBlock_0.CopyFromArray(_Data, 0, m_BlockDataSize);
-            if (CurrentBlock_0.IsDirty)
+            int IdxData = CurrentBlock.CopyFromArray(_Data, 0, m_BlockDataSize);
+            if (CurrentBlock.IsDirty)
             {
                 HeaderCur.IsDirty = (true);
             }
             while (IdxData < HeaderCur.DataSize)
             {
-                CDataBlock Block_3 = CurrentBlock_0;
-                int CurrentBlockIdx_0 = ((Block_3.m_NextBlockIdx < 0) ? this.GetEmptyBlockIdx() : Block_3.m_NextBlockIdx);
-                if (CurrentBlockIdx_0 < 0)
+                int IdxNextBlock = ((CurrentBlock.m_NextBlockIdx < 0) ? this.GetEmptyBlockIdx() : CurrentBlock.m_NextBlockIdx);
+                if (IdxNextBlock < 0)
                 {
                     break;
                 }
 
-                Block_3.m_NextBlockIdx = (CurrentBlockIdx_0);
-                CurrentBlock_0 = this.m_Blocks[CurrentBlockIdx_0];
-                IdxData = CurrentBlock_0.CopyFromArray(_Data, IdxData, m_BlockDataSize);
-                if (CurrentBlock_0.IsDirty)
+                CurrentBlock.m_NextBlockIdx = (IdxNextBlock);
+                CurrentBlock = this.m_Blocks[IdxNextBlock];
+                IdxData = CurrentBlock.CopyFromArray(_Data, IdxData, m_BlockDataSize);
+                if (CurrentBlock.IsDirty)
                 {
                     HeaderCur.IsDirty = (true);
                 }
