@@ -58,12 +58,12 @@ public class CDataStorage
                 m_Blocks[i] = new CDataBlock();
             }
 
-            string A = ("CDataSave Init()\n" + "Settings:\n");
-            A += ("Max:\t\t" + m_NumBlockIds + " BlockIds\n");
-            A += ("Max:\t\t" + m_NumBlocks + " Blocks with " + m_BlockDataSize + "Bytes\n");
-            A += ("Max netto capacity:\t" + (m_NumBlocks * m_BlockDataSize) + "Bytes (" + (m_NumBlocks * m_BlockDataSize) / 1024 + "kByte) \n");
-            A += ("Max savegame size:\t" + (m_BlocksBegin + (m_NumBlocks * m_BlockDataSizeRaw)) + "Bytes (" + (m_BlocksBegin + (m_NumBlocks * m_BlockDataSizeRaw)) / 1024 + "kBytes");
-            Log(A);
+            string SettingsText = ("CDataSave Init()\n" + "Settings:\n");
+            SettingsText += ("Max:\t\t" + m_NumBlockIds + " BlockIds\n");
+            SettingsText += ("Max:\t\t" + m_NumBlocks + " Blocks with " + m_BlockDataSize + "Bytes\n");
+            SettingsText += ("Max netto capacity:\t" + (m_NumBlocks * m_BlockDataSize) + "Bytes (" + (m_NumBlocks * m_BlockDataSize) / 1024 + "kByte) \n");
+            SettingsText += ("Max savegame size:\t" + (m_BlocksBegin + (m_NumBlocks * m_BlockDataSizeRaw)) + "Bytes (" + (m_BlocksBegin + (m_NumBlocks * m_BlockDataSizeRaw)) / 1024 + "kBytes");
+            Log(SettingsText);
         }
         finally
         {
@@ -79,13 +79,13 @@ public class CDataStorage
     public bool[] Load(string _Filename, FileMode _FileMode)
     {
         m_Mutex.WaitOne();
-        Stream A = null;
+        Stream InStream = null;
         try
         {
-            A = new FileStream(_Filename, _FileMode, FileAccess.Read);
-            if (A != null)
+            InStream = new FileStream(_Filename, _FileMode, FileAccess.Read);
+            if (InStream != null)
             {
-                return this.Load(A);
+                return this.Load(InStream);
             }
         }
         catch (System.Exception ex)
@@ -95,9 +95,9 @@ public class CDataStorage
         }
         finally
         {
-            if (A != null)
+            if (InStream != null)
             {
-                A.Close();
+                InStream.Close();
             }
             m_Mutex.ReleaseMutex();
         }
@@ -114,53 +114,53 @@ public class CDataStorage
         m_Mutex.WaitOne();
         try
         {
-            int A = 0;
-            int B = 0;
-            int C = 0;
-            int D = 0;
-            string R = "CDataStorage Statistics:\n";
+            int UsedHeaders = 0;
+            int FullBlocks = 0;
+            int PartlyUsedBlocks = 0;
+            int StoredBytes = 0;
+            string Statistics = "CDataStorage Statistics:\n";
 
-            R += ("Headers:\n");
+            Statistics += ("Headers:\n");
             for (int i = 0; i < m_Headers.Length; ++i)
             {
                 if (m_Headers[i].m_StartBlockIdx >= 0)
                 {
-                    A++;
+                    UsedHeaders++;
                 }
-                D += m_Headers[i].DataSize;
+                StoredBytes += m_Headers[i].DataSize;
 
-                R += ("HeaderId: " + i + " DataSize: " + m_Headers[i].DataSize + " CRC: " + m_Headers[i].m_Crc + " StartBlock: " + m_Headers[i].m_StartBlockIdx + "\n");
+                Statistics += ("HeaderId: " + i + " DataSize: " + m_Headers[i].DataSize + " CRC: " + m_Headers[i].m_Crc + " StartBlock: " + m_Headers[i].m_StartBlockIdx + "\n");
 
 
             }
-            R += ("\nBlocks:\n");
+            Statistics += ("\nBlocks:\n");
             for (int i = 0; i < m_Blocks.Length; ++i)
             {
                 if (m_Blocks[i].UsedSize > 0)
                 {
                     if (m_Blocks[i].UsedSize == m_BlockDataSize)
                     {
-                        B++;
+                        FullBlocks++;
                     }
                     else
                     {
-                        C++;
+                        PartlyUsedBlocks++;
                     }
 
                     if (m_Blocks[i].m_NextBlockIdx != -1)
                     {
-                        R += ("BlockId: " + i + " DataSize: " + m_Blocks[i].UsedSize + " NextBlock: " + m_Blocks[i].m_NextBlockIdx + "\n");
+                        Statistics += ("BlockId: " + i + " DataSize: " + m_Blocks[i].UsedSize + " NextBlock: " + m_Blocks[i].m_NextBlockIdx + "\n");
                     }
                     else
                     {
-                        R += ("BlockId: " + i + " DataSize: " + m_Blocks[i].UsedSize + "\n");
+                        Statistics += ("BlockId: " + i + " DataSize: " + m_Blocks[i].UsedSize + "\n");
                     }
                 }
             }
-            R += ("\n\nUsedHeaders " + A + " of " + m_Headers.Length + " available ids\n");
-            R += ("Used " + (B + C) + " of " + m_NumBlocks + " available blocks (partly: " + C + " full: " + B + ")\n");
-            R += ("Stored: " + D + "Bytes userdata\n");
-            return R;
+            Statistics += ("\n\nUsedHeaders " + UsedHeaders + " of " + m_Headers.Length + " available ids\n");
+            Statistics += ("Used " + (FullBlocks + PartlyUsedBlocks) + " of " + m_NumBlocks + " available blocks (partly: " + PartlyUsedBlocks + " full: " + FullBlocks + ")\n");
+            Statistics += ("Stored: " + StoredBytes + "Bytes userdata\n");
+            return Statistics;
         }
         finally
         {
@@ -181,14 +181,14 @@ public class CDataStorage
     public bool Save(string _Filename, bool _bForceWriteUnchanged, IList<int> _BlocksToSave)
     {
         m_Mutex.WaitOne();
-        Stream A=null;
+        Stream OutStream=null;
 
         try
         {
-            A = new FileStream(_Filename, FileMode.OpenOrCreate, FileAccess.ReadWrite);
-            if (A != null)
+            OutStream = new FileStream(_Filename, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            if (OutStream != null)
             {
-                return this.Save(A, _bForceWriteUnchanged, _BlocksToSave);
+                return this.Save(OutStream, _bForceWriteUnchanged, _BlocksToSave);
             }
             return false;
         }
@@ -199,9 +199,9 @@ public class CDataStorage
         }
         finally
         {
-            if (A != null)
+            if (OutStream != null)
             {
-                A.Close();
+                OutStream.Close();
             }
             m_Mutex.ReleaseMutex();
         }
@@ -219,25 +219,25 @@ public class CDataStorage
                 m_Headers[i] = (CDataHeader.FromStream(_stream));
             }
 
-            bool[] B = new bool[m_Headers.Length];
-            List<int> C = new List<int>(64);
+            bool[] ValidHeaders = new bool[m_Headers.Length];
+            List<int> ChainBlocks = new List<int>(64);
             for (int i = 0; i < m_Headers.Length; ++i)
             {
-                C.Clear();
+                ChainBlocks.Clear();
                 bool IsValid = true;
                 bool IsChainValid = true;
                 int IdxBlock = m_Headers[i].m_StartBlockIdx;
                 while (IdxBlock >= 0)
                 {
-                    if (IdxBlock >= m_NumBlocks || C.Contains(IdxBlock))
+                    if (IdxBlock >= m_NumBlocks || ChainBlocks.Contains(IdxBlock))
                     {
                         CDralaviaDebug.LogError("Header: " + i + " invalid block index in chain: " + IdxBlock);
                         IsChainValid = false;
                         break;
                     }
-                    _stream.Position = (long)(m_BlocksBegin + ((long)IdxBlock * m_BlockDataSizeRaw));
+                    _stream.Position = m_BlocksBegin + ((long)IdxBlock * m_BlockDataSizeRaw);
                     m_Blocks[IdxBlock] = CDataBlock.FromStream(_stream, m_BlockDataSize);
-                    C.Add(IdxBlock);
+                    ChainBlocks.Add(IdxBlock);
                     bool IsDataValid = (m_Blocks[IdxBlock].UsedSize <= m_BlockDataSize) && this.CheckBlockCrc(m_Blocks[IdxBlock]);
                     if (!IsDataValid)
                     {
@@ -261,16 +261,16 @@ public class CDataStorage
                 {
                     LogError("SavegameBlock '" + i + "' is corrupt, replacing with empty block");
                     m_Headers[i].Clear();
-                    for (int j = 0; j < C.Count; ++j)
+                    for (int j = 0; j < ChainBlocks.Count; ++j)
                     {
-                        m_Blocks[C[j]].Clear();
+                        m_Blocks[ChainBlocks[j]].Clear();
                     }
                 }
-                B[i] = (IsValid);
+                ValidHeaders[i] = (IsValid);
                 m_IsLoaded = true;
             }
             DoSanityChecks();
-            return B;
+            return ValidHeaders;
         }
         finally
         {
@@ -282,12 +282,12 @@ public class CDataStorage
     {
         if (_Block != null)
         {
-            int C = (int)CChecksumCalculator.Instance.ComputeChecksum(_Block.m_Data, _Block.UsedSize);
-            if (_Block.m_Crc == C)
+            int Crc = (int)CChecksumCalculator.Instance.ComputeChecksum(_Block.m_Data, _Block.UsedSize);
+            if (_Block.m_Crc == Crc)
             {
                 return true;
             }
-            CDralaviaDebug.LogError("Checksum mismatch. Datelen: " + _Block.UsedSize + " Old: " + _Block.m_Crc + " <=> " + C);
+            CDralaviaDebug.LogError("Checksum mismatch. Datelen: " + _Block.UsedSize + " Old: " + _Block.m_Crc + " <=> " + Crc);
         }
         else
         {
@@ -305,15 +305,15 @@ public class CDataStorage
             {
                 Data = this.ReadDataBlock(_Header, null, -1);
             }
-            int C = (int)CChecksumCalculator.Instance.ComputeChecksum(Data);
-            if (_Header.m_Crc == C)
+            int Crc = (int)CChecksumCalculator.Instance.ComputeChecksum(Data);
+            if (_Header.m_Crc == Crc)
             {
                 return true;
             }
             CDralaviaDebug.LogError("Header Checksum mismatch. Datalen:" 
                 + _Header.DataSize 
                 + " Start: " + _Header.m_StartBlockIdx 
-                + " Old: " + _Header.m_Crc + " <=> " + C);
+                + " Old: " + _Header.m_Crc + " <=> " + Crc);
         }
         else
         {
@@ -333,8 +333,8 @@ public class CDataStorage
         try
         {
             bool IsChanged = false;
-            string t = string.Empty;
-            t += "Headers: ";
+            string SaveLog = string.Empty;
+            SaveLog += "Headers: ";
 
             bool[] SaveHeadersIdx = new bool[m_Headers.Length];
 
@@ -358,7 +358,7 @@ public class CDataStorage
                     IsChanged = true;
 
 
-                    t += i + "(Size:" + m_Headers[i].DataSize + "Crc:" + m_Headers[i].m_Crc + ")   ";
+                    SaveLog += i + "(Size:" + m_Headers[i].DataSize + "Crc:" + m_Headers[i].m_Crc + ")   ";
                 }
             }
 
@@ -377,7 +377,7 @@ public class CDataStorage
                 }
 
                 int IdxBlock = m_Headers[i].m_StartBlockIdx;
-                t += ("\nBlocks: ");
+                SaveLog += ("\nBlocks: ");
                 while (IdxBlock >= 0)
                 {
                     CDataBlock BlockCur = m_Blocks[IdxBlock];
@@ -389,7 +389,7 @@ public class CDataStorage
                         BlockCur.ToStream(_Stream);
                         IsChanged = true;
 
-                        t += IdxBlock + "(Pos: " + Position + "Size:" + BlockCur.UsedSize + " Crc:" + BlockCur.m_Crc + ")   ";
+                        SaveLog += IdxBlock + "(Pos: " + Position + "Size:" + BlockCur.UsedSize + " Crc:" + BlockCur.m_Crc + ")   ";
                     }
                     IdxBlock = BlockCur.m_NextBlockIdx;
                 }
@@ -706,7 +706,7 @@ public class CDataStorage
 
     private bool DoSanityChecks()
     {
-        bool R = true;
+        bool IsSane = true;
 
         Dictionary<int, int> HeaderIdxMap = new Dictionary<int, int>(m_Headers.Length);
         for (int i = 0; i < m_Headers.Length; ++i)
@@ -716,7 +716,7 @@ public class CDataStorage
                 if (HeaderIdxMap.ContainsKey(m_Headers[i].m_StartBlockIdx))
                 {
                     LogError("Header(" + i + ") First Block index double entry: Index: " + m_Headers[i].m_StartBlockIdx + " already in headeridx: " + HeaderIdxMap[m_Headers[i].m_StartBlockIdx]);
-                    R = false;
+                    IsSane = false;
                 }
                 else
                 {
@@ -734,7 +734,7 @@ public class CDataStorage
                 if (BlockIdxMap.ContainsKey(m_Blocks[i].m_NextBlockIdx))
                 {
                     LogError("Block(" + i + ") Next Block index double entry: Index: " + m_Blocks[i].m_NextBlockIdx + " already in blockidx: " + BlockIdxMap[m_Blocks[i].m_NextBlockIdx]);
-                    R = false;
+                    IsSane = false;
                 }
                 else
                 {
@@ -767,7 +767,7 @@ public class CDataStorage
             LogError("BlockIdx : " + IdxBlockNoMap + " seems not to be references by any header or other block");
         }
 
-        return R;
+        return IsSane;
     }
 
     #region Debug
@@ -812,7 +812,7 @@ public class CDataStorage
             }
             set
             {
-                m_UsedSize = (int)(value | (m_UsedSize & 0x20000000) | (m_UsedSize & 0x40000000));
+                m_UsedSize = value | (m_UsedSize & 0x20000000) | (m_UsedSize & 0x40000000);
             }
         }
         internal int m_Crc;
@@ -878,12 +878,12 @@ public class CDataStorage
         internal static CDataBlock FromStream(Stream _Stream, int _BlockDataSize)
         {
             CDataBlock block = new CDataBlock();
-            byte[] B = new byte[BLOCK_HEADER_SIZE];
-            if (_Stream.Read(B, 0, BLOCK_HEADER_SIZE) == BLOCK_HEADER_SIZE)
+            byte[] HeaderBytes = new byte[BLOCK_HEADER_SIZE];
+            if (_Stream.Read(HeaderBytes, 0, BLOCK_HEADER_SIZE) == BLOCK_HEADER_SIZE)
             {
-                block.m_UsedSize = (BitConverter.ToInt32(B, 0));
-                block.m_Crc = (BitConverter.ToInt32(B, 4));
-                block.m_NextBlockIdx = (BitConverter.ToInt32(B, 8));
+                block.m_UsedSize = (BitConverter.ToInt32(HeaderBytes, 0));
+                block.m_Crc = (BitConverter.ToInt32(HeaderBytes, 4));
+                block.m_NextBlockIdx = (BitConverter.ToInt32(HeaderBytes, 8));
                 if ((block.m_UsedSize < _BlockDataSize) && (block.m_NextBlockIdx != -1))
                 {
                     sLogError("Block Used Size smaller than block capacity, but there is still a next block marked! "
@@ -1014,16 +1014,16 @@ public class CDataStorage
         }
         internal static CDataHeader FromStream(Stream _Stream)
         {
-            CDataHeader R = new CDataHeader();
-            byte[] B = new byte[HEADER_SIZE];
-            if (_Stream.Read(B, 0, HEADER_SIZE) == HEADER_SIZE)
+            CDataHeader Header = new CDataHeader();
+            byte[] HeaderBytes = new byte[HEADER_SIZE];
+            if (_Stream.Read(HeaderBytes, 0, HEADER_SIZE) == HEADER_SIZE)
             {
-                R.m_DataSize = (BitConverter.ToInt32(B, 0));
-                R.m_StartBlockIdx = (BitConverter.ToInt32(B, 4));
-                R.m_Version = (BitConverter.ToInt32(B, 8));
-                R.m_Crc = (BitConverter.ToInt32(B, 12));
+                Header.m_DataSize = (BitConverter.ToInt32(HeaderBytes, 0));
+                Header.m_StartBlockIdx = (BitConverter.ToInt32(HeaderBytes, 4));
+                Header.m_Version = (BitConverter.ToInt32(HeaderBytes, 8));
+                Header.m_Crc = (BitConverter.ToInt32(HeaderBytes, 12));
             }
-            return R;
+            return Header;
         }
 
         internal void Clear()
