@@ -147,7 +147,7 @@ public static class CUnityUtils
 
 
             //Does the GameObject have the "MonoBehaviour"? 
-            MonoBehaviour foundObject = ((GameObject)objects[i]).GetComponent<A>() as MonoBehaviour;
+            MonoBehaviour foundObject = ((GameObject)objects[i]).GetComponent<A>();
 
 
             //If not remove it from the array because its not a valid gameobject
@@ -368,9 +368,9 @@ public static class CUnityUtils
             for (int m = 1; m < mfs.Length; m++)
             {
 
-                Bounds outsideA = new Bounds(   Obj.transform.localToWorldMatrix.MultiplyPoint(mfs[m].mesh.bounds.center),
+                Bounds meshBounds = new Bounds(   Obj.transform.localToWorldMatrix.MultiplyPoint(mfs[m].mesh.bounds.center),
                                                 Obj.transform.localToWorldMatrix.MultiplyVector(mfs[m].mesh.bounds.size));
-                bounds.Encapsulate(outsideA);
+                bounds.Encapsulate(meshBounds);
             }
         }
 
@@ -871,13 +871,13 @@ public static class CUnityUtils
         return Vector3.Angle(Vector3.right, _direction) * sign;
     }//GetAngleFromDirection()
 
-    public static bool IsPointInGUIElement(Vector2 obj, Vector2 guiCenter, Vector2 guiSize)
+    public static bool IsPointInGUIElement(Vector2 point, Vector2 guiCenter, Vector2 guiSize)
     {
         float guiXOffset = guiSize.x / 2;
         float guiYOffset = guiSize.y / 2;
 
-        return obj.x >= (guiCenter.x - guiXOffset) && obj.x <= (guiCenter.x + guiXOffset) &&
-               obj.y >= (guiCenter.y - guiYOffset) && obj.y <= (guiCenter.y + guiYOffset);
+        return point.x >= (guiCenter.x - guiXOffset) && point.x <= (guiCenter.x + guiXOffset) &&
+               point.y >= (guiCenter.y - guiYOffset) && point.y <= (guiCenter.y + guiYOffset);
     }//IsPointInGUIElement()
 
     public static float CalcGuiXPositionStep(float _pixel)
@@ -1261,16 +1261,16 @@ public static class CUnityUtils
         float p = _StartVelocity.y / (_fGravity + _windAcc.y);
         float q = (_yPos - _StartPos.y) / ((_fGravity + _windAcc.y) * 0.5f);
 
-        float xPos1 = p + Mathf.Sqrt((p * p) - q);
-        float xPos2 = p - Mathf.Sqrt((p * p) - q);
+        float time1 = p + Mathf.Sqrt((p * p) - q);
+        float time2 = p - Mathf.Sqrt((p * p) - q);
 
-        if (xPos1 > 0)
+        if (time1 > 0)
         {
-            return GetTrajectoryPosition(_StartPos, _StartVelocity, xPos1, _fGravity, 1f, _windAcc).x;
+            return GetTrajectoryPosition(_StartPos, _StartVelocity, time1, _fGravity, 1f, _windAcc).x;
         }//if()      
-        else if (xPos2 > 0)
+        else if (time2 > 0)
         {
-            return GetTrajectoryPosition(_StartPos, _StartVelocity, xPos2, _fGravity, 1f, _windAcc).x;
+            return GetTrajectoryPosition(_StartPos, _StartVelocity, time2, _fGravity, 1f, _windAcc).x;
         }//else
 
         return 0.0f;
@@ -1426,12 +1426,12 @@ public static class CUnityUtils
         int _WidthVertices = _WidthSegments + 1;
         int _DepthVertices = _HeightSegments + 1;
 
-        int _VertexCount = _WidthSegments * _HeightSegments * 6;
+        int _IndexCount = _WidthSegments * _HeightSegments * 6;
         int _VertexArrayCount = _WidthVertices * _DepthVertices;
 
         Vector3[] _VertexArray = new Vector3[_VertexArrayCount];
         Vector2[] _UvArray = new Vector2[_VertexArrayCount];
-        int[] _IndexArray = new int[_VertexCount];
+        int[] _IndexArray = new int[_IndexCount];
 
         // Arrays füllen
         int index = 0;

@@ -459,9 +459,9 @@ public class CLogicManager : CDralaviaManagerBase
 
     //---------------------------------------------
     // alias for GetLogicBySceneName
-    public CLogic GetLogicBySceneName(string _LogicName)
+    public CLogic GetLogicBySceneName(string _SceneName)
     {
-        return GetLogicBySceneName<CLogic>(_LogicName);
+        return GetLogicBySceneName<CLogic>(_SceneName);
     }
 
     //---------------------------------------------
@@ -479,9 +479,9 @@ public class CLogicManager : CDralaviaManagerBase
 
     //---------------------------------------------
     // alias for GetLogicByIdentifier
-    public CLogic GetLogicByIdentifier(string _LogicName)
+    public CLogic GetLogicByIdentifier(string _Identifier)
     {
-        return GetLogicByIdentifier<CLogic>(_LogicName);
+        return GetLogicByIdentifier<CLogic>(_Identifier);
     }
 
     //---------------------------------------------

@@ -580,13 +580,13 @@ public class CAudioManager : CDralaviaManagerBase {
 		
 		if (go != null) {
 
-			CRandomAudio three = go.GetComponent<CRandomAudio>();
+			CRandomAudio randomAudio = go.GetComponent<CRandomAudio>();
 
-			three.name = _Name;
+			randomAudio.name = _Name;
 
-			m_RandomAudioPrefabs.Add(_Name, three);
+			m_RandomAudioPrefabs.Add(_Name, randomAudio);
 			
-			return three;
+			return randomAudio;
 		}
 
 		if (m_bLogWarningsEnabled) {
@@ -613,7 +613,7 @@ public class CAudioManager : CDralaviaManagerBase {
 
 	//-----------------------------------------------------------------------------------------
 	public CRandomAudio CloneRandomAudioGameObject( GameObject _prefab, Transform _parent ) {
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate( _prefab );
+		GameObject go = UnityEngine.Object.Instantiate( _prefab );
 		if ( go != null ) {
 			go.transform.parent = _parent;
 			go.transform.localPosition = Vector3.zero;

@@ -135,10 +135,10 @@ public class CUGuiClippingMask : MonoBehaviour
     public void ApplyAll()
     {
         this.UpdateClipRect();
-        var rMaterials = this.GetComponentsInChildren<Graphic>(true);
-        for (int i = 0; i < rMaterials.Length; i++)
+        var rGraphics = this.GetComponentsInChildren<Graphic>(true);
+        for (int i = 0; i < rGraphics.Length; i++)
         {
-            var rMaterial = rMaterials[i].material;
+            var rMaterial = rGraphics[i].material;
             if (rMaterial != null)
             {
                 if (!rMaterial.name.StartsWith("scis"))
@@ -146,13 +146,13 @@ public class CUGuiClippingMask : MonoBehaviour
                     string newName = "scis" + rMaterial;
                     rMaterial = new Material(rMaterial);
                     rMaterial.name = newName;
-                    rMaterials[i].material = rMaterial;
+                    rGraphics[i].material = rMaterial;
                 }
                 rMaterial.SetVector("_ScissorRect", this.m_ShaderRect);
             }
             else
             {
-                CDralaviaDebug.LogError("CanvasRenderer: " + rMaterials[i].name + " is missing a material!");
+                CDralaviaDebug.LogError("CanvasRenderer: " + rGraphics[i].name + " is missing a material!");
             }
         }
         this.m_NeedsApply = false;
@@ -166,10 +166,10 @@ public class CUGuiClippingMask : MonoBehaviour
             if ((!_bOnlyIsObjVisible)
                 ||(lGameObject.activeInHierarchy) )
             {
-                var rMaterials = lGameObject.GetComponentsInChildren<Graphic>(true);
-                for (int i = 0; i < rMaterials.Length; i++)
+                var rGraphics = lGameObject.GetComponentsInChildren<Graphic>(true);
+                for (int i = 0; i < rGraphics.Length; i++)
                 {
-                    var rMaterial = rMaterials[i].material;
+                    var rMaterial = rGraphics[i].material;
                     if (rMaterial != null)
                     {
                         if (rMaterial.name.StartsWith("scis"))
@@ -179,7 +179,7 @@ public class CUGuiClippingMask : MonoBehaviour
                     }
                     else
                     {
-                        CDralaviaDebug.LogError("CanvasRenderer: " + rMaterials[i].name + " is missing a material!");
+                        CDralaviaDebug.LogError("CanvasRenderer: " + rGraphics[i].name + " is missing a material!");
                     }
                 }
             }

@@ -322,11 +322,11 @@ public class CNodeContainer
 		return myNodes;
 	}
 
-	public CNode GetNode(int name)
+	public CNode GetNode(int id)
 	{
 		foreach (CNode node in m_Nodes)
 		{
-			if (node.ID == name)
+			if (node.ID == id)
 			{
 				return node;
 			}

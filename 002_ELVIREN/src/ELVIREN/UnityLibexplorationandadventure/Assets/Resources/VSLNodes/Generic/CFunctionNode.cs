@@ -52,7 +52,7 @@ namespace Dralavia.VSL
             m_Container = GetNodeContainer();
             m_Container.OnNodeRequestedUpdate -= OnFunctionRequestedUpdate;
             m_Container.OnNodeRequestedUpdate += OnFunctionRequestedUpdate;
-            bool a = false;
+            bool functionLoaded = false;
             if (!string.IsNullOrEmpty(m_FunctionName))
             {
                 m_FunctionBehaviour = GetFunctionAssetByName(m_FunctionName);
@@ -62,17 +62,17 @@ namespace Dralavia.VSL
                 if (txtAsset != null)
                 {
                     m_Container.ParseXML(txtAsset);
-                    a = true;
+                    functionLoaded = true;
                 }
                 else
                 {
                     
                     m_Container.ParseXML("/Data/Resources/" + CVSLFunctionManager.FunctionPrefix + m_FunctionName + ".xml");
-                    a = true;
+                    functionLoaded = true;
                 }
             }
 
-            if (!a)
+            if (!functionLoaded)
             {
                 CDralaviaDebug.LogWarning(string.Format("No function '{0}' found", m_FunctionName));
                 return;
