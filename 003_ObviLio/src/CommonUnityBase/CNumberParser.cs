@@ -11,7 +11,7 @@ public class CNumberParser
     /// <summary>
     /// saved in germany using language with floats seperated with ","
     /// </summary>
-    public static System.Globalization.CultureInfo AlmanCulture = System.Globalization.CultureInfo.CreateSpecificCulture("de-DE");
+    public static System.Globalization.CultureInfo GermanCulture = System.Globalization.CultureInfo.CreateSpecificCulture("de-DE");
 
     public static System.Globalization.NumberStyles FloatStyle = System.Globalization.NumberStyles.Float;
     public static System.Globalization.NumberStyles IntegerStyle = System.Globalization.NumberStyles.Integer;
@@ -21,11 +21,11 @@ public class CNumberParser
     /// </summary>
     public static bool TryParse(string s, out float val)
     {
-        return float.TryParse(s, FloatStyle, InvariantCulture, out val) || float.TryParse(s, FloatStyle, AlmanCulture, out val);
+        return float.TryParse(s, FloatStyle, InvariantCulture, out val) || float.TryParse(s, FloatStyle, GermanCulture, out val);
     }
     public static bool TryParse(string s, out double val)
     {
-        return double.TryParse(s, FloatStyle, InvariantCulture, out val) || double.TryParse(s, FloatStyle, AlmanCulture, out val);
+        return double.TryParse(s, FloatStyle, InvariantCulture, out val) || double.TryParse(s, FloatStyle, GermanCulture, out val);
     }
     public static bool TryParse(string s, out int val)
     {

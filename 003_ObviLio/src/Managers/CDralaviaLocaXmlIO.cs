@@ -57,28 +57,28 @@ public class CDralaviaLocaXmlIO : CSingleton<CDralaviaLocaXmlIO>, IDralaviaLocaI
     {
         _Texts = new Dictionary<int, string[]>(1000);
 
-        foreach (XmlNode id in _Document.GetElementsByTagName("text"))
+        foreach (XmlNode textNode in _Document.GetElementsByTagName("text"))
         {
             int idVal = int.MinValue;
             string[] strings = new string[Languages.Count];
             int stringsFound = 0;
 
-            foreach (XmlNode idNodes in id.ChildNodes)
+            foreach (XmlNode childNode in textNode.ChildNodes)
             {
-                if (idNodes.Name == "id_text")
+                if (childNode.Name == "id_text")
                 {
-                    idVal = System.Convert.ToInt32(idNodes.InnerText);
+                    idVal = System.Convert.ToInt32(childNode.InnerText);
                     continue;
                 }
                 else
                 {
-                    int languageId = _Languages.IndexOf(idNodes.Name);
+                    int languageId = _Languages.IndexOf(childNode.Name);
                     if (languageId == -1)
                         continue;
 
-                    string idText = ReplaceEscapedCharacters(idNodes.InnerText);
+                    string text = ReplaceEscapedCharacters(childNode.InnerText);
 
-                    strings[languageId] = idText;
+                    strings[languageId] = text;
                     stringsFound++;
                 }
             }
@@ -103,28 +103,28 @@ public class CDralaviaLocaXmlIO : CSingleton<CDralaviaLocaXmlIO>, IDralaviaLocaI
     {
         foreach (var doc in _AdditionalDocuments)
         {
-            foreach (XmlNode id in doc.GetElementsByTagName("text"))
+            foreach (XmlNode textNode in doc.GetElementsByTagName("text"))
             {
                 int idVal = int.MinValue;
                 string[] strings = new string[Languages.Count];
                 int stringsFound = 0;
 
-                foreach (XmlNode idNodes in id.ChildNodes)
+                foreach (XmlNode childNode in textNode.ChildNodes)
                 {
-                    if (idNodes.Name == "id_text")
+                    if (childNode.Name == "id_text")
                     {
-                        idVal = System.Convert.ToInt32(idNodes.InnerText);
+                        idVal = System.Convert.ToInt32(childNode.InnerText);
                         continue;
                     }
                     else
                     {
-                        int languageId = _Languages.IndexOf(idNodes.Name);
+                        int languageId = _Languages.IndexOf(childNode.Name);
                         if (languageId == -1)
                             continue;
 
-                        string idText = ReplaceEscapedCharacters(idNodes.InnerText);
+                        string text = ReplaceEscapedCharacters(childNode.InnerText);
 
-                        strings[languageId] = idText;
+                        strings[languageId] = text;
                         stringsFound++;
                     }
                 }

@@ -39,10 +39,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
 
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.GUIDToAssetPath(aGUID);
+                return _Access.GUIDToAssetPath(aGUID);
             }
         }
         return null;
@@ -56,10 +56,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
 
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.GetAssetPath(aObject);
+                return _Access.GetAssetPath(aObject);
             }
         }
         return null;
@@ -70,10 +70,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.AssetPathToGUID(aAssetPath);
+                return _Access.AssetPathToGUID(aAssetPath);
             }
         }
         return null;
@@ -85,10 +85,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
 
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                _Type.AssetDataBaseRefresh();
+                _Access.AssetDataBaseRefresh();
             }
         }
     }
@@ -98,10 +98,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.GenerateUniqueAssetPath(_s);
+                return _Access.GenerateUniqueAssetPath(_s);
             }
         }
         return string.Empty;
@@ -113,10 +113,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.DeleteAsset(_Asset);
+                return _Access.DeleteAsset(_Asset);
             }
         }
         return false;
@@ -127,10 +127,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.FindValidUploadPrefabInstanceRoot(_go);
+                return _Access.FindValidUploadPrefabInstanceRoot(_go);
             }
         }
         return null;
@@ -141,10 +141,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.GetPrefabParent(_go);
+                return _Access.GetPrefabParent(_go);
             }
         }
         return null;
@@ -155,10 +155,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.ReplacePrefab(_go0, _TargetPrefab, (int)_Options);
+                return _Access.ReplacePrefab(_go0, _TargetPrefab, (int)_Options);
             }
         }
         return null;
@@ -169,10 +169,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                _Type.CreateAsset(_Asset, _Path);
+                _Access.CreateAsset(_Asset, _Path);
             }
         }
     }
@@ -182,10 +182,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                _Type.SetDirty(_Object);
+                _Access.SetDirty(_Object);
             }
         }
     }
@@ -195,10 +195,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                _Type.SetPause(_bPause);
+                _Access.SetPause(_bPause);
             }
         }
     }
@@ -208,10 +208,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.LoadAssetAtPath(path, t);
+                return _Access.LoadAssetAtPath(path, t);
             }
         }
         return null;
@@ -222,10 +222,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.GetEditorPrefsString(key, def);
+                return _Access.GetEditorPrefsString(key, def);
             }
         }
         return null;
@@ -236,10 +236,10 @@ public class CDralaviaDllHelper:CSingleton<CDralaviaDllHelper>
         Assembly _Ass = GetAssembly();
         if (_Ass != null)
         {
-            CDralaviaAssetDBAccessBase _Type = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
-            if (_Type != null)
+            CDralaviaAssetDBAccessBase _Access = _Ass.CreateInstance("CDralaviaAssetDBAccess") as CDralaviaAssetDBAccessBase;
+            if (_Access != null)
             {
-                return _Type.InstantiatePrefab(target);
+                return _Access.InstantiatePrefab(target);
             }
         }
         return null;
