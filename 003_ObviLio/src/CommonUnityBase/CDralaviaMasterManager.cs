@@ -117,7 +117,7 @@ public class CDralaviaMasterManager
         if (updater == null && Application.isPlaying) //do not create updater in editor mode only in playmode
         {
             updater = new GameObject(CUtils.GetSystemStringPrefix("MasterManagerUpdater"));
-            m_Updater = updater.AddComponent<CDralaviaMasterManagerUpdater>() as CDralaviaMasterManagerUpdater;
+            m_Updater = updater.AddComponent<CDralaviaMasterManagerUpdater>();
         }
     }
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using T = System.Single;
-
 public class CTimerManager : CDralaviaManagerBase
 {
     private static CTimerManager m_Instance;

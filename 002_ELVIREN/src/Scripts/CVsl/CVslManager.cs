@@ -54,7 +54,7 @@ public class CVSLFunctionManager : CDralaviaManagerBase
 		
 		try
 		{
-			obj = GameObject.Instantiate(prefab) as GameObject;
+			obj = GameObject.Instantiate(prefab);
 		}
 		catch (Exception ex)
 		{

@@ -147,7 +147,7 @@ public class TextureRenderer
   public void AddGameObject(GameObject GameObjectToRender, Vector3 Position)
   {
     if (GameObjectToRender != null && m_bIsCreated) {
-      GameObject newObj = GameObject.Instantiate(GameObjectToRender) as GameObject;
+      GameObject newObj = GameObject.Instantiate(GameObjectToRender);
       if (m_ParentObject != null) {
         newObj.transform.parent = m_ParentObject.transform;
       }
