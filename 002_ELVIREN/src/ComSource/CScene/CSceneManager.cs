@@ -165,12 +165,12 @@ public class CSceneManager : CDralaviaManagerBase
 
         if (CheckLowScreenResolution())
         {
-            SetUnityQualityLevel("MobileFast");
+            SetUnityQualityLevel(CGameGlobals.QualityLevelMobileFast);
             qualitySetting = "Quarter Res";
         }
         else if (CheckMiddleScreenResolution())
         {
-            SetUnityQualityLevel("MobileSimple");
+            SetUnityQualityLevel(CGameGlobals.QualityLevelMobileSimple);
             qualitySetting = "Half Res";
         }
 
@@ -199,7 +199,7 @@ public class CSceneManager : CDralaviaManagerBase
 
     private bool CheckMiddleScreenResolution()
     {
-        if (CheckScreenResolution(1400, 1100))
+        if (CheckScreenResolution(CGameGlobals.ResolutionMiddleScreenX, CGameGlobals.ResolutionMiddleScreenY))
         {
             return true;
         }
@@ -208,7 +208,7 @@ public class CSceneManager : CDralaviaManagerBase
 
     private bool CheckLowScreenResolution()
     {
-        if (CheckScreenResolution(480, 320))
+        if (CheckScreenResolution(CGameGlobals.ResolutionLowScreenX, CGameGlobals.ResolutionLowScreenY))
         {
             return true;
         }
@@ -235,7 +235,7 @@ public class CSceneManager : CDralaviaManagerBase
 			m_FpsTimer += Time.deltaTime;
 			++m_FpsCount;
 
-			if (m_FpsTimer >= 5)
+			if (m_FpsTimer >= CGameGlobals.FpsTimerDefaultValue)
 			{
 				m_bFpsCheckActive = false;
 
@@ -258,7 +258,7 @@ public class CSceneManager : CDralaviaManagerBase
 
     private void EvaluateFps(float _calcFps)
     {
-        CalcPerformanceIndex = _calcFps / 30.0f;
+        CalcPerformanceIndex = _calcFps / CGameGlobals.FpsRefValue;
     }
 
     /// <summary>
@@ -277,15 +277,15 @@ public class CSceneManager : CDralaviaManagerBase
                 {
                     if (_performanceIndex <= CGameGlobals.PerformanceIndexMin)
                     {
-                        newSceneAttenuation = 0.0f;
+                        newSceneAttenuation = CGameGlobals.EffectQualityMinValueLowPrioEffects;
                     }
                     else if (_performanceIndex > CGameGlobals.PerformanceIndexRef)
                     {
-                        newSceneAttenuation = 1.0f;
+                        newSceneAttenuation = CGameGlobals.EffectQualityMaxValue;
                     }
                     else
                     {
-                        newSceneAttenuation = (_performanceIndex * 1.0f) + 0.0f;
+                        newSceneAttenuation = (_performanceIndex * (CGameGlobals.EffectQualityMaxValue - CGameGlobals.EffectQualityMinValueLowPrioEffects)) + CGameGlobals.EffectQualityMinValueLowPrioEffects;
                     }
                 } 
                 break;
@@ -293,15 +293,15 @@ public class CSceneManager : CDralaviaManagerBase
                 {
                     if (_performanceIndex <= CGameGlobals.PerformanceIndexMin)
                     {
-                        newSceneAttenuation = 0.33f;
+                        newSceneAttenuation = CGameGlobals.EffectQualityMinValueNormalPrioEffects;
                     }
                     else if (_performanceIndex > CGameGlobals.PerformanceIndexRef)
                     {
-                        newSceneAttenuation = 1.0f;
+                        newSceneAttenuation = CGameGlobals.EffectQualityMaxValue;
                     }
                     else
                     {
-                        newSceneAttenuation = (_performanceIndex * (1.0f - 0.33f)) + 0.33f;
+                        newSceneAttenuation = (_performanceIndex * (CGameGlobals.EffectQualityMaxValue - CGameGlobals.EffectQualityMinValueNormalPrioEffects)) + CGameGlobals.EffectQualityMinValueNormalPrioEffects;
                     }
                 }
                 break;
@@ -309,15 +309,15 @@ public class CSceneManager : CDralaviaManagerBase
                 {
                     if (_performanceIndex <= CGameGlobals.PerformanceIndexMin)
                     {
-                        newSceneAttenuation = 0.5f;
+                        newSceneAttenuation = CGameGlobals.EffectQualityMinValueHighPrioEffects;
                     }
                     else if (_performanceIndex > CGameGlobals.PerformanceIndexRef)
                     {
-                        newSceneAttenuation = 1.0f;
+                        newSceneAttenuation = CGameGlobals.EffectQualityMaxValue;
                     }
                     else
                     {
-                        newSceneAttenuation = (_performanceIndex * 0.5f) + 0.5f;
+                        newSceneAttenuation = (_performanceIndex * (CGameGlobals.EffectQualityMaxValue - CGameGlobals.EffectQualityMinValueHighPrioEffects)) + CGameGlobals.EffectQualityMinValueHighPrioEffects;
                     }
                 }
                 break;

@@ -44,7 +44,7 @@ public class CGameGlobals
     public const float PixelXArena = 1928.5f;
     public const float PixelYArena = 1444f;
     public static float pixelPerUnit = 11.25f;
-    public static Vector2 ArenaSize = new Vector2(1928.5f / pixelPerUnit, 1444f / pixelPerUnit);
+    public static Vector2 ArenaSize = new Vector2(PixelXArena / pixelPerUnit, PixelYArena / pixelPerUnit);
     public static Vector2 ArenaPos = Vector2.zero;
     // cameracontrol: borders
     public const float yTotalMax = 5f;
