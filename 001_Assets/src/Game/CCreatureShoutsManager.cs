@@ -51,14 +51,14 @@ namespace Game
 
             var config = CStaticDataManager.Instance.CreatureShoutsConfig;
 
-            for(int i = 0; i < 3; ++i) {
+            for(int i = 0; i < (int)ECreatureShoutType.MAX; ++i) {
                 var shoutType = (ECreatureShoutType)i;
 
                 var availablesList = new List<CCreatureShoutData>();
                 var filterParams = new CCreatureShoutsConfig.CFilterParams();
                 filterParams.Type = shoutType;
-                filterParams.MyFactionMask = (int)(1 << (int)m_PlayerFaction);
-                filterParams.RefersFactionMask = 15; // all available
+                filterParams.MyFactionMask = 1 << (int)m_PlayerFaction;
+                filterParams.RefersFactionMask = CTypes.MaskAllFactions; // all available
 
                 foreach(var shoutData in config.FilterShoutLists(filterParams)) {
                     foreach(var shout in shoutData.LocaIds) {

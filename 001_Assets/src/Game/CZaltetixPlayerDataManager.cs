@@ -87,7 +87,7 @@ namespace Game
 
         public List<CTypes.EUnitType> GetCurrentDeck()
         {
-            int numSlots = CHEATS.OVERRIDE_PLAYER_UNITS.IsActive() ? 5 : 3;
+            int numSlots = CHEATS.OVERRIDE_PLAYER_UNITS.IsActive() ? Constants.MAX_CHEAT_DECK_SIZE : Constants.MAX_DECK_SIZE;
             List<CTypes.EUnitType> deck = new List<CTypes.EUnitType>(numSlots);
             for(int i = 0; i < numSlots; ++i) {
                 var unit = GetSlot(i);
@@ -121,7 +121,7 @@ namespace Game
 
         public void SetMinis(EMiniModifierType _type, int _value)
         {
-            _value = Mathf.Min(_value, 99);
+            _value = Mathf.Min(_value, Constants.MINI_CAP_PER_TYPE);
             m_playerData.MiniData.SetMinis(_type, Mathf.Max(0, _value));
             SetSaveSlotDirty();
         }

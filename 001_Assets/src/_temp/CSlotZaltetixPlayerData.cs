@@ -16,7 +16,7 @@ namespace Game.Save.Data {
 		private CTypes.EFaction m_PlayerFaction = CTypes.EFaction.NONE;
 
 		[SerializeField]
-		private CWorldLocationProgressData[] m_WorldLocations = new CWorldLocationProgressData[41];
+		private CWorldLocationProgressData[] m_WorldLocations = new CWorldLocationProgressData[Constants.NUM_WORLDMAP_LOCATIONS];
 		[SerializeField]
 		private CPlayerMiniInventory m_MiniInventory = new CPlayerMiniInventory();
 		[SerializeField]
@@ -33,10 +33,10 @@ namespace Game.Save.Data {
 		public override void OnReset() {
 			m_PlayerFaction = CTypes.EFaction.NONE;
 
-			if( m_WorldLocations.Length != 41 ) {
-				m_WorldLocations = new CWorldLocationProgressData[41];
+			if( m_WorldLocations.Length != Constants.NUM_WORLDMAP_LOCATIONS ) {
+				m_WorldLocations = new CWorldLocationProgressData[Constants.NUM_WORLDMAP_LOCATIONS];
 			}
-			for( int i = 0; i < 41; ++i ) {
+			for( int i = 0; i < Constants.NUM_WORLDMAP_LOCATIONS; ++i ) {
 				CWorldLocationProgressData curr = new CWorldLocationProgressData();
 				curr.Id = i;
 				m_WorldLocations[i] = curr;
@@ -83,8 +83,8 @@ namespace Game.Save.Data {
 				return false;
 			}
 			var loc = m_WorldLocations[_locationId];
-			if( _stars > (int)loc.Stars ) {
-				loc.Stars = (int)_stars;
+			if( _stars > loc.Stars ) {
+				loc.Stars = _stars;
 				return true;
 			}
 			return false;

@@ -2,6 +2,7 @@ using UnityEngine;
 using Rewired;
 using Rewired.Integration.UnityUI;
 using Rewired.Components;
+using RewiredConsts;
 
 namespace Game.Input
 {
@@ -49,8 +50,7 @@ namespace Game.Input
 
 		private void OnScreenPositionChanged(Vector2 _pos)
 		{
-			Vector3 vPos = _pos;
-			SetCoreMousePos(vPos);
+			SetCoreMousePos(_pos);
 		}
 
 		//-------------------------------------------------------------------------------------------------
@@ -293,84 +293,84 @@ namespace Game.Input
 		//-------------------------------------------------------------------------------------------------
 		public override bool Gui_MouseLeft(FetchType _fType)
 		{
-			return FetchButton(_fType, 2);
+			return FetchButton(_fType, ActionConst.MOUSELEFTBUTTON);
 		}
 		public override bool Gui_Submit(bool _bAlsoLeftMouseButtonAllowed = false)
 		{
 			if (_bAlsoLeftMouseButtonAllowed)
 			{
-				if (FetchButton(FetchType.TRIG, 2))
+				if (FetchButton(FetchType.TRIG, ActionConst.MOUSELEFTBUTTON))
 				{
 					return true;
 				}
 			}
-			return FetchButton(FetchType.RELEASE, 8);
+			return FetchButton(FetchType.RELEASE, ActionConst.UISUBMIT);
 		}
 		public override bool Gui_SubmitHold()
 		{
-			return FetchButton(FetchType.HOLD, 8);
+			return FetchButton(FetchType.HOLD, ActionConst.UISUBMIT);
 		}
 		public override bool Gui_Cancel()
 		{
-			return FetchButton(FetchType.RELEASE, 9);
+			return FetchButton(FetchType.RELEASE, ActionConst.UICANCEL);
 		}
 		public override bool Gui_Left()
 		{
-			return FetchButton(FetchType.TRIG_REPEAT, 72);
+			return FetchButton(FetchType.TRIG_REPEAT, ActionConst.UILEFT);
 		}
 		public override bool Gui_Right()
 		{
-			return FetchButton(FetchType.TRIG_REPEAT, 73);
+			return FetchButton(FetchType.TRIG_REPEAT, ActionConst.UIRIGHT);
 		}
 		public override bool Gui_Up()
 		{
-			return FetchButton(FetchType.TRIG_REPEAT, 70);
+			return FetchButton(FetchType.TRIG_REPEAT, ActionConst.UIUP);
 		}
 		public override bool Gui_Down()
 		{
-			return FetchButton(FetchType.TRIG_REPEAT, 71);
+			return FetchButton(FetchType.TRIG_REPEAT, ActionConst.UIDOWN);
 		}
 		public override float Gui_Wheel()
 		{
-			return FetchAxis(4);
+			return FetchAxis(ActionConst.MOUSEWHEEL);
 		}
 		public override bool Gui_Delete()
 		{
-			return FetchButton(FetchType.TRIG, 82);
+			return FetchButton(FetchType.TRIG, ActionConst.UIDELETE);
 		}
 		public override bool Gui_Toggle()
 		{
-			return FetchButton(FetchType.TRIG, 83);
+			return FetchButton(FetchType.TRIG, ActionConst.UITOGGLE);
 		}
 		public override bool Gui_PageForward()
 		{
-			return FetchButton(FetchType.TRIG_REPEAT, 33);
+			return FetchButton(FetchType.TRIG_REPEAT, ActionConst.UIPAGEFORWARD);
 		}
 		public override bool Gui_PageBackward()
 		{
-			return FetchButton(FetchType.TRIG_REPEAT, 34);
+			return FetchButton(FetchType.TRIG_REPEAT, ActionConst.UIPAGEBACKWARD);
 		}
 		public override bool Gui_Map()
 		{
-			return FetchButton(FetchType.RELEASE, 88);
+			return FetchButton(FetchType.RELEASE, ActionConst.UIMAP);
 		}
 		public override bool Gui_Unpause()
 		{
-			return FetchButton(FetchType.RELEASE, 91);
+			return FetchButton(FetchType.RELEASE, ActionConst.UIUNPAUSE);
 		}
 
 		//-------------------------------------------------------------------------------------------------
 		public override float Game_Steer()
 		{
-			return FetchAxis(12);
+			return FetchAxis(ActionConst.STEER);
 		}
 		public override bool Game_SelectNextAction()
 		{
-			return FetchButton(FetchType.TRIG_REPEAT, 13);
+			return FetchButton(FetchType.TRIG_REPEAT, ActionConst.NEXTACTION);
 		}
 		public override bool Game_SelectPrevAction()
 		{
-			return FetchButton(FetchType.TRIG_REPEAT, 17);
+			return FetchButton(FetchType.TRIG_REPEAT, ActionConst.PREVACTION);
 		}
 		[System.Obsolete()]
 		public override float Game_CameraRot()
@@ -379,31 +379,31 @@ namespace Game.Input
 		}
 		public override Vector2 Game_CameraMovement()
 		{
-			TMP_VEC2.x = FetchAxis(94);
-			TMP_VEC2.y = FetchAxis(93);
+			TMP_VEC2.x = FetchAxis(ActionConst.CAMHORIZONTAL);
+			TMP_VEC2.y = FetchAxis(ActionConst.CAMVERTICAL);
 			return TMP_VEC2;
 		}
 		public override Vector2 Game_CursorMovement()
 		{
-			TMP_VEC2.x = FetchAxis(80);
-			TMP_VEC2.y = FetchAxis(79);
+			TMP_VEC2.x = FetchAxis(ActionConst.CURSORHORIZONTAL);
+			TMP_VEC2.y = FetchAxis(ActionConst.CURSORVERTICAL);
 			return TMP_VEC2;
 		}
 		public override bool Game_Jump(FetchType _fType)
 		{
-			return FetchButton(_fType, 18);
+			return FetchButton(_fType, ActionConst.JUMP);
 		}
 		public override bool Game_Interact(FetchType _fType)
 		{
-			return FetchButton(_fType, 95);
+			return FetchButton(_fType, ActionConst.INTERACT);
 		}
 		public override bool Game_Confirm()
 		{
-			return FetchButton(FetchType.TRIG, 118);
+			return FetchButton(FetchType.TRIG, ActionConst.CONFIRMACTION);
 		}
 		public override bool Game_Boost(FetchType _fType)
 		{
-			return FetchButton(_fType, 16);
+			return FetchButton(_fType, ActionConst.BOOST);
 		}
 		[System.Obsolete()]
 		public override bool Game_Horn(FetchType _fType)
@@ -412,74 +412,74 @@ namespace Game.Input
 		}
 		public override bool Game_Pause()
 		{
-			return FetchButton(FetchType.RELEASE, 22);
+			return FetchButton(FetchType.RELEASE, ActionConst.PAUSE);
 		}
 		public override bool Game_Map()
 		{
-			return FetchButton(FetchType.RELEASE, 89);
+			return FetchButton(FetchType.RELEASE, ActionConst.MAP);
 		}
 		public override bool Game_Cancel()
 		{
-			return FetchButton(FetchType.RELEASE, 97);
+			return FetchButton(FetchType.RELEASE, ActionConst.CANCEL);
 		}
 		public override bool Game_ToggleColor(FetchType _fType)
 		{
-			return FetchButton(_fType, 78);
+			return FetchButton(_fType, ActionConst.TOGGLECOLOR);
 		}
 		public override float Game_Zoom()
 		{
-			return FetchAxis(98);
+			return FetchAxis(ActionConst.ZOOM);
 		}
 		public override bool Game_Focus()
 		{
-			return FetchButton(FetchType.RELEASE, 99);
+			return FetchButton(FetchType.RELEASE, ActionConst.FOCUSSELECTION);
 		}
 
 		//-------------------------------------------------------------------------------------------------
 		public override bool Worldmap_Confirm()
 		{
-			return FetchButton(FetchType.RELEASE, 115);
+			return FetchButton(FetchType.RELEASE, ActionConst.WORLDMAPCONFIRM);
 		}
 		public override bool Worldmap_ZoomOut()
 		{
-			return FetchButton(FetchType.RELEASE, 114);
+			return FetchButton(FetchType.RELEASE, ActionConst.WORLDMAPZOOMOUT);
 		}
 		public override bool Worldmap_Up()
 		{
-			return FetchButton(FetchType.TRIG, 109);
+			return FetchButton(FetchType.TRIG, ActionConst.WORLDMAPUP);
 		}
 		public override bool Worldmap_Down()
 		{
-			return FetchButton(FetchType.TRIG, 108);
+			return FetchButton(FetchType.TRIG, ActionConst.WORLDMAPDOWN);
 		}
 		public override bool Worldmap_Left()
 		{
-			return FetchButton(FetchType.TRIG, 107);
+			return FetchButton(FetchType.TRIG, ActionConst.WORLDMAPLEFT);
 		}
 		public override bool Worldmap_Right()
 		{
-			return FetchButton(FetchType.TRIG, 106);
+			return FetchButton(FetchType.TRIG, ActionConst.WORLDMAPRIGHT);
 		}
 		public override bool Worldmap_Next()
 		{
-			return FetchButton(FetchType.RELEASE, 113);
+			return FetchButton(FetchType.RELEASE, ActionConst.WORLDMAPNEXT);
 		}
 		public override bool Worldmap_Prev()
 		{
-			return FetchButton(FetchType.RELEASE, 112);
+			return FetchButton(FetchType.RELEASE, ActionConst.WORLDMAPPREV);
 		}
 		public override bool Worldmap_JumpToCurrent()
 		{
-			return FetchButton(FetchType.RELEASE, 102);
+			return FetchButton(FetchType.RELEASE, ActionConst.WORLDMAPCURRENT);
 		}
 		public override bool Worldmap_Pause()
 		{
-			return FetchButton(FetchType.RELEASE, 100);
+			return FetchButton(FetchType.RELEASE, ActionConst.WORLDMAPPAUSE);
 		}
 		public override Vector2 Worldmap_Move()
 		{
-			TMP_VEC2.x = FetchAxis(117);
-			TMP_VEC2.y = FetchAxis(116);
+			TMP_VEC2.x = FetchAxis(ActionConst.WORLDMAPHORIZONTAL);
+			TMP_VEC2.y = FetchAxis(ActionConst.WORLDMAPVERTICAL);
 			return TMP_VEC2;
 		}
 

@@ -97,7 +97,7 @@ namespace Game.Input
 			DontDestroyOnLoad(s_instance.gameObject);
 
             m_EnabledMaps.Add(0);
-            m_EnabledMaps.Add(1);
+            m_EnabledMaps.Add(CID_CATEGORY_MENUS);
 
             bool rewiredSceneLoaded = false;
             Scene rewiredScene = SceneManager.GetSceneByName(s_rewiredScene);
@@ -208,7 +208,7 @@ namespace Game.Input
 					if(map.controllerType == ControllerType.Joystick)
 					{
 						int iLayoutId = map.layoutId;
-						if (iLayoutId == 3)
+						if (iLayoutId == RewiredConsts.LayoutConst.Joystick.SWITCH)
 						{
 							if(bEnabled && !IsSwitch)
 							{
@@ -418,7 +418,7 @@ namespace Game.Input
 
         public static Color GetPlayerColor(int _id) 
 		{
-			return GetColor((int)_id);
+			return GetColor(_id);
 		}
 
         public static Color GetColor(int _colorId)

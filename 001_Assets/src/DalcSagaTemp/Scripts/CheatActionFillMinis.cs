@@ -11,7 +11,7 @@ namespace Game
         {
             if (m_miniType == EMiniModifierType.NONE || m_miniType == EMiniModifierType.MAX)
             {
-                for (var i = 0; i < 6; i++)
+                for (var i = 0; i < (int)EMiniModifierType.MAX; i++)
                 {
                     CZaltetixPlayerDataManager.Instance.SetMinis((EMiniModifierType) i, m_minis);
                 }

@@ -73,7 +73,7 @@ namespace Game
           Camera cam = Camera.main;
           if (cam != null)
           {
-            const int cOverheadIconsLayerMask = (1 << 20);
+            const int cOverheadIconsLayerMask = (1 << Constants.LAYER_OVERHEAD_ICONS);
             if (m_OverheadHideFlags == 0)
             {
               cam.cullingMask |= cOverheadIconsLayerMask;
@@ -96,7 +96,7 @@ namespace Game
     IEnumerator _TeleportRoutine()
     {
       // use camera by controller
-      if (!(bool)GetCurrentCamera())
+      if (!GetCurrentCamera())
       {
         CDralaviaDebug.LogError("Cannot teleport camera! Camera not available!");
         yield break;

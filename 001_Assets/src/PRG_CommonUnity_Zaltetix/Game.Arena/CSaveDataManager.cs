@@ -10,8 +10,8 @@ namespace Game
         private static CSaveDataManager s_Instance;
         public static CSaveDataManager Instance { get { return s_Instance; } }
 
-        private CBlockHandler[] m_SaveHandler = new CBlockHandler[4];
-        private CSlotBlock[] m_SaveBlocks = new CSlotBlock[4];
+        private CBlockHandler[] m_SaveHandler = new CBlockHandler[Constants.GS_MAXNUM];
+        private CSlotBlock[] m_SaveBlocks = new CSlotBlock[Constants.GS_MAXNUM];
         private CSlotBlock m_EmptyBlock = new CSlotBlock(-1);
 
         public CDralaviaGenericDelegate<System.Action> OnSlotSelected;
@@ -60,7 +60,7 @@ namespace Game
 
         private void SaveToDisk(int _slotId)
         {
-            if (_slotId < 0 || _slotId >= 4)
+            if (_slotId < 0 || _slotId >= Constants.GS_MAXNUM)
             {
                 return;
             }
@@ -70,7 +70,7 @@ namespace Game
                 return;
             }
 
-            CGuSaveIcon.Show();
+            CUGuiSaveIcon.Show();
 
             if (m_SaveHandler[_slotId].Store())
             {
@@ -80,7 +80,7 @@ namespace Game
 
         private void RestorFromDisk(int _slotId)
         {
-            if (_slotId < 0 || _slotId >= 4)
+            if (_slotId < 0 || _slotId >= Constants.GS_MAXNUM)
             {
                 return;
             }
@@ -98,7 +98,7 @@ namespace Game
 
         public void SetCurrentSlotId(int _id)
         {
-            if (_id < 0 || _id >= 4)
+            if (_id < 0 || _id >= Constants.GS_MAXNUM)
             {
                 return;
             }
@@ -186,7 +186,7 @@ namespace Game
 
         public CSlotBlock GetSlot(int _id)
         {
-            if (_id < 0 || _id >= 4)
+            if (_id < 0 || _id >= Constants.GS_MAXNUM)
             {
                 return m_EmptyBlock;
             }

@@ -43,7 +43,7 @@ namespace Game.Worldmap {
             }
         }
 
-        public CWorldMapLogic() : base( 8, "WorldMap - Load Scene" ) {
+        public CWorldMapLogic() : base( Game.Input.InputHandler.CID_CATEGORY_WORLDMAP, "WorldMap - Load Scene" ) {
             m_ticksUntilHidingLoadingScreen = -1;
             if( m_LoadingScreen != null )
                 m_LoadingScreen.TargetProgress = 0.75f;
@@ -83,7 +83,7 @@ namespace Game.Worldmap {
             m_PhaseInstances[EWorldMapPhase.PRESENT_NEXT_CONTINENT] = new CWorldMapPhasePresentNextContinent();
             m_PhaseInstances[EWorldMapPhase.OUTRO] = new CWorldMapPhaseOutro();
 
-            for( int i = 0; i < 6; ++i ) {
+            for( int i = 0; i < (int)EWorldMapPhase.MAX; ++i ) {
                 m_PhaseInstances[(EWorldMapPhase)i].Initialize( this, m_VisCtrl, m_HUD );
             }
         }
@@ -354,7 +354,7 @@ namespace Game.Worldmap {
             CVisWorldMapController.EZoomState zoomState = m_VisCtrl.ZoomState;
 
             Vector3 screenMousePos = InputHandler.PlayerInput.CoreMousePosition();
-            int hitNum = Physics.RaycastNonAlloc( camera.ScreenPointToRay( screenMousePos ), m_MouseRaycastHits, 10000, 1 << 23 );
+            int hitNum = Physics.RaycastNonAlloc( camera.ScreenPointToRay( screenMousePos ), m_MouseRaycastHits, 10000, 1 << Constants.LAYER_WORLDMAP_CLICKABLE );
             for( int i = 0; i < hitNum; ++i ) {
                 Collider hitCollider = m_MouseRaycastHits[i].collider;
 

@@ -37,7 +37,7 @@ namespace Game.Worldmap {
         }
 
         private bool CheckIfAnySaveSlotIsWon() {
-            for( int i = 0; i < 4; ++i ) {
+            for( int i = 0; i < Constants.GS_MAXNUM; ++i ) {
                 Save.CSlotBlock slotBlock = CSaveDataManager.Instance.GetSlot( i );
                 if( slotBlock.IsSlotUsed && slotBlock.GetPlayerData().IsGameWon ) {
                     return true;

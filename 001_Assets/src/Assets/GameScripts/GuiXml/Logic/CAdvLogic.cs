@@ -46,7 +46,7 @@ namespace Game
         // Implementation
         //
 
-        public CAdvLogic() : base(2, "Arena - Load Scene")
+        public CAdvLogic() : base(InputHandler.CID_CATEGORY_INGAME, "Arena - Load Scene")
         {
             Current = this;
             m_ticksUntilHidingLoadingScreen = -1;

@@ -57,7 +57,7 @@ namespace Game
         // Implementation
         //
 
-        public CArenaLogic() : base(2, "Arena - Load Scene")
+        public CArenaLogic() : base(InputHandler.CID_CATEGORY_INGAME, "Arena - Load Scene")
         {
             Current = this;
             m_ticksUntilHidingLoadingScreen = -1;

@@ -53,7 +53,7 @@ namespace Game
             s_rewardBuffer.Clear();
 
 
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)EMiniModifierType.MAX; i++)
             {
                 var type = (EMiniModifierType)i;
                 var buffCount = GetValueForMiniType(type);

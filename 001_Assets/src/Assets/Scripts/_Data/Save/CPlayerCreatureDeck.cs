@@ -6,7 +6,7 @@ namespace Game
     [Serializable]
     public class CPlayerCreatureDeck
     {
-        public CTypes.EUnitType[] m_creatures = new CTypes.EUnitType[3];
+        public CTypes.EUnitType[] m_creatures = new CTypes.EUnitType[Constants.MAX_DECK_SIZE];
 
         public CTypes.EUnitType GetSlot(int _slotIdx)
         {

@@ -61,7 +61,7 @@ namespace Game
         public int GetTotalMiniCount()
         {
             int totalAmount = 0;
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < (int)EMiniModifierType.MAX; ++i)
             {
                 totalAmount += GetValueForMiniType((EMiniModifierType)i);
             }

@@ -214,7 +214,7 @@ public class CVisWorldMapController: MonoBehaviour
     
     public void InitLocationsAndContinents()
     {
-        m_Locations = new List<CVisWorldLocation>(41);
+        m_Locations = new List<CVisWorldLocation>(Constants.NUM_WORLDMAP_LOCATIONS);
         m_Continents = new List<CVisWorldContinent>();            
         foreach (Transform continentTrans in m_ContinentsRoot.transform)
         {
@@ -748,11 +748,11 @@ public class CVisWorldMapController: MonoBehaviour
         CDralaviaDebug.Log("WorldMap ZoomEvent: to: "+_newState+" started: "+_bZoomStarted);
         if (_newState == EZoomState.IN && !_bZoomStarted)
         {
-            m_Camera.cullingMask |= (1 << 22);
+            m_Camera.cullingMask |= (1 << Constants.LAYER_WORLDMAP_NOFADE);
         }
         else if (_newState == EZoomState.OUT && _bZoomStarted)
         {
-            m_Camera.cullingMask &= ~(1 << 22);
+            m_Camera.cullingMask &= ~(1 << Constants.LAYER_WORLDMAP_NOFADE);
         }
     }
 

@@ -90,9 +90,9 @@ namespace Game
 				int earnedMiniCount = m_params.Rewards.GetMiniCount( modifierType );
 				int miniCountWithoutEarned = miniCount - earnedMiniCount;
 
-				if ( miniCount + earnedMiniCount > 99 )
+				if ( miniCount + earnedMiniCount > Constants.MINI_CAP_PER_TYPE )
 				{
-					miniCountWithoutEarned = 99;
+					miniCountWithoutEarned = Constants.MINI_CAP_PER_TYPE;
 				}
 
 				entry.SetAmount( miniCountWithoutEarned );

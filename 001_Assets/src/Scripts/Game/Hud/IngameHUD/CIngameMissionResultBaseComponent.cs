@@ -34,7 +34,7 @@ namespace Game
 		{
 			base.OnActivate();
 
-			Game.Input.InputHandler.Instance.SetSingleMapEnabeldByCategoryId( 1 );
+			Game.Input.InputHandler.Instance.SetSingleMapEnabeldByCategoryId( Game.Input.InputHandler.CID_CATEGORY_MENUS );
 
 			m_background.DOFade( 1, 0.8f )
 				.OnComplete( OnFadeInComplete );
@@ -53,7 +53,7 @@ namespace Game
 		{
 			base.OnDeactivate();
 
-			Game.Input.InputHandler.Instance.SetSingleMapEnabeldByCategoryId( 2 );
+			Game.Input.InputHandler.Instance.SetSingleMapEnabeldByCategoryId( Game.Input.InputHandler.CID_CATEGORY_INGAME );
 		}
 
 		protected void DeactivateAndConfirm()

@@ -34,7 +34,7 @@ namespace Game
 			m_TxtAssigner.SetLocaId( 1, m_Param.DescTextId );
 
 			m_EnabledRewiredInputMapsBeforeOpening = Game.Input.InputHandler.Instance.GetEnabledMaps();
-			Game.Input.InputHandler.Instance.SetSingleMapEnabeldByCategoryId( 1 );
+			Game.Input.InputHandler.Instance.SetSingleMapEnabeldByCategoryId( Game.Input.InputHandler.CID_CATEGORY_MENUS );
 
 			Active = true;
 			m_ResultDelay = m_ResultDelayConst;

@@ -134,7 +134,7 @@ namespace Game.Menu
             m_compBaseForwardBack.Init(this, FindTransform("Base_Forward/Back"), false, false);
             AddGuiComponent(m_compBaseForwardBack);
 
-            InputHandler.Instance.SetSingleMapEnabeldByCategoryId(1);
+            InputHandler.Instance.SetSingleMapEnabeldByCategoryId(InputHandler.CID_CATEGORY_MENUS);
 
             m_InitDone = true;
         }

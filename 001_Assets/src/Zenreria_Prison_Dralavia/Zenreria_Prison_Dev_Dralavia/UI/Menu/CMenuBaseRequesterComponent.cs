@@ -74,7 +74,7 @@ namespace Game.Menu
             if(ExternalMode == true)
             {
                 m_EnabledRewiredInputMapsBeforeOpening = InputHandler.Instance.GetEnabledMaps();
-                InputHandler.Instance.SetSingleMapEnabeldByCategoryId(1);
+                InputHandler.Instance.SetSingleMapEnabeldByCategoryId(InputHandler.CID_CATEGORY_MENUS);
             }
 
             UpdateLayout();

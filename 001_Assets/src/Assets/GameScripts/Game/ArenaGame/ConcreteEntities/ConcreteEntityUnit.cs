@@ -96,7 +96,7 @@ public abstract class ConcreteEntityUnit : ConcreteEntityPathMover
 
     public virtual int DisplayedHp => Hp;
     public virtual int DisplayedMaxHp => MaxHp;
-    public bool IsPlayerUnit => OwnerId == 0;
+    public bool IsPlayerUnit => OwnerId == Constants.PLAYER_ID;
     public bool ReadyForTurn => !IsDead;
     public bool IsDead => Hp <= 0;
     public bool IsFaker => this is ConcreteEntityFakerUnit;

@@ -57,7 +57,7 @@ public class ConcreteEntityMovingTrap : ConcreteEntityPathMover, ISimpleSessionA
 	public SGridCoord GetNextRandomMoveTarget()
 	{
 		s_coordsTmp.Clear();
-		for (int i = 1; i < 9; i++)//use first/last as exclusive!
+		for (int i = (int)EDirection.Top; i < (int)EDirection.Max; i++)//use first/last as exclusive!
 		{
 			SGridCoord targeted = GridPos.GetNeighbourByDirection((EDirection) i);
 

@@ -38,7 +38,7 @@ namespace Game.Arena
             unit.Hp = unit.MaxHp;  /// This is on purpose, we need to initialize the hp to max but as the config's hp is lower we got 1 as a result
             
             var baseUnit = GetBaseUnit();
-            if (unit.OwnerId == 1) // Only for enemy
+            if (unit.OwnerId == Constants.ENEMY_ID) // Only for enemy
                 CTimerManager.Instance.AddWaitForUpdates(string.Empty, 2, _t => unit.InjectBaseUnitState(baseUnit));
         }
 

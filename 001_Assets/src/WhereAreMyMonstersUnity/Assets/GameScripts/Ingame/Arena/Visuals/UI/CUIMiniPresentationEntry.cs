@@ -19,7 +19,7 @@ public class CUIMiniPresentationEntry : CUIMiniEntryBase
 
     public override void SetAmount(int _amount)
     {
-        _amount = Mathf.Min(_amount, 99);
+        _amount = Mathf.Min(_amount, Constants.MINI_CAP_PER_TYPE);
         this.DisplayAmount = _amount;
         base.SetAmount(_amount);
         this.Enable(_amount != 0);
