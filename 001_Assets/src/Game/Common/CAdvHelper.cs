@@ -40,7 +40,7 @@ public static class CAdvHelper
 
   public static GameObject PlayParticle(GameObject _effect, Transform _parent, Vector3 _position, Quaternion _rotation)
   {
-    GameObject obj = (GameObject)GameObject.Instantiate(_effect, _position, _rotation);
+    GameObject obj = GameObject.Instantiate(_effect, _position, _rotation);
     if(obj != null)
     {
       if (_parent)

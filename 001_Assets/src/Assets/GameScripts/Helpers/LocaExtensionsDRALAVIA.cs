@@ -9,7 +9,7 @@ namespace Game
 
         public static string LocalizeWithTag(int _locaId, int _tag)
         {
-            return CDralaviaLocaManager.GetInstance().Get(_locaId, (object)_tag);
+            return CDralaviaLocaManager.GetInstance().Get(_locaId, _tag);
         }
     }
 }

@@ -141,7 +141,7 @@ namespace Game.Arena
             actionQueue.PushAction(actionApplyMini);
             actionQueue.PushAction(new CArenaActionUnitsVisibility(CArenaActionUnitsVisibility.EVisibility.SHOW_ALL_BUT));
             actionQueue.PushAction(new CArenaActionCallback(actionApplyMini.RemoveMini));
-            actionQueue.PushAction(new CArenaActionCamera(CArenaActionCamera.ECamMode.FREE_CAM, (ConcreteEntity)null, 0.5f));
+            actionQueue.PushAction(new CArenaActionCamera(CArenaActionCamera.ECamMode.FREE_CAM, null, 0.5f));
 
             return actionQueue;
         }

@@ -70,8 +70,8 @@ namespace Game.Arena
 			{
 				return true;
 			}
-			CGridTileStateEntityRefs tile2 = m_containerEntityRefs.GetTile(_row, _column);
-			return !tile2.HasBlockingEntity(_inclWalkTargetCheck, _byAI);
+			CGridTileStateEntityRefs entityRefs = m_containerEntityRefs.GetTile(_row, _column);
+			return !entityRefs.HasBlockingEntity(_inclWalkTargetCheck, _byAI);
 		}
 
 		public bool IsWalkThroughTile(int _row, int _column, bool _byAI = false)
@@ -81,8 +81,8 @@ namespace Game.Arena
 			{
 				return false;
 			}
-			CGridTileStateEntityRefs tile2 = m_containerEntityRefs.GetTile(_row, _column);
-			return tile2.IsWalkThroughOnly(_byAI);
+			CGridTileStateEntityRefs entityRefs = m_containerEntityRefs.GetTile(_row, _column);
+			return entityRefs.IsWalkThroughOnly(_byAI);
 		}
 
 		public SGridPath FindPath(SGridCoord _start, SGridCoord _end, CTileValidator _validator = null)
@@ -92,9 +92,9 @@ namespace Game.Arena
 				return SGridPath.Invalid;
 			}
 
-			SGridPath sGridPath = m_pathFinder.FindPath(_start, _end, _validator);
-			sGridPath.DebugDraw(3f);
-			return sGridPath;
+			SGridPath path = m_pathFinder.FindPath(_start, _end, _validator);
+			path.DebugDraw(3f);
+			return path;
 		}
 
 		public SGridRange GetRange(SGridCoord _start, int _minRange = 1, int _maxRange = -1, CTileValidator _additionalValidator = null, ERangeType _rangeType = ERangeType.Circular)
@@ -265,24 +265,16 @@ namespace Game.Arena
 		public bool HasNeighbourWithProperty(SGridCoord _coord, global::Data.Arena.EEntityProperty _neighboursProperty, bool _includeDiagonal = false)
 		{
 			m_coordsBuffer.Clear();
-			SGridCoord coord = _coord.GetNeighbourByDirection(EDirection.Top);
-			m_coordsBuffer.Add(coord);
-			SGridCoord item = _coord.GetNeighbourByDirection(EDirection.Right);
-			m_coordsBuffer.Add(item);
-			SGridCoord item2 = _coord.GetNeighbourByDirection(EDirection.Down);
-			m_coordsBuffer.Add(item2);
-			SGridCoord item3 = _coord.GetNeighbourByDirection(EDirection.Left);
-			m_coordsBuffer.Add(item3);
+			m_coordsBuffer.Add(_coord.GetNeighbourByDirection(EDirection.Top));
+			m_coordsBuffer.Add(_coord.GetNeighbourByDirection(EDirection.Right));
+			m_coordsBuffer.Add(_coord.GetNeighbourByDirection(EDirection.Down));
+			m_coordsBuffer.Add(_coord.GetNeighbourByDirection(EDirection.Left));
 			if (_includeDiagonal)
 			{
-				SGridCoord item4 = _coord.GetNeighbourByDirection(EDirection.TopRight);
-				m_coordsBuffer.Add(item4);
-				SGridCoord item5 = _coord.GetNeighbourByDirection(EDirection.DownRight);
-				m_coordsBuffer.Add(item5);
-				SGridCoord item6 = _coord.GetNeighbourByDirection(EDirection.DownLeft);
-				m_coordsBuffer.Add(item6);
-				SGridCoord item7 = _coord.GetNeighbourByDirection(EDirection.TopLeft);
-				m_coordsBuffer.Add(item7);
+				m_coordsBuffer.Add(_coord.GetNeighbourByDirection(EDirection.TopRight));
+				m_coordsBuffer.Add(_coord.GetNeighbourByDirection(EDirection.DownRight));
+				m_coordsBuffer.Add(_coord.GetNeighbourByDirection(EDirection.DownLeft));
+				m_coordsBuffer.Add(_coord.GetNeighbourByDirection(EDirection.TopLeft));
 			}
 			for (int i = 0; i < m_coordsBuffer.Count; i++)
 			{
@@ -306,13 +298,13 @@ namespace Game.Arena
 					return reffedEntity as T;
 				}
 			}
-			return (T)((object)null);
+			return null;
 		}
 
 		public bool IsTrapArea(SGridCoord _pos)
 		{
-			CGridTileStateTrapArea gtd = m_containerTrapAreas.GetTile(_pos);
-			return (gtd != null) && (gtd.IsTrapArea == true);
+			CGridTileStateTrapArea trapArea = m_containerTrapAreas.GetTile(_pos);
+			return (trapArea != null) && (trapArea.IsTrapArea == true);
 		}
 
 		private System.Collections.Generic.List<SGridCoord> m_coordsBuffer = new System.Collections.Generic.List<SGridCoord>(8);

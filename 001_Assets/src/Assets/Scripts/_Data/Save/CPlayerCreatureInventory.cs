@@ -63,10 +63,9 @@ namespace Game
             for (int i = 0; i < creatureIds.Count; ++i)
             {
                 CTypes.EUnitType type = (CTypes.EUnitType)Enum.Parse(typeof(CTypes.EUnitType), creatureIds[i]);
-                int idx = i;
                 CCreatureInstance instance = new CCreatureInstance { m_type = type, m_id = i };
                 instance.m_level = (type == default(CTypes.EUnitType)) ? 1 : 0; // start with one unlocked hero
-                SetCreature(idx, instance);
+                SetCreature(i, instance);
             }
         }
     }

@@ -17,7 +17,7 @@ public class CAudioListenerAttacher : MonoBehaviour
         }
 
         AudioListener audioListener = CAudioManager.Instance.GlobalAudioListener;
-        if(audioListener == (AudioListener)null)
+        if(audioListener == null)
         {
             audioListener = new GameObject("AudioListener").AddComponent<AudioListener>();
             CAudioManager.Instance.GlobalAudioListener = audioListener;
@@ -39,7 +39,7 @@ public class CAudioListenerAttacher : MonoBehaviour
         }
 
         AudioListener AL = GetAudioListener();
-        if(AL == (UnityEngine.Object)null)
+        if(AL == null)
         {
             return;
         }
@@ -71,7 +71,7 @@ public class CAudioListenerAttacher : MonoBehaviour
     public void DetachAudioListener()
     {
         AudioListener AL = this.GetComponentInChildren<AudioListener>();
-        if(AL == (UnityEngine.Object)null)
+        if(AL == null)
         {
             return;
         }

@@ -26,12 +26,12 @@ public class CLanguageKey : MonoBehaviour
     public void AdjustText()
     {
         Text txt = GetComponent<Text>();
-        if(txt == (UnityEngine.Object)null)
+        if(txt == null)
         {
             txt = GetComponentInChildren<Text>();
         }
 
-        if(txt == (UnityEngine.Object)null)
+        if(txt == null)
         {
             return;
         }

@@ -133,13 +133,13 @@ public class CQuestSerializedValue {
 	public void SerializeToSavegame( string _key, IVSLSerializable _serialized ){
 		switch(ValueType){
 		case EType.Float:
-			_serialized.Set("s", (float)FloatValue);
+			_serialized.Set("s", FloatValue);
 			break;
 		case EType.Int:
-			_serialized.Set("s", (int)IntValue);
+			_serialized.Set("s", IntValue);
 			break;
 		case EType.String:
-			_serialized.Set("s", (string) StringValue);
+			_serialized.Set("s", StringValue);
 			break;
 		}
 	}

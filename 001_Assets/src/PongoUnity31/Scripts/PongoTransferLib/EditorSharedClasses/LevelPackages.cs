@@ -126,12 +126,11 @@ namespace Assets.LevelManager.EditorSharedClasses
 
         public static LevelPackages FromJson(string _json)
         {
-            string pack = _json;
             LevelPackages levelPackages;
 
             try
             {
-                levelPackages = JsonUtility.FromJson<LevelPackages>(pack);
+                levelPackages = JsonUtility.FromJson<LevelPackages>(_json);
             }
             catch (System.Exception)
             {

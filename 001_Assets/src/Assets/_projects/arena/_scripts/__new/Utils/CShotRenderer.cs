@@ -172,9 +172,8 @@ public class CShotRenderer : RawImage
             case EReferenceMode.Scene:
                 if (m_miniScene.NotNullOrEmpty())
                 {
-                    var path = m_miniScene;
                     m_miniSceneLogic = CLogicManager.Instance.AddLogic<CShotAsSceneLogic>(new CShotAsSceneLogicParams 
-                    { ScenePath = path, LoadedCallback = OnMiniSceneLoaded, SetSceneActive = m_setSceneActive });
+                    { ScenePath = m_miniScene, LoadedCallback = OnMiniSceneLoaded, SetSceneActive = m_setSceneActive });
                 }
                 else
                 {

@@ -11,10 +11,10 @@ public class CMassiveFloorTile : LevelPlacable
         {
             renderer = base.GetComponent<Renderer>();
         }
-        if ((bool)renderer)
+        if (renderer)
         {
             Material material = CArenaBuilder.Instance.ArenaFactionAssetDB.m_floorTiles.GetMaterial(0);
-            if ((bool)material)
+            if (material)
             {
                 renderer.material = material;
             }

@@ -91,7 +91,6 @@ public class CUIOverlayUnit : CEventBusComponent
         {
             return;
         }
-        Vector3 v = CMainCam.Instance.WorldToScreenPoint(this.m_unit.transform.position);
-        base.transform.position = v;
+        base.transform.position = CMainCam.Instance.WorldToScreenPoint(this.m_unit.transform.position);
     }
 }
