@@ -202,11 +202,11 @@ namespace Game.Arena
         void AddValidNeighbours(CGridTileStateCircRangeNode _curNode)
         {
             //haz be optimized for not using bullshit like enumerators...
-            int curRow = _curNode.OffsetColumn;
-            int curColumn = _curNode.OffsetRow;
+            int curColumn = _curNode.OffsetColumn;
+            int curRow = _curNode.OffsetRow;
 
-            int xOffset = curRow == 0 ? 0 : curRow > 0 ? 1 : -1;
-            int zOffset = curColumn == 0 ? 0 : curColumn > 0 ? 1 : -1;
+            int xOffset = curColumn == 0 ? 0 : curColumn > 0 ? 1 : -1;
+            int zOffset = curRow == 0 ? 0 : curRow > 0 ? 1 : -1;
 
             m_neighbourBuffer.ResetEntriesToNull();
             if (xOffset != 0 && zOffset != 0)
@@ -241,11 +241,11 @@ namespace Game.Arena
 		T[,] m_grid;
 		public event System.Action OnChanged;
 
-		public CGridContainer(int _witdh, int _height, 
+		public CGridContainer(int _width, int _height, 
 			bool _preInitializeIfEmptyContent, GridData _rawGrid = null)
-			:base(_witdh, _height)
+			:base(_width, _height)
 		{
-			m_grid = new T[_height, _witdh];
+			m_grid = new T[_height, _width];
 			for (int r = 0; r < m_grid.GetLength(0); r++)
 			{
 				for (int c = 0; c < m_grid.GetLength(1); c++)

@@ -124,8 +124,8 @@ namespace Game.Arena
 
 		void AddValidNeighbours(CGridTileStateRangeNode _curNode)
 		{
-			//left
-			var leftNode = TryAddAsValidNeighbour(_curNode.Row - 1,
+			//up
+			var upNode = TryAddAsValidNeighbour(_curNode.Row - 1,
 				_curNode.Column,
 				_curNode);
 
@@ -140,8 +140,8 @@ namespace Game.Arena
 				_curNode.Column,
 				_curNode);
 
-			//up
-			var upNode = TryAddAsValidNeighbour(
+			//left
+			var leftNode = TryAddAsValidNeighbour(
 				_curNode.Row, 
 				_curNode.Column - 1,
 				_curNode);
@@ -152,7 +152,7 @@ namespace Game.Arena
 				&& m_additionalValidator.IgnoreDiagonalChecks;
 
 			//bottom - left
-			if (ignoreDiagonalChecks || upNode.IsWalkableNotNull() && downNode.IsWalkableNotNull())
+			if (ignoreDiagonalChecks || leftNode.IsWalkableNotNull() && downNode.IsWalkableNotNull())
 			{
 				TryAddAsValidNeighbour(
 					_curNode.Row + 1,
@@ -161,7 +161,7 @@ namespace Game.Arena
 			}
 
 			//top - left
-			if (ignoreDiagonalChecks || upNode.IsWalkableNotNull() && leftNode.IsWalkableNotNull())
+			if (ignoreDiagonalChecks || leftNode.IsWalkableNotNull() && upNode.IsWalkableNotNull())
 			{
 				TryAddAsValidNeighbour(_curNode.Row - 1,
 					_curNode.Column - 1,
@@ -177,7 +177,7 @@ namespace Game.Arena
 					_curNode);
 			}
 			//top - right
-			if (ignoreDiagonalChecks || rightNode.IsWalkableNotNull() && leftNode.IsWalkableNotNull())
+			if (ignoreDiagonalChecks || rightNode.IsWalkableNotNull() && upNode.IsWalkableNotNull())
 			{
 				TryAddAsValidNeighbour(
 					_curNode.Row - 1,

@@ -14,10 +14,10 @@ public class CCursorCamBounds : MonoBehaviour
         {
             "BasePlane"
         });
-        Ray ray = CMainCam.Instance.ViewportPointToRay(new Vector3(1f, 1f));
-        Ray ray2 = CMainCam.Instance.ViewportPointToRay(new Vector3(0f, 0f));
+        Ray topRightRay = CMainCam.Instance.ViewportPointToRay(new Vector3(1f, 1f));
+        Ray bottomLeftRay = CMainCam.Instance.ViewportPointToRay(new Vector3(0f, 0f));
         RaycastHit raycastHit;
-        if (Physics.Raycast(ray, out raycastHit, 50f, this.m_mask))
+        if (Physics.Raycast(topRightRay, out raycastHit, 50f, this.m_mask))
         {
             this.m_topRightMarker.transform.position = raycastHit.point;
         }
@@ -25,7 +25,7 @@ public class CCursorCamBounds : MonoBehaviour
         {
             throw new Exception("Cannot calculate 3d cam borders");
         }
-        if (Physics.Raycast(ray2, out raycastHit, 50f, this.m_mask))
+        if (Physics.Raycast(bottomLeftRay, out raycastHit, 50f, this.m_mask))
         {
             this.m_bottomLeftMarker.transform.position = raycastHit.point;
         }

@@ -106,9 +106,9 @@ namespace Assets.LevelManager.EditorSharedClasses
                     }
                     else
                     {
-                        int tldx = levelEvent.IndexOf("<") + 1;
-                        int tldx2 = levelEvent.IndexOf(">");
-                        Type eventType = Type.GetType(levelEvent.Substring(tldx, tldx2 - tldx));
+                        int tIdx = levelEvent.IndexOf("<") + 1;
+                        int tIdx2 = levelEvent.IndexOf(">");
+                        Type eventType = Type.GetType(levelEvent.Substring(tIdx, tIdx2 - tIdx));
 
                         parsedEvent = (LevelEvent)JsonUtility.FromJson(levelEvent, eventType);
                     }

@@ -116,8 +116,8 @@ namespace Game
         {
             m_tmpNodeList.Clear();
 
-            var left = m_containerPathNodes.GetTile(_curNode.Row - 1, _curNode.Column);
-            m_tmpNodeList.AddIfNotNull(left);
+            var up = m_containerPathNodes.GetTile(_curNode.Row - 1, _curNode.Column);
+            m_tmpNodeList.AddIfNotNull(up);
 
             var right = m_containerPathNodes.GetTile(_curNode.Row, _curNode.Column + 1);
             m_tmpNodeList.AddIfNotNull(right);
@@ -125,19 +125,19 @@ namespace Game
             var down = m_containerPathNodes.GetTile(_curNode.Row + 1, _curNode.Column);
             m_tmpNodeList.AddIfNotNull(down);
 
-            var up = m_containerPathNodes.GetTile(_curNode.Row, _curNode.Column - 1);
-            m_tmpNodeList.AddIfNotNull(up);
+            var left = m_containerPathNodes.GetTile(_curNode.Row, _curNode.Column - 1);
+            m_tmpNodeList.AddIfNotNull(left);
 
-            // up right
-            var rightUp = m_containerPathNodes.GetTile(_curNode.Row + 1, _curNode.Column - 1);
-            if (rightUp != null && up.IsWalkableNotNull() && down.IsWalkableNotNull())
+            // left down
+            var leftDown = m_containerPathNodes.GetTile(_curNode.Row + 1, _curNode.Column - 1);
+            if (leftDown != null && left.IsWalkableNotNull() && down.IsWalkableNotNull())
             {
-                m_tmpNodeList.Add(rightUp);
+                m_tmpNodeList.Add(leftDown);
             }
 
             // left up
             var leftUp = m_containerPathNodes.GetTile(_curNode.Row - 1, _curNode.Column - 1);
-            if (leftUp != null && up.IsWalkableNotNull() && left.IsWalkableNotNull())
+            if (leftUp != null && left.IsWalkableNotNull() && up.IsWalkableNotNull())
             {
                 m_tmpNodeList.AddIfNotNull(leftUp);
             }
@@ -149,11 +149,11 @@ namespace Game
                 m_tmpNodeList.AddIfNotNull(rightDown);
             }
 
-            // right left
-            var rightLeft = m_containerPathNodes.GetTile(_curNode.Row - 1, _curNode.Column + 1);
-            if (rightLeft != null && right.IsWalkableNotNull() && left.IsWalkableNotNull())
+            // right up
+            var rightUp = m_containerPathNodes.GetTile(_curNode.Row - 1, _curNode.Column + 1);
+            if (rightUp != null && right.IsWalkableNotNull() && up.IsWalkableNotNull())
             {
-                m_tmpNodeList.AddIfNotNull(rightLeft);
+                m_tmpNodeList.AddIfNotNull(rightUp);
             }
             
             return m_tmpNodeList;

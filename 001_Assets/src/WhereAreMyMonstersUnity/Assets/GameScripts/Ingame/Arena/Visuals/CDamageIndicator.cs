@@ -12,9 +12,9 @@ public class CDamageIndicator : MonoBehaviour
 
     public void Set(int _actualHealthDiff, int _blockedDamage)
     {
-        bool flag = _actualHealthDiff > 0;
-        m_damageVal.color = flag ? Color.green : Color.red;
-        m_damageVal.text = "{0}{1}".ReplaceTags(flag ? "+" : "-", Mathf.Abs(_actualHealthDiff));
+        bool isHeal = _actualHealthDiff > 0;
+        m_damageVal.color = isHeal ? Color.green : Color.red;
+        m_damageVal.text = "{0}{1}".ReplaceTags(isHeal ? "+" : "-", Mathf.Abs(_actualHealthDiff));
         m_armorGroup.SetActive(_blockedDamage > 0);
         if (_blockedDamage > 0)
         {

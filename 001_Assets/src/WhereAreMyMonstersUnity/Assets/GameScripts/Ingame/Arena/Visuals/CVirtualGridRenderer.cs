@@ -71,10 +71,10 @@ public class CVirtualGridRenderer : CEventBusComponent
                 int row = _tileData.Row;
                 if (row < this.m_grid.GetLength(0) && column < this.m_grid.GetLength(1))
                 {
-                    CFloorTileVisual cFloorTileVisual = this.m_grid[row, column];
-                    if (cFloorTileVisual != null)
+                    CFloorTileVisual tile = this.m_grid[row, column];
+                    if (tile != null)
                     {
-                        cFloorTileVisual.Display(_tileData.State);
+                        tile.Display(_tileData.State);
                     }
                 }
             });
@@ -100,12 +100,12 @@ public class CVirtualGridRenderer : CEventBusComponent
         }
         if (cursorPos.IsValid & isCursorActive && CArenaSession.Instance.GridController.IsTileLevelBase(cursorPos, false))
         {
-            CFloorTileVisual cFloorTileVisual = m_grid[cursorPos.Row, cursorPos.Column];
-            if (cFloorTileVisual != null)
+            CFloorTileVisual tile = m_grid[cursorPos.Row, cursorPos.Column];
+            if (tile != null)
             {
-                cFloorTileVisual.HighlightByCursor(true);
+                tile.HighlightByCursor(true);
             }
-            this.m_cursorHighlighted = cFloorTileVisual;
+            this.m_cursorHighlighted = tile;
         }
     }
 }

@@ -33,10 +33,10 @@ public class CUIActionSelectionEntrySpecial : CUIActionSelectionEntry
     {
         base.SetActivatable(_activatable);
         this.m_activateBtn.SetActive(_activatable && this.m_dataProvider.ActionTriggeredByGui);
-        bool flag = this.m_dataProvider.HasActionBudget() && this.m_dataProvider.CanActionBeUsedItself(false);
-        this.m_coolDownIndicatorImg.enabled = flag;
+        bool canUseAction = this.m_dataProvider.HasActionBudget() && this.m_dataProvider.CanActionBeUsedItself(false);
+        this.m_coolDownIndicatorImg.enabled = canUseAction;
         Color color = this.m_iconImg.color;
-        color.a = (flag ? 1f : 0.1f);
+        color.a = (canUseAction ? 1f : 0.1f);
         this.m_iconImg.color = color;
     }
 
@@ -63,11 +63,11 @@ public class CUIActionSelectionEntrySpecial : CUIActionSelectionEntry
 
     private Sprite GetSpecialIcon(bool _asActive)
     {
-        CBehaviourModeSpecial cBehaviourModeSpecial = this.m_dataProvider as CBehaviourModeSpecial;
+        CBehaviourModeSpecial specialMode = this.m_dataProvider as CBehaviourModeSpecial;
         Color color = this.m_iconImg.color;
         color.a = (this.m_coolDownIndicatorImg.enabled ? (_asActive ? 1f : 0.4f) : 0.1f);
         this.m_iconImg.color = color;
-        return this.m_specialIconMapping.GetSubAsset(cBehaviourModeSpecial.GetCurrentSpecialType().ToCachedString()).GetSprite(0);
+        return this.m_specialIconMapping.GetSubAsset(specialMode.GetCurrentSpecialType().ToCachedString()).GetSprite(0);
     }
 
     protected override void UpdateState(bool _initial)
@@ -81,34 +81,34 @@ public class CUIActionSelectionEntrySpecial : CUIActionSelectionEntry
         {
             return;
         }
-        CBehaviourModeSpecial cBehaviourModeSpecial = this.m_dataProvider as CBehaviourModeSpecial;
-        int num = this.m_dataProvider.CanBeUsedInXRounds();
-        this.m_iconImg.sprite = this.m_specialIconMapping.GetSubAsset(cBehaviourModeSpecial.GetCurrentSpecialType().ToCachedString()).GetSprite(num <= 0 ? 0 : 1);
-        int lastCooldown = cBehaviourModeSpecial.GetLastCooldown();
-        int maxCooldown = cBehaviourModeSpecial.GetMaxCooldown();
-        float num2 = 1f - (float)num / (float)maxCooldown;
-        int hashCode = cBehaviourModeSpecial.Unit.GetHashCode();
-        if (this.m_lastUnitHash != hashCode && num < lastCooldown)
+        CBehaviourModeSpecial specialMode = this.m_dataProvider as CBehaviourModeSpecial;
+        int roundsUntilUsable = this.m_dataProvider.CanBeUsedInXRounds();
+        this.m_iconImg.sprite = this.m_specialIconMapping.GetSubAsset(specialMode.GetCurrentSpecialType().ToCachedString()).GetSprite(roundsUntilUsable <= 0 ? 0 : 1);
+        int lastCooldown = specialMode.GetLastCooldown();
+        int maxCooldown = specialMode.GetMaxCooldown();
+        float targetFillAmount = 1f - (float)roundsUntilUsable / (float)maxCooldown;
+        int hashCode = specialMode.Unit.GetHashCode();
+        if (this.m_lastUnitHash != hashCode && roundsUntilUsable < lastCooldown)
         {
             this.m_iconImg.sprite = this.GetSpecialIcon(false);
             float fillAmount = 1f - (float)lastCooldown / (float)maxCooldown;
             this.m_coolDownIndicatorImg.fillAmount = fillAmount;
-            TweenerCore<float, float, FloatOptions> tweenerCore = this.m_coolDownIndicatorImg.DOFillAmount(num2, 1.5f).SetEase(Ease.Linear);
-            if (num == 0)
+            TweenerCore<float, float, FloatOptions> tweenerCore = this.m_coolDownIndicatorImg.DOFillAmount(targetFillAmount, 1.5f).SetEase(Ease.Linear);
+            if (roundsUntilUsable == 0)
             {
                 tweenerCore.onComplete = new TweenCallback(this.OnFilledUpCompletetly);
             }
         }
         else
         {
-            this.m_coolDownIndicatorImg.fillAmount = num2;
-            this.m_iconImg.sprite = this.GetSpecialIcon(num <= 0);
+            this.m_coolDownIndicatorImg.fillAmount = targetFillAmount;
+            this.m_iconImg.sprite = this.GetSpecialIcon(roundsUntilUsable <= 0);
         }
         this.m_lastUnitHash = hashCode;
         if (this.m_coolDownIndicator)
         {
-            this.m_coolDownIndicator.gameObject.SetActive(num > 0);
-            this.m_coolDownIndicator.text = num + "/" + maxCooldown;
+            this.m_coolDownIndicator.gameObject.SetActive(roundsUntilUsable > 0);
+            this.m_coolDownIndicator.text = roundsUntilUsable + "/" + maxCooldown;
         }
     }
 }

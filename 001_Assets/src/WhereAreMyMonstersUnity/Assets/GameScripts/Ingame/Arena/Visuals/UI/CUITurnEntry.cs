@@ -85,19 +85,19 @@ public class CUITurnEntry : UiListEntry, ISimpleSessionAccess
 
     private void HandleTraps()
     {
-        CFactionAssetDatabase value = CGlobalAssetsProvider.Instance.FactionToAssetDBs.GetValue(CArenaBuilder.Instance.FactionTheme);
-        this.m_turnEntryAsset = value.m_UITurnEntry;
+        CFactionAssetDatabase factionAssets = CGlobalAssetsProvider.Instance.FactionToAssetDBs.GetValue(CArenaBuilder.Instance.FactionTheme);
+        this.m_turnEntryAsset = factionAssets.m_UITurnEntry;
         this.m_image.sprite = this.GetTargetSprite(false);
     }
 
     private void HandleUnit(string _entityId)
     {
         this.m_unit = (CSimpleSessionAccessProvider.EntityController(this).GetEntity(_entityId) as ConcreteEntityUnit);
-        CFactionAssetDatabase value = CGlobalAssetsProvider.Instance.FactionToAssetDBs.GetValue(this.m_unit.Faction);
-        this.m_turnEntryAsset = value.m_UITurnEntry;
+        CFactionAssetDatabase factionAssets = CGlobalAssetsProvider.Instance.FactionToAssetDBs.GetValue(this.m_unit.Faction);
+        this.m_turnEntryAsset = factionAssets.m_UITurnEntry;
         this.m_image.sprite = this.m_turnEntryAsset.GetSprite();
         this.m_portrait.gameObject.SetActive(true);
-        this.m_portrait.sprite = value.m_units.GetValue(this.m_unit.UnitType).GetSprite();
+        this.m_portrait.sprite = factionAssets.m_units.GetValue(this.m_unit.UnitType).GetSprite();
         this.m_unit.OnHealthChanged += new Action<int>(this.OnHealthChanged);
         this.UpdateContent();
     }
@@ -146,10 +146,10 @@ public class CUITurnEntry : UiListEntry, ISimpleSessionAccess
     public void MarkHighlighted(bool _highlighted)
     {
         this.m_image.sprite = this.GetTargetSprite(_highlighted);
-        float num = _highlighted ? this.m_selectedWidth : this.m_unselectedWidth;
+        float targetWidth = _highlighted ? this.m_selectedWidth : this.m_unselectedWidth;
         DOTween.To(() => this.m_layoutElement.preferredWidth, delegate (float _val)
         {
             this.m_layoutElement.preferredWidth = _val;
-        }, num, 0.5f);
+        }, targetWidth, 0.5f);
     }
 }
