@@ -76,7 +76,7 @@ namespace Game.Save {
 		private byte[] BlockDataEnd = { 0x3e, 0x44, 0x45, 0x21 };
 
 		private byte[] ChildDataStart = { 0x21, 0x43, 0x53, 0x3c };
-		private byte[] ChildkDataEnd = { 0x3e, 0x43, 0x45, 0x21 };
+		private byte[] ChildDataEnd = { 0x3e, 0x43, 0x45, 0x21 };
 
 		private byte[] HashTag = { 0x21, 0x48, 0x54, 0x21 };
 		private byte[] DataTag = { 0x21, 0x44, 0x54, 0x21 };
@@ -176,7 +176,7 @@ namespace Game.Save {
 			Stream.Write( data, 0, data.Length );
 			Stream.WriteByte( (byte)10 );
 
-			Stream.Write( ChildkDataEnd, 0, ChildkDataEnd.Length );
+			Stream.Write( ChildDataEnd, 0, ChildDataEnd.Length );
 			Stream.WriteByte( (byte)10 );
 			return true;
 		}
@@ -296,7 +296,7 @@ namespace Game.Save {
 			return GetRange( ref _range, _position, ref BlockDataStart, false, ref BlockDataEnd, true, _Name, "BlockData" );
 		}
 		public bool GetNextChildDataRange( ref StreamRange _range, long _position, string _Name ) {
-			return GetRange( ref _range, _position, ref ChildDataStart, true, ref ChildkDataEnd, true, _Name, "ChildData" );
+			return GetRange( ref _range, _position, ref ChildDataStart, true, ref ChildDataEnd, true, _Name, "ChildData" );
 		}
 
 		// =======================================================
@@ -325,7 +325,7 @@ namespace Game.Save {
 			if( nameDat.Length == 0 ) {
 				return "";
 			}
-			return CSaveHelper.UT8BytesToString( ref nameDat ).TrimStart( new char[] { ' ', '\t', '\r', '\n' } ).TrimEnd( new char[] { ' ', '\t', '\r', '\n' } );
+			return CSaveHelper.UTF8BytesToString( ref nameDat ).TrimStart( new char[] { ' ', '\t', '\r', '\n' } ).TrimEnd( new char[] { ' ', '\t', '\r', '\n' } );
 		}
 		
 		// =======================================================
@@ -334,17 +334,17 @@ namespace Game.Save {
 			if( rangeDat.Length == 0 ) {
 				return "";
 			}
-			return CSaveHelper.UT8BytesToString( ref rangeDat );
+			return CSaveHelper.UTF8BytesToString( ref rangeDat );
 		}
 		
 		// =======================================================
 		// =======================================================
 		public bool GetChildDatas( StreamRange _range, ref string _name, ref string _hash, ref string _data ) {
-			StreamRange nameRane = new StreamRange();
-			if( !GetRange( ref nameRane, _range.start, ref ChildDataStart, false, ref HashTag, true, _name, "BlockDataName" ) )  {
+			StreamRange nameRange = new StreamRange();
+			if( !GetRange( ref nameRange, _range.start, ref ChildDataStart, false, ref HashTag, true, _name, "BlockDataName" ) )  {
 				return false;
 			}
-			if( nameRane.start > _range.end || nameRane.end > _range.end ) {
+			if( nameRange.start > _range.end || nameRange.end > _range.end ) {
 				Debug.LogError( "GetChildDatas HashTag Missing while outside of Range " + _name + " - EndDesc: BlockDataName" );
 				return false;
 			}
@@ -359,7 +359,7 @@ namespace Game.Save {
 			}
 			// ---------------------------
 			StreamRange dataRange = new StreamRange();
-			if( !GetRange( ref dataRange, _range.start, ref DataTag, false, ref ChildkDataEnd, true, _name, "BlockDataJSON" ) ) {
+			if( !GetRange( ref dataRange, _range.start, ref DataTag, false, ref ChildDataEnd, true, _name, "BlockDataJSON" ) ) {
 				return false;
 			}
 			if( dataRange.start > _range.end || dataRange.end > _range.end ) {
@@ -367,7 +367,7 @@ namespace Game.Save {
 				return false;
 			}
 
-			_name = GetBlockNameAsString( nameRane );
+			_name = GetBlockNameAsString( nameRange );
 			_hash = GetRangeAsString( hashRange );
 			_data = GetBlockNameAsString( dataRange );
 

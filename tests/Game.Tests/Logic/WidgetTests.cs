@@ -113,7 +113,7 @@ public class WidgetTests
 		TestGame.Boot(30);
 		UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 		SceneObjects.Build(scene, "Canvas:Canvas{ Fade:Image,CUGuiFadeHelper{ Label:Text Inner:Image,CUGuiFadeHelper } Clip:CUGuiClippingMask{ Clipped:Image }"
-			+ " Switch:CUGuiObjectSwitcher{ A B:CUGuiObjectSwitcher{ B1 B2 } } Save:Image,CGuSaveIcon"
+			+ " Switch:CUGuiObjectSwitcher{ A B:CUGuiObjectSwitcher{ B1 B2 } } Save:Image,CUGuiSaveIcon"
 			+ " List:UiList(m_listEntry=Entry){ Entry:Button,UiListEntry(m_optionalButton=Entry) } }");
 
 		// fade: the alpha of the graphics below, a nested helper derives it; faded out, raycasts are filtered

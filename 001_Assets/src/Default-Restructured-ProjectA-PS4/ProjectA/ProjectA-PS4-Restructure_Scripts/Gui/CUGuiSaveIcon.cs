@@ -4,9 +4,9 @@ using UnityEngine.UI;
 namespace Game
 {
 [RequireComponent(typeof(Image))]
-public class CGuSaveIcon : MonoBehaviour
+public class CUGuiSaveIcon : MonoBehaviour
 {
-	private static CGuSaveIcon sInstance = null;
+	private static CUGuiSaveIcon sInstance = null;
 	private float m_fShowTimer = 0f;
 	private Image m_Image = null;
 

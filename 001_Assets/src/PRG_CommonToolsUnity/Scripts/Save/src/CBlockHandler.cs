@@ -7,12 +7,12 @@ namespace Game.Save {
 
 public static class CSaveHelper
 {
-    public static byte[] StringToUT8Bytes(ref string _string) {
+    public static byte[] StringToUTF8Bytes(ref string _string) {
         if (string.IsNullOrEmpty(_string)) return new byte[0];
         return System.Text.Encoding.UTF8.GetBytes(_string);
     }
 
-    public static string UT8BytesToString(ref byte[] _bytes) {
+    public static string UTF8BytesToString(ref byte[] _bytes) {
         if (_bytes == null) return "";
         if (_bytes.Length == 0) return "";
         return System.Text.Encoding.UTF8.GetString(_bytes);
