@@ -22,6 +22,9 @@ public class HudTests : ArenaTest
 		UiList turns = GameObject.Find("TurnList").GetComponent<UiList>();
 		Assert.Equal(6, turns.Entries.Count); // the 4 units, the minis, the trap
 		Assert.True(TestGame.RunUntil(() => ((CUITurnEntry)turns.Entries[0]).m_layoutElement.preferredWidth == 200f));
+		hud.ActivateTurnList(false);
+		hud.ActivateTurnList(true); // shown again, it lists each turn once
+		Assert.Equal(6, turns.Entries.Count);
 		Assert.Equal(4, Overlays.Length);
 		Assert.Same(player, hud.ActionSelection.DataProvider);
 		Assert.True(TestGame.RunUntil(() => hud.ActionSelection.Active));

@@ -37,6 +37,7 @@ namespace Game
             var turnList = CSessionDataProviderTurn.GetTurnList(CSimpleSessionAccessProvider.Session(this));
             
             // fill 
+            m_entryList.RemoveAllEntries();
             m_uiEntries = new CUITurnEntry[turnList.Count];
             for (int i = 0; i < turnList.Count; ++i)
             {
